@@ -1,0 +1,37 @@
+using UnityEngine;
+using JetBrains.Annotations;
+using LitJson;
+using okey;
+using SerializeConfClass;
+using SocketIO;
+using JALTEVIO.Framework;
+using XX_conf;
+using EVBEZA;
+
+public class ChatFriendElement : MonoBehaviour
+{
+    public UILabel NameLabel;
+    public UILabel LastLogin;
+
+    public UISprite SpritHead;
+
+    public Transform HighT;
+    /// <summary>
+    /// if_login 1 means online; every other value shows offline.
+    /// </summary>
+    public void RefreshUI(CsFriendChatInfo info)
+    {
+        NameLabel.text = info.name;
+        if (info.if_login == 1)
+        {
+            LastLogin.text = "在线";
+        }
+        else
+        {
+            LastLogin.text = "离线";
+        }
+
+        UISystem.Instance.SetHeadIcon(SpritHead, info.headIconId);
+    }
+	
+}

@@ -1,0 +1,177 @@
+/// <summary>
+/// Numeric message codes for client-server traffic, grouped by range: 100xx login and room battle,
+/// 110xx roles and talents, 120xx to 124xx shop, activities, fashion and ads, 130xx mail and
+/// messages, 140xx tasks, 150xx to 152xx tower, ranking and battle-royale, 160xx friends and 165xx
+/// teams. Members are prefixed REQ_ or NOTIFY_. Because every member has an explicit value, the
+/// numeric range, not its place in the listing, puts a code in its group.
+/// </summary>
+public enum NetWorkTypeEnm : int
+{
+    LOGIN_SERVER = 10001,
+    RECONNECT_TO_SERVER = 10002,
+    /// <summary>
+    /// Many REQ_ codes here pair with a NOTIFY_ one higher, e.g. REQ_DAMAGE_IN_ROOM 10022 and
+    /// NOTIFY_DAMAGE_IN_ROOM 10023, though NOTIFY_ codes such as 10024 have no REQ_ just below
+    /// them.
+    /// </summary>
+    REQ_ENTER_RANDOM_MATCH = 10010,
+    NOTIFY_ENTER_RANDOM_MATCH = 10011,
+    REQ_ENTER_RANDOM_MATCH_READY = 10012,
+    NOTIFY_OTHER_ENTER_RANDOM_MATCH = 10013,
+    REQ_QUIT_RANDOM_MATCH = 10014,
+    NOTIFY_MATCHED_PERSON_NUM = 10015,
+    NOTIFY_START_MATCH = 10016,
+    REQ_QUIT_RANDOM_ROOM = 10017,
+    NOTIFY_END_MATCH = 10018,
+    REQ_RECONNECT_INROOM_RESULT = 10019,
+    REQ_RECORD_OPERATIONS = 10020,
+    NOTIFY_OTHERS_OPERATIONS = 10021,
+    REQ_DAMAGE_IN_ROOM = 10022,
+    NOTIFY_DAMAGE_IN_ROOM = 10023,
+    NOTIFY_DIE_IN_ROOM = 10024,
+    REQ_REBORN_IN_ROOM = 10025,
+    NOTIFY_REBORN_IN_ROOM = 10026,
+    REQ_BUILD_BATTLE_ITEM = 10027,
+    NOTIFY_BUILD_BATTLE_ITEM = 10028,
+    REQ_PICK_BATTLE_ITEM = 10029,
+    NOTIFY_DISAPPEAR_BATTLE_ITEM = 10030,
+    REQ_ADD_BUFF = 10031,
+    NOTIFY_ADD_BUFF = 10032,
+    NOTIFY_SCORE_CHANGE = 10033,
+    REQ_CHANGE_ATTR = 10034,
+    NOTIFY_CHANGE_ATTR = 10035,
+    REQ_RECONECT_ROOM = 10036,
+    REQ_Add_Skill = 10037,
+    NOTIFY_OTHERS_Add_Skill = 10038,
+    REQ_UPDATE_HP = 10039,
+    NOTIFY_UPDATE_HP = 10040,
+    REQ_PVE_END = 10041,
+    REQ_PVE_START = 10042,
+    /// <summary>
+    /// The numbering jumps from 10042 to 10050, so codes 10043 to 10049 have no member.
+    /// </summary>
+    REQ_ROOM_INFO = 10050,
+    REQ_MATCH_NUM = 10051,
+    NOTIFY_MATCH_NUM = 10052,
+    /// <summary>
+    /// Role, item and talent codes fill 11001 to 11008 without gaps, and this group has no NOTIFY_
+    /// codes.
+    /// </summary>
+    REQ_BUY_ROLE = 11001,
+    REQ_CHANGE_ROLE = 11002,
+    REQ_LOCK_ITEM = 11003,
+    REQ_UPDATE_ITEM = 11004,
+    REQ_UPDATE_ROLE = 11005,
+    REQ_UNLOCK_TALENT = 11006,
+    REQ_CHANGE_TALENT = 11007,
+    REQ_ALL_TALENT = 11008,
+    /// <summary>
+    /// NOTIFY_MONEY_CHANGE is 12100 even though it is listed before 12001. Its value places it just
+    /// ahead of the shop codes that start at 12101.
+    /// </summary>
+    NOTIFY_MONEY_CHANGE = 12100,
+    REQ_EXCHANGE_LIST = 12001,
+    REQ_EXCHANGE_REMAIN_INFO = 12002,
+    REQ_DO_EXCHANGE = 12003,
+    REQ_SHOP_ITEM_LIST = 12101,
+    REQ_BUY_SHOP_ITEM = 12102,
+    REQ_CHECK_BUY_SHOP_ITEM = 12103,
+    REQ_ACT_LIST = 12104,
+    REQ_SEVEN_DAY_INFO = 12105,
+    REQ_ZHUANPAN_INFO = 12106,
+    REQ_ZHUANPAN_AWARD = 12107,
+    REQ_GET_SEVEN_DAY_AWARD = 12108,
+    REQ_LOTTERY_INFO = 12109,
+    REQ_MAKE_LOTTERY = 12110,
+    REQ_REQ_CDK_AWARD = 12111,
+    REQ_CHANGE_NAME_INFO = 12112,
+    REQ_CHANGE_NAME = 12113,
+    REQ_CHANGE_HEAD_ICON_INFO = 12114,
+    REQ_CHANGE_HEAD_ICON = 12115,
+    REQ_BUY_HEAD_ICON = 12116,
+    REQ_BUY_FASHION = 12200,
+    REQ_EQUIPE_FASHION = 12201,
+    REQ_UNEQUIPE_FASHION = 12202,
+    NOTIFY_FASHION_ENDTIME = 12003,
+    REQ_SHUIGUOJI_INFO = 12300,
+    REQ_YAZHU_SHUIGUOJI = 12301,
+    REQ_START_SHUIGUOJI = 12302,
+    REQ_START_BIDAXIAO = 12303,
+    REQ_TUIBI_SHUIGUOJI = 12304,
+    REQ_YUANBAO_DUIHUAN = 12305,
+    REQ_ADTASK_MAIN_INFO = 12400,
+    REQ_AD_PAGE_INFO = 12401,
+    REQ_SHARE_WX = 12402,
+    REQ_AD_TASK_PAGE_INFO = 12403,
+    REQ_AD_TASK_AWARD = 12404,
+    REQ_Bind_Wx = 12405,
+    /// <summary>
+    /// Mail and message codes fill 13001 to 13010 without gaps, mixing REQ_ and NOTIFY_ members.
+    /// </summary>
+    REQ_MAIL_LIST = 13001,
+    REQ_READ_MAIL = 13002,
+    NOTIFY_NEW_MAIL = 13003,
+    REQ_GIVE_GOLD = 13004,
+    NOTIFY_NOTICE_STATEMENT = 13005,
+    REQ_jiujijin = 13006,
+    REQ_SEND_COMMON_MSG = 13007,
+    REQ_GET_COMMON_MSG_INFO = 13008,
+    NOTIFY_COMMON_MSG = 13009,
+    REQ_BUY_HORN = 13010,
+    REQ_TASK_LIST = 14001,
+    REQ_TASK_AWARD = 14002,
+    REQ_ACTIVEBOX_AWARD = 14003,
+    REQ_RED_POINT = 14004,
+    REQ_TOWER_BATTLE_INFO = 15001,
+    REQ_TOWER_BATTLE_BEGIN = 15002,
+    REQ_TOWER_BATTLE_END = 15003,
+    /// <summary>
+    /// The ranking group opens with a NOTIFY_ code at 15100, before its first REQ_ at 15101.
+    /// </summary>
+    NOTIFY_RANKING_CHANGE = 15100,
+    REQ_RANKING_AWARD_INFO = 15101,
+    REQ_BEGIN_RANKING_GAME = 15102,
+    NOTIFY_START_RANKING_MATCH = 15103,
+    NOTIFY_ENTER_RANKING_GAME_ROOM = 15104,
+    NOTIFY_RANKING_GAME_SCORE_CHANGE = 15105,
+    NOTIFY_RANKING_GAME_OVER = 15106,
+    REQ_CHIJI_INFO = 15200,
+    REQ_CHIJI_SIGNUP = 15201,
+    REQ_CHIJI_SIGNUP_CANCELv = 15202,
+    REQ_ENTER_PRE_CHIJI = 15203,
+    NOTIFY_ENTER_PRE_CHIJI = 15204,
+    NOTIFY_ENTER_CHIJI = 15205,
+    REQ_CHIJI_BATTLE_INFO = 15206,
+    NOTIFY_CHIJI_PERSON_DIE = 15207,
+    REQ_CHIJI_BATTLE_AWARD = 15208,
+    REQ_CHIJI_ZHUANPAN = 15209,
+    REQ_ADD_FRIEND = 16001,
+    REQ_DELETE_FRIEND = 16002,
+    REQ_FRIEND_LIST = 16003,
+    REQ_FRIEDN_INFO = 16004,
+    REQ_SERCHFRIEND_BY_ID = 16005,
+    REQ_RECOMMEND_FRIEND = 16006,
+    NOTIFY_ADD_FRIEND = 16007,
+    NOTIFY_DELETE_FRIEND = 16008,
+    REQ_CHAT_INFO_LIST = 16009,
+    REQ_SEND_CHAT_MSG = 16010,
+    NOTIFY_NEW_CHAT_MSG = 16011,
+    REQ_FRIEND_APPLY_LIST = 16012,
+    NOTIFY_NEW_FRIEND_APPLY = 16013,
+    REQ_DEAL_WITH_FRIEND_APPLY = 16014,
+    /// <summary>
+    /// Team codes begin at 16500, leaving a gap after the friend codes, which end at 16014.
+    /// </summary>
+    REQ_BUILD_NEW_TEAM = 16500,
+    REQ_INVITE_TEAM_MEMBER = 16501,
+    REQ_INVITE_TEAM_ALL = 16502,
+    REQ_REFRESH_TUIJIAN_TEAM_MEMBER = 16503,
+    NOTIFY_REFUSE_TEAM = 16504,
+    NOTIFY_NEW_TEAM_MEMBER = 16505,
+    NOTIFY_TEAM_MEMBER_LEAVE = 16506,
+    NOTIFY_TEAM_INVITE = 16507,
+    REQ_TEAM_INVATION_APPLY = 16508,
+    REQ_JOIN_TEAM = 16509,
+    REQ_LEAVE_TEAM = 16510,
+    NOTIFY_NEW_TEAM_LEADER = 16511,
+}
