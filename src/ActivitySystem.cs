@@ -89,7 +89,7 @@ public class ActivitySystem : IActSys, Iinitializeable
         {
             return;
         }
-        if (GameKernel.Get<IGuidesys>().GetEnumGuideType() != EnumGuideType.EGT_Nothing)
+        if (GameKernel.Get<IGuidesys>().GetEnumGuideType() != EnumGuideType.NONE)
         {
             SetShouchong(false);
             if (UIComponent<UIMainMenu>.HasInstance)

@@ -10,6 +10,7 @@ using UnityEngine;
 using JALTEVIO.Framework;
 using System.Collections;
 using EVBEZA;
+using XX_cont;
 
 public class Bomb : MonoBehaviour {
     //炸弹网格

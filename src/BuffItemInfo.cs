@@ -1,7 +1,6 @@
 using JALTEVIO.Framework;
 using XX_cont;
 using UnityEngine;
-using XX;
 
 /// <summary>
 /// 当前BUFF显示的数据类用于展示BUFF，可以BUFF下面进行校验

@@ -1,11 +1,6 @@
 using UnityEngine;
-using JetBrains.Annotations;
-using JsonFx.Json;
 using LitJson;
-using okey;
-using SerializeConfClass;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
 using XX_cont;
 using EVBEZA;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using JetBrains.Annotations;
 using LitJson;
-using okey;
 using SocketIO;
 using JALTEVIO.Framework;
 using EVBEZA;

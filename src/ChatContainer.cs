@@ -1,14 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JetBrains.Annotations;
-using JsonFx.Json;
 using LitJson;
-using okey;
-using SerializeConfClass;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
-using XX_enum;
 using EVBEZA;
 using Random = System.Random;
 

@@ -1,11 +1,7 @@
 using UnityEngine;
-using JetBrains.Annotations;
 using LitJson;
-using okey;
-using SerializeConfClass;
 using SocketIO;
 using JALTEVIO.Framework;
-using XX_conf;
 using EVBEZA;
 
 public class ChatFriendElement : MonoBehaviour

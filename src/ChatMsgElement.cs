@@ -1,7 +1,5 @@
 using UnityEngine;
 using LitJson;
-using okey;
-using SerializeConfClass;
 using SocketIO;
 using JALTEVIO.Framework;
 using EVBEZA;

@@ -1,12 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JetBrains.Annotations;
-using JsonFx.Json;
 using LitJson;
-using okey;
-using SerializeConfClass;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
 using EVBEZA;
 

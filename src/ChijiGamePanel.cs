@@ -12,7 +12,6 @@ using EVBEZA;
 using UnityEngine;
 using LitJson;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
 using XX_cont;
 

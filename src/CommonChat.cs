@@ -10,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using EVBEZA;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
 using LitJson;
 
@@ -58,7 +57,7 @@ public class CommonChat : MonoBehaviour {
 	void Start () {
 		// Unsubscribed with the same handler in OnDestroy, so pushes don't reach a destroyed
 		// object.
-		SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTICE_NEW_COMMON_MSG).ToString(),OnNoticeNewCommonMsg); 
+		SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_COMMON_MSG).ToString(),OnNoticeNewCommonMsg); 
 	
 		RefreshUI();
 	}
@@ -102,7 +101,7 @@ public class CommonChat : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTICE_NEW_COMMON_MSG).ToString(),OnNoticeNewCommonMsg); 
+		SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_COMMON_MSG).ToString(),OnNoticeNewCommonMsg); 
 	}
 
 	public void RefreshUI()

@@ -134,9 +134,9 @@ public class CommonDamageTrigger : MonoBehaviour {
 
         float NextInjury = earlierAttack - TargetDefence > 0 ? earlierAttack - TargetDefence : 1;
 
-        float NextCrit = CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.CRIT_RATIO) +
-                                                             CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.SKILL_CRIT_SCALE) +
-                                                             CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_CRIT_CRIT_RATIO);
+        float NextCrit = (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.CRIT_RATIO) +
+                                                             (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.SKILL_CRIT_SCALE) +
+                                                             (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_CRIT_CRIT_RATIO);
 
         float CritScale = CasterAttribute.GetFinalCritDamageScale();
 

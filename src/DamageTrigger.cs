@@ -62,9 +62,9 @@ public class DamageTrigger : MonoBehaviour
         {
             //装备原始伤害
             earlierAttack = (int)(((int)m_equipInfo.Attack) *
-            (CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.ATK_SCALE) + //武器伤害加成
-                    CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.BUFF_ATK_ADD) + //战场BUFF属性
-                    CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_ATK_Scale) + 1)); //时装伤害加成
+            ((float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.ATK_SCALE) + //武器伤害加成
+                    (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.BUFF_ATK_ADD) + //战场BUFF属性
+                    (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_ATK_Scale) + 1)); //时装伤害加成
         }
 
         int TargetDefence = (int)TargetAttribute.GetAttributeValue(ROLE_ATTR_TYPE.DEFENCE);
@@ -73,9 +73,9 @@ public class DamageTrigger : MonoBehaviour
         // defence gives 100, and ifBomb raises that to 110.
         int NextInjury = earlierAttack - TargetDefence > 0 ? earlierAttack - TargetDefence : 1;
 
-        float NextCrit = CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.CRIT_RATIO) +
-                                                             CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.SKILL_CRIT_SCALE) +
-                                                             CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_CRIT_CRIT_RATIO);
+        float NextCrit = (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.CRIT_RATIO) +
+                                                             (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.SKILL_CRIT_SCALE) +
+                                                             (float)CasterAttribute.GetAttributeValue(ROLE_ATTR_TYPE.FASHION_CRIT_CRIT_RATIO);
 
         float CritScale = CasterAttribute.GetFinalCritDamageScale();
 

@@ -8,7 +8,7 @@ public class EffectGensui : MonoBehaviour
     public Transform Target;
     public bool Begin;
 
-	public void Init(float t, ENMEFFECTTYPE Ktype, Transform Target)
+	public void Init(float t, ENMEFFECTTYPE Ktype, Transform Target = null)
 	{
         this.Target = Target;
         type = Ktype;

@@ -5,7 +5,6 @@
  * given this element reads the same csInfo and configInfo.
  */
 using UnityEngine;
-using XX;
 using EVBEZA;
 using JALTEVIO.Framework;
 

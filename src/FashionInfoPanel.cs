@@ -5,7 +5,6 @@
  * the chosen duration back to FatherUI. Both Init methods read the element's csInfo and
  * configInfo, so the element's RefreshUI must have filled them first.
  */
-using XX;
 using XX_cont;
 using JALTEVIO.Framework;
 using EVBEZA;

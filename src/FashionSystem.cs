@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SpriteID;
 using System;
 using LitJson;
 using SocketIO;
 using XX_cont;
-using CallBackFunSpace;
 using EVBEZA;
 using JALTEVIO.Framework;
 
@@ -30,7 +28,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
     public void Initialize()
     {
         SelfFashionList = new List<CSFashionInfo>();
-        FashionConfigList = EVBEZA.BinData.GetBinDataByFilePath<FashionConfig>("Bindata/BattleItemInfo");
+        FashionConfigList = EVBEZA.BinData.GetBinDataByFilePath<FashionConfig>("Bindata/FashionConfig");
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_RANKING_CHANGE).ToString(), OnFashionEndTime);
     }
     public void UnInitialize()
@@ -219,7 +217,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
 			//1. get config data
 			FashionConfig fashionConfig = GameKernel.Get<IResBindata>().GetFashionConfigById(fashionIdList[i]);
             //身体类的时装不穿戴
-            if (fashionConfig.Type == (int)FashionType.BODY)
+            if (fashionConfig.Type == (int)FashionType.FASHION_BODY)
                 continue;
 			//2. get res
 			GameObject fashion = AddOneFashionToBody(parent,fashionConfig,Battle);
@@ -248,7 +246,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
 	/// <param name="config">Config.</param>
 	public GameObject AddOneFashionToBody(Transform parent, FashionConfig config,bool Battle)
 	{
-        if (config.Type == (int)FashionType.BODY)
+        if (config.Type == (int)FashionType.FASHION_BODY)
             return null;
         //无论用哪种技能，身上都只有一个技能时装
         if (parent.FindChild("Fashion/" + config.ID) != null)
@@ -262,7 +260,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
 		GameObject fashion = GameObject.Instantiate(f) as GameObject;
 		// Outside battle a pet sits fixed under Fashion with following off. In battle it stays
 		// unparented at the player position and follows the player through PetFollow.
-		if(config.Type == (int)FashionType.PET)
+		if(config.Type == (int)FashionType.FASHION_CHONGWU)
 		{
             if (!Battle)
             {
@@ -285,7 +283,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
 		}
 		// Naming by id is what lets the duplicate check and DeleteFashionOnBody find this object.
 		fashion.name = config.ID.ToString();
-		if(config.Type == (int)FashionType.TopLeft)
+		if(config.Type == (int)FashionType.FASHION_JIAOYIN)
 		{
 			// A TopLeft item replaces the default dust effect and becomes the player's huichen
 			// transform.

@@ -3,7 +3,6 @@
  * UISystem.
  */
 using LitJson;
-using XX;
 using JALTEVIO.Framework;
 using EVBEZA;
 

@@ -3,7 +3,6 @@
  * texture on either a mesh renderer's material or an NGUI UITexture so the forging preview appears
  * in the UI. Init must run before the camera is expected to show anything.
  */
-using XX;
 using EVBEZA;
 using JALTEVIO.Framework;
 using UnityEngine;

@@ -4,10 +4,7 @@
  */
 using UnityEngine;
 using EVBEZA;
-using XX;
-using EVBEZA.GameFramework;
 using XX_cont;
-using EVBEZA.NPC;
 using SocketIO;
 using LitJson;
 using JALTEVIO.Framework;

@@ -1,7 +1,6 @@
 /*
  * Rebuilds a grid of FriendElement rows from a list of friend records and hides itself on close.
  */
-using XX;
 using System.Collections.Generic;
 using UnityEngine;
 using JALTEVIO.Framework;

@@ -5,7 +5,6 @@
  * and the click handlers pass its uid to FriendPanel or IFriendSys, so a fill must come before any
  * click.
  */
-using XX;
 using EVBEZA;
 using JALTEVIO.Framework;
 using XX_cont;

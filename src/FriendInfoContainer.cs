@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using EVBEZA;
-using XX;
 using JALTEVIO.Framework;
 using XX_cont;
 using LitJson;

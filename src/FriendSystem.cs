@@ -47,32 +47,32 @@ public class FriendSystem : Iinitializeable, iUpdateable, IFriendSys
     {
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_CHAT_MSG).ToString(), OnNotifyNewChatMsg);
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_DELETE_FRIEND).ToString(), OnNotifyDeleteFriend);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND).ToString(), OnNotifyNewFriend);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND_APPROVE).ToString(), OnNotifyNewFriendApprove);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_ADD_FRIEND).ToString(), OnNotifyNewFriend);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND_APPLY).ToString(), OnNotifyNewFriendApprove);
 
         //队伍消息
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_TEAM_INVITE).ToString(), OnNotifyTeamInvite);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_REFUSE_TEAM_INVITE).ToString(), OnNotifyRefuseTeamInvite);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_REFUSE_TEAM).ToString(), OnNotifyRefuseTeamInvite);
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_TEAM_MEMBER).ToString(), OnNotifyNewTeamMember);
         SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_TEAM_MEMBER_LEAVE).ToString(), OnNotifyLeaveTeamMember);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.TEAM_NEW_LEADER).ToString(), OnNotifyTeamLeaderChange);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_TEAM_LEADER).ToString(), OnNotifyTeamLeaderChange);
 
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_RANKINGMATCH_BEGIN).ToString(), OnNotifyRankingmatchBegin);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_START_RANKING_MATCH).ToString(), OnNotifyRankingmatchBegin);
     }
     public void UnRegistNetMsg()
     {
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_CHAT_MSG).ToString(), OnNotifyNewChatMsg);
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_DELETE_FRIEND).ToString(), OnNotifyDeleteFriend);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND).ToString(), OnNotifyNewFriend);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND_APPROVE).ToString(), OnNotifyNewFriendApprove);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_ADD_FRIEND).ToString(), OnNotifyNewFriend);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_FRIEND_APPLY).ToString(), OnNotifyNewFriendApprove);
 
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_TEAM_INVITE).ToString(), OnNotifyTeamInvite);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_REFUSE_TEAM_INVITE).ToString(), OnNotifyRefuseTeamInvite);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_REFUSE_TEAM).ToString(), OnNotifyRefuseTeamInvite);
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_TEAM_MEMBER).ToString(), OnNotifyNewTeamMember);
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_TEAM_MEMBER_LEAVE).ToString(), OnNotifyLeaveTeamMember);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.TEAM_NEW_LEADER).ToString(), OnNotifyTeamLeaderChange);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_TEAM_LEADER).ToString(), OnNotifyTeamLeaderChange);
 
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_RANKINGMATCH_BEGIN).ToString(), OnNotifyRankingmatchBegin);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_START_RANKING_MATCH).ToString(), OnNotifyRankingmatchBegin);
     }
 
     /// <summary>

@@ -73,6 +73,16 @@ public enum ArmsType : int
     EQUIP_CONFUSE_BULLET = 14,
 }
 
+/// <summary>
+/// Battle item ids the AI folds together: a BOMB_DING pickup is kept as BOMB_DIAN (item 6), the bomb
+/// whose level Bomb reads.
+/// </summary>
+public enum BATTLE_SKILL_ID : int
+{
+    BOMB_DIAN = 6,
+    BOMB_DING = 12,
+}
+
 public enum BattleTipType : int
 {
     ENM_BATTLE_TIP_KILL = 0,
@@ -108,6 +118,12 @@ public enum BuffType : int
 /// <summary>
 /// Starts at 1, so an uninitialised ChijiGameStatus field holds 0, which matches neither member.
 /// </summary>
+public enum CharaAction : int
+{
+    IDLE = 0,
+    Move = 1,
+}
+
 public enum ChijiGameStatus : int
 {
     ChijiGameStatus_Baoming = 1,
@@ -144,10 +160,23 @@ public enum ENMEFFECTTYPE : int
     FISH_HUOJIAN = 25,
 }
 
+public enum EnmCommonErrorType : int
+{
+    SUCCESS = 0,
+}
+
 public enum EnmPropType : int
 {
     BUFF = 1,
     EQUIP = 2,
+}
+
+/// <summary>
+/// Compared with AiConfig.AIType next to AIType's 1..3; a boss never lets a target go.
+/// </summary>
+public enum EnumAIType : int
+{
+    EATTYPE_BOSS = 4,
 }
 
 public enum EnumGuideType : int
@@ -256,17 +285,28 @@ public enum MailType : int
     MailType_Jiangquan = 2,
 }
 
-public enum PickType : int
-{
-    PickType_none = 0,
-    PickType_box = 1,
-    PickType_yiliaoxiang = 2,
-}
-
 /// <summary>
 /// Values run without gaps from NONE 0 to 43, so an array of length 44 indexed by the cast value
 /// covers every member.
 /// </summary>
+/// <summary>
+/// LittleBlood (4) and Yiliaobao (2) are PickItemConfig ids, the counters of the box and the medkit on
+/// the map. The others are battle item ids that a pickup turns into another item; none of them is in
+/// the item table, so the swaps only apply to such items.
+/// </summary>
+public enum MapItemType : int
+{
+    MapItemType_Yiliaobao = 2,
+    MapItemType_LittleBlood = 4,
+    MapItemType_EquipmentUFO = 13,
+    MapItemType_TWOSPEEDUP = 14,
+    MapItemType_ATKDPWN = 15,
+    MapItemType_EquipmentMonster = 16,
+    MapItemType_CDDOWN10 = 17,
+    MapItemType_ATKUPMaxTWOTIMES = 18,
+    MapItemType_Shoot = 19,
+}
+
 public enum ROLE_ATTR_TYPE : int
 {
     NONE = 0,
@@ -335,6 +375,7 @@ public enum SkillBtnTpe : int
     BTN = 1,
     JOYSTICK = 2,
     Dilei = 3,
+    DileiSkillBtn = 11,
 }
 
 public enum SkillType : int

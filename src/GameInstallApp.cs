@@ -53,7 +53,7 @@ public class GameinstallApp :UnityGameInstaller
     void initGamestate()
     {
         IGameState _game=GameKernel.Get<IGameState>();
-		_game.EvtLoadUI+=UISystem.Instance.CreateTheUIByName;
+		_game.EvtLoadUI+=(uiName)=>UISystem.Instance.CreateTheUIByName(uiName);
 		_game.EvtDestroyUI+=UISystem.Instance.DestroyTheUIByName;
         
     }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using EVBEZA;
-using Lib.Core;
-using XX;
 using JALTEVIO.Framework;
 /// <summary>
 /// Routes the static joystick events to this object's PlayerCtrl while enabled.
@@ -36,7 +34,7 @@ public class JoystickAgent : MonoBehaviour
     /// </summary>
     void Joystick_On_JoystickHolding(Joystick joystick, bool isCancel = false)
     {
-        if (joystick.m_JoyStickType == JoyStickType.JoyStickType_MoveCtrl)
+        if (joystick.m_JoyStickType == JoyStickType.JoyStickType_Move)
         {
             pc.SetMoveparam(new Vector3(joystick.JoystickAxis.x, 0f, joystick.JoystickAxis.y), (int)(CharaAction.Move));
         }
@@ -64,7 +62,7 @@ public class JoystickAgent : MonoBehaviour
     }
     void Joystick_On_JoystickMoveEnd(Joystick joystick, bool isCancel = false)
     {
-        if (joystick.m_JoyStickType == JoyStickType.JoyStickType_MoveCtrl)
+        if (joystick.m_JoyStickType == JoyStickType.JoyStickType_Move)
         {
             pc.SetMoveparam(Vector3.zero, (int)(CharaAction.IDLE));
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XXOSTools;
 using XXBDT;
 /// <summary>
 /// Login reply payload; these records are filled by JsonMapper, so field names must match the

@@ -2,7 +2,6 @@ using UnityEngine;
 using XX_cont;
 using LitJson;
 using SocketIO;
-using XX;
 using JALTEVIO.Framework;
 using EVBEZA;
 

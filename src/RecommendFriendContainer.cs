@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SocketIO;
 using LitJson;
-using XX;
 using JALTEVIO.Framework;
 using EVBEZA;
 

@@ -7,7 +7,6 @@
  * resume all of this, and Target must be set before Start runs.
  */
 using System.Collections;
-using ProtoBuf;
 using EVBEZA;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,7 +18,7 @@ public class Replay : MonoBehaviour {
 	private PlayerCtrl m_pc;
 	public UnityEngine.GameObject Target;
 	private CharacterController m_Controller;				 
-	public float lastPackAgeTimeStamp = 0;
+	public double lastPackAgeTimeStamp = 0;
 	public float timeStamp;
 	public float TimeDurationLastpackage;
 	/// <summary>
@@ -150,11 +149,11 @@ public class Replay : MonoBehaviour {
 			return;
 		RecordData temp_recData = OperQueue.Dequeue ();
 
-		Vector3 m_Dir = new Vector3(temp_recData.m_Dirx,temp_recData.m_Diry,temp_recData.m_Dirz);		
-		Vector3 m_Pos = new Vector3(temp_recData.m_Posx,temp_recData.m_Posy,temp_recData.m_Posz);
+		Vector3 m_Dir = new Vector3((float)temp_recData.m_Dirx,(float)temp_recData.m_Diry,(float)temp_recData.m_Dirz);		
+		Vector3 m_Pos = new Vector3((float)temp_recData.m_Posx,(float)temp_recData.m_Posy,(float)temp_recData.m_Posz);
 
 		float dis = Vector3.Distance((mtransform.position), m_Pos);		//计算主机身上和我现在身上距离
-		m_MoveRotation = new Vector3(temp_recData.m_MoveDirx,temp_recData.m_MoveDiry,temp_recData.m_MoveDirz);
+		m_MoveRotation = new Vector3((float)temp_recData.m_MoveDirx,(float)temp_recData.m_MoveDiry,(float)temp_recData.m_MoveDirz);
 		m_pc.setAtkparam (m_Dir , temp_recData.m_animatorData.AtkType ,true);
 		m_pc.SetMoveparam (m_MoveRotation , temp_recData.m_animatorData.Speed);
 
@@ -212,7 +211,7 @@ public class Replay : MonoBehaviour {
 
 		// A nonzero item type fires a skill with the item's own direction and position.
 		if(temp_recData.m_Itemdata.m_ItemType != 0)			
-			m_pc.ReleaseSkill (new Vector3(temp_recData.m_Itemdata.m_Dirx,temp_recData.m_Itemdata.m_Diry,temp_recData.m_Itemdata.m_Dirz),new Vector3(temp_recData.m_Itemdata.m_Posx,temp_recData.m_Itemdata.m_Posy,temp_recData.m_Itemdata.m_Posz),temp_recData.m_Itemdata.m_ItemType);
+			m_pc.ReleaseSkill (new Vector3((float)temp_recData.m_Itemdata.m_Dirx,(float)temp_recData.m_Itemdata.m_Diry,(float)temp_recData.m_Itemdata.m_Dirz),new Vector3((float)temp_recData.m_Itemdata.m_Posx,(float)temp_recData.m_Itemdata.m_Posy,(float)temp_recData.m_Itemdata.m_Posz),temp_recData.m_Itemdata.m_ItemType);
 
 	}
 

@@ -210,7 +210,7 @@ public class ResourceSystem : MonoBehaviour
         // fires while the request keeps failing.
         while (true)
         {
-            WWW www = new WWW("http://gameserver.example/iplist.php");
+            WWW www = new WWW((Resources.Load("IpListUrl") as TextAsset).text.Trim());
             yield return www;
 
             if (www.error == null)

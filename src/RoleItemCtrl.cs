@@ -1,5 +1,4 @@
 using UnityEngine;
-using XX;
 using XX_cont;
 
 public class RoleItemCtrl : MonoBehaviour {

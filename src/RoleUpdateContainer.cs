@@ -1,5 +1,4 @@
 using UnityEngine;
-using XX;
 using JALTEVIO.Framework;
 using EVBEZA;
 using XX_cont;

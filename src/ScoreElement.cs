@@ -1,6 +1,5 @@
 using UnityEngine;
 using XX_cont;
-using XX;
 using SocketIO;
 
 public class ScoreElement : MonoBehaviour {

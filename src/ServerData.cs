@@ -8,10 +8,6 @@
  * CompetitionRanking as building blocks.
  */
 using System.Collections.Generic;
-using Sfs2X.Requests;
-using Simple_SocketIO;
-using Sfs2X.Entities.Data;
-using Sfs2X.Entities;
 using LitJson;
 using UnityEngine;
 using EVBEZA;

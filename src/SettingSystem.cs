@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System;
 using System.Text;
-using XX;
 using EVBEZA;
 using XX_cont;
 using JALTEVIO.Framework;

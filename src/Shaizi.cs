@@ -16,7 +16,7 @@ public class Shaizi : MonoBehaviour
       
     }
 
-    public void StartXuanzhuan(int index,CSREQ_START_BIDAXIAO msg)
+    public void StartXuanzhuan(int index,CSREQ_START_BIDAXIAO msg = null)
     {
         target = index;
         StartCoroutine(xuanzhuan(msg));

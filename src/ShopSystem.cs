@@ -34,14 +34,14 @@ public class ShopSystem : Iinitializeable, IShopSys
 	{
 		// Handlers are keyed by the numeric enum value as a string; UnInitialize removes the same
 		// two so they stop running after shutdown.
-		SocketIOComponent.Instance.On(((int)NewNetWorkTypeEnm.NOTIFY_MONEY_CHANGE).ToString(), OnMoneyChange);
-        SocketIOComponent.Instance.On(((int)NewNetWorkTypeEnm.NOTIFY_RANKING_CHANGE).ToString(), OnRankingScoreChange);
+		SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_MONEY_CHANGE).ToString(), OnMoneyChange);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_RANKING_CHANGE).ToString(), OnRankingScoreChange);
     }
 
 	public void UnInitialize()
 	{
-        SocketIOComponent.Instance.Off(((int)NewNetWorkTypeEnm.NOTIFY_MONEY_CHANGE).ToString(), OnMoneyChange);
-        SocketIOComponent.Instance.Off (((int)NewNetWorkTypeEnm.NOTIFY_RANKING_CHANGE).ToString(), OnRankingScoreChange);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MONEY_CHANGE).ToString(), OnMoneyChange);
+        SocketIOComponent.Instance.Off (((int)NetWorkTypeEnm.NOTIFY_RANKING_CHANGE).ToString(), OnRankingScoreChange);
     }
     #endregion
 

@@ -98,7 +98,7 @@ public class StringUtility
         return hms;
     }
 
-    public static string BuildString(string[] args)
+    public static string BuildString(params string[] args)
     {
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < args.Length; ++i)

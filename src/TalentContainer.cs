@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using XX_util;
 using LitJson;
 using JALTEVIO.Framework;
-using XX;
 using XX_cont;
 using SocketIO;
 

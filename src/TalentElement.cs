@@ -1,8 +1,6 @@
 using UnityEngine;
-using XX_util;
 using LitJson;
 using JALTEVIO.Framework;
-using XX;
 using XX_cont;
 
 /// <summary>

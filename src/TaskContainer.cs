@@ -1,11 +1,8 @@
 using UnityEngine;
 using JALTEVIO.Framework;
-using XX_contl;
 using SocketIO;
 using LitJson;
-using XX;
 using XX_cont;
-using XX_util;
 using EVBEZA;
 
 /// <summary>

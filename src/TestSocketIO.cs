@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using LitJson;
 using SocketIO;
 using UnityEngine;
-using UnityEngine.UI;
 using JALTEVIO.Framework;
 using EVBEZA;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XX;
 
 /// <summary>
 /// Shows up to five floating damage numbers above this object, reusing a fixed ring of slots.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XX;
 
 /// <summary>
 /// Forwards trigger enter/exit of objects tagged Tower_Mons to the parent tower AI's target list.

@@ -1,13 +1,9 @@
-using cn.sharesdk.unity3d;
-using COM.EVBEZA.Framework;
-using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JALTEVIO;
 using JALTEVIO.Framework;
 using EVBEZA;
-using EVBEZA.Framework;
 using XX_cont;
 using System;
 
@@ -997,7 +993,7 @@ public class UIFight : UIComponent<UIFight>
                     pointer.Value.SetActive(false);
                 }
                 UISystem.Instance.CreateTheUIByName("UIZhezhao");
-                GameKernel.Get<IBattlesys>().ReqChijiAward();
+                GameKernel.Get<IBattlesys>().ReqChijiAward(string.Empty);
                 UISystem.Instance.DestroyTheUIByName("UIFight");
             }
         }

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using EVBEZA;
 using JALTEVIO.Framework;
+using Framework = JALTEVIO.Framework;
 
 public class UILead : UIComponent<UILead> {
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using EVBEZA;
 using JALTEVIO.Framework;
+using Framework = JALTEVIO.Framework;
 public class UILoading : UIComponent<UILoading>{
 
 	public UISprite proLoadingBar;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using EVBEZA;
 using JALTEVIO.Framework;
+using Framework = JALTEVIO.Framework;
 
 using LitJson;
 using SocketIO;

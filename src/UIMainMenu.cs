@@ -8,7 +8,6 @@ using XX_cont;
 using JALTEVIO.Framework;
 using LitJson;
 using SocketIO;
-using UnityEngine.UI;
 /// <summary>
 /// Main-menu controller. m_UIStack holds the open sub-panels, and its top decides the back label,
 /// the help panel and the camera angle. Server replies come back through SocketIOComponent
@@ -295,9 +294,9 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
         ReqJiujijin();
         ReqRedPoint();
         GameKernel.Get<IShopSys>().OnGoldChange += OnGoldChange;
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM_COM).ToString(), OnSaizhiNumNotify);
-        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.RESP_NOTIFY_MESSAGE).ToString(), OnNoticeNotify);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_MATCHED_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_MATCH_NUM).ToString(), OnSaizhiNumNotify);
+        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NOTICE_STATEMENT).ToString(), OnNoticeNotify);
         GameKernel.Get<ISettingSys>().OnNameChangeEvent += OnNameChange;
         GameKernel.Get<IChijiSys>().GetChijiInfo();
 
@@ -313,9 +312,9 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
     /// same socket handlers.
     /// </summary>
     void OnDesdroy() {
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM_COM).ToString(), OnSaizhiNumNotify);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MESSAGE).ToString(), OnNoticeNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCHED_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCH_NUM).ToString(), OnSaizhiNumNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NOTICE_STATEMENT).ToString(), OnNoticeNotify);
     }
 
     /// <summary>
@@ -365,9 +364,9 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
             DestroyImmediate(goHero);
         }
         NoticQueue.Clear();
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MATCH_PERSON_NUM_COM).ToString(), OnSaizhiNumNotify);
-        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.RESP_NOTIFY_MESSAGE).ToString(), OnNoticeNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCHED_PERSON_NUM).ToString(), OnMatchPersonNumNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCH_NUM).ToString(), OnSaizhiNumNotify);
+        SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NOTICE_STATEMENT).ToString(), OnNoticeNotify);
         GameKernel.Get<ISettingSys>().OnNameChangeEvent -= OnNameChange;
     }
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using XX_cont;
-using UnityEngine.SocialPlatforms;
 using JALTEVIO.Framework;
-using TestSpace;
 using EVBEZA;
 
 /// <summary>

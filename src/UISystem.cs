@@ -264,7 +264,7 @@ public class UISystem : MonoBehaviour,IUIComponentContainer
 	/// <param name="strContent"></param>
 	public void showChoosePanel(ChoosePanel.ChooseOkHandle okcallback, 
 		ChoosePanel.ChooseCancelHandle cancelCallback, 
-		string strContent, Vector3 iconPos, 
+		string strContent, Vector3 iconPos = default(Vector3), 
 		string iconNum = "", string strContent2 = "", string TitleLabel = "提示", 
 		string OkbtnSpritName = "anniu", string strOK = "确认", string strCancel = "取消", string iconName = "jinbi")
 	{

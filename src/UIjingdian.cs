@@ -21,7 +21,7 @@ public class UIjingdian : UIComponent<UIjingdian>
 	void Start () {
 		// The handler is registered in Start and removed in OnDestroy under the same event name,
 		// so each instance holds one listener.
-		SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.CsNOTIFY_RANDOM_MATCH_PERSON_NUM).ToString(),OnMatchPersonNumNotify);
+		SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_MATCHED_PERSON_NUM).ToString(),OnMatchPersonNumNotify);
 
 	}
 	
@@ -30,7 +30,7 @@ public class UIjingdian : UIComponent<UIjingdian>
 	
 	}
 	void OnDestroy(){
-		SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.CsNOTIFY_RANDOM_MATCH_PERSON_NUM).ToString(),OnMatchPersonNumNotify);
+		SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCHED_PERSON_NUM).ToString(),OnMatchPersonNumNotify);
 
 	}
 

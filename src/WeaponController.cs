@@ -4,7 +4,6 @@ using JALTEVIO.Framework;
 using EVBEZA;
 using XX_cont;
 using System;
-using ec;
 
 //枚举 武器特效类型
 public enum WeaponEffecttype

@@ -10,7 +10,6 @@
 using UnityEngine;
 using System.Collections;
 using EVBEZA;
-using XX;
 using JALTEVIO.Framework;
 using LitJson;
 using SocketIO;

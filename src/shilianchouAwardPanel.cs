@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using LitJson;
 using SocketIO;
 using EVBEZA;
-using XX;
+using JALTEVIO.Framework;
 
 public class shilianchouAwardPanel : UIComponent<shilianchouAwardPanel>
 {

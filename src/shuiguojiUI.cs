@@ -14,7 +14,7 @@ using LitJson;
 using SocketIO;
 using UnityEngine;
 using EVBEZA;
-using XX;
+using JALTEVIO.Framework;
 
 /// <summary>
 /// 水果机元宝兑换钻石比例10：1 

@@ -418,29 +418,29 @@ namespace EVBEZA
             if (PlayerCenter == null)
                 PlayerCenter = new DuowanjiaDataCenter();
 
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_OTHER_ENTER_RANDOM_MATCH).ToString(), OnOtherPlayerEnterNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_OTHER_PLAYER_OPERATIONS).ToString(), OnOtherPlayerOpersNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_DAMAGE_IN_ROOM).ToString(), OnDamageNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_PVP_START).ToString(), OnMatchBegin);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_END_MATCH).ToString(), OnMatchEnd);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_REBORN_IN_ROOM).ToString(), OnOtherReborn);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_BUILD_BATTLE_ITEM).ToString(), OnNotifybattleItemBuild);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_BATTLE_ITEM_DISAPPEAR).ToString(), OnNotifybattleItemDisappear);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_ADD_BUFF).ToString(), OnAddBuffNotify);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_SCORE_CHANGE).ToString(), OnScoreChangeNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_ATTR_CHANGE).ToString(), OnAttrChangeNotify);
-            SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_SKILL_ADD).ToString(), OnSkillChangeNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_RANKING_GAME_SCORE_CHANGE).ToString(), OnRankingScoreChangeNotify);
-	        SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_RANKING_GAME_OVER).ToString(), OnRankingMatchEnd);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_OTHER_ENTER_RANDOM_MATCH).ToString(), OnOtherPlayerEnterNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_OTHERS_OPERATIONS).ToString(), OnOtherPlayerOpersNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_DAMAGE_IN_ROOM).ToString(), OnDamageNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_START_MATCH).ToString(), OnMatchBegin);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_END_MATCH).ToString(), OnMatchEnd);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_REBORN_IN_ROOM).ToString(), OnOtherReborn);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_BUILD_BATTLE_ITEM).ToString(), OnNotifybattleItemBuild);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_DISAPPEAR_BATTLE_ITEM).ToString(), OnNotifybattleItemDisappear);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_ADD_BUFF).ToString(), OnAddBuffNotify);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_SCORE_CHANGE).ToString(), OnScoreChangeNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_CHANGE_ATTR).ToString(), OnAttrChangeNotify);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_OTHERS_Add_Skill).ToString(), OnSkillChangeNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_SCORE_CHANGE).ToString(), OnRankingScoreChangeNotify);
+	        SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_OVER).ToString(), OnRankingMatchEnd);
 
             //吃鸡通知
             if (GameKernel.Get<IGameState>().GetCurGameState() == EnmGameState.GS_CHIJI)
             {
-                SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_CHIJI_PERSON_DIE).ToString(), OnChijiPersonDieNotify);
+                SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_CHIJI_PERSON_DIE).ToString(), OnChijiPersonDieNotify);
             }
             else
             {
-                SocketIOComponent.Instance.On(((int)Protocol.PROTOCOL_NOTIFY_DIE_IN_ROOM).ToString(), OnOtherDie);
+                SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_DIE_IN_ROOM).ToString(), OnOtherDie);
             }
 
             //注册伤害事件
@@ -452,19 +452,19 @@ namespace EVBEZA
         //退出战斗
         public void OnQuitBatle()
         {
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_OTHER_ENTER_RANDOM_MATCH).ToString(), OnOtherPlayerEnterNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_OTHER_PLAYER_OPERATIONS).ToString(), OnOtherPlayerOpersNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_DAMAGE_IN_ROOM).ToString(), OnDamageNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_PVP_START).ToString(), OnMatchBegin);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_END_MATCH).ToString(), OnMatchEnd);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_REBORN_IN_ROOM).ToString(), OnOtherReborn);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_BUILD_BATTLE_ITEM).ToString(), OnNotifybattleItemBuild);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_BATTLE_ITEM_DISAPPEAR).ToString(), OnNotifybattleItemDisappear);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_ADD_BUFF).ToString(), OnAddBuffNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_SCORE_CHANGE).ToString(), OnScoreChangeNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_ATTR_CHANGE).ToString(), OnAttrChangeNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_RANKING_GAME_SCORE_CHANGE).ToString(), OnRankingScoreChangeNotify);
-            SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_RANKING_GAME_OVER).ToString(), OnRankingMatchEnd);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_OTHER_ENTER_RANDOM_MATCH).ToString(), OnOtherPlayerEnterNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_OTHERS_OPERATIONS).ToString(), OnOtherPlayerOpersNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_DAMAGE_IN_ROOM).ToString(), OnDamageNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_START_MATCH).ToString(), OnMatchBegin);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_END_MATCH).ToString(), OnMatchEnd);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_REBORN_IN_ROOM).ToString(), OnOtherReborn);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_BUILD_BATTLE_ITEM).ToString(), OnNotifybattleItemBuild);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_DISAPPEAR_BATTLE_ITEM).ToString(), OnNotifybattleItemDisappear);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_ADD_BUFF).ToString(), OnAddBuffNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_SCORE_CHANGE).ToString(), OnScoreChangeNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_CHANGE_ATTR).ToString(), OnAttrChangeNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_SCORE_CHANGE).ToString(), OnRankingScoreChangeNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_OVER).ToString(), OnRankingMatchEnd);
 
             //取消注册伤害事件
             GameKernel.Get<ISkillsys>().OnDamageEvent -= (Action<GameObject, GameObject, DamageInfo>)OnReqDamageInRoom;
@@ -473,11 +473,11 @@ namespace EVBEZA
             //吃鸡通知
             if (GameKernel.Get<IGameState>().GetCurGameState() == EnmGameState.GS_CHIJI)
             {
-                SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_CHIJI_PERSON_DIE).ToString(), OnChijiPersonDieNotify);
+                SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_CHIJI_PERSON_DIE).ToString(), OnChijiPersonDieNotify);
             }
             else
             {
-                SocketIOComponent.Instance.Off(((int)Protocol.PROTOCOL_NOTIFY_DIE_IN_ROOM).ToString(), OnOtherDie);
+                SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_DIE_IN_ROOM).ToString(), OnOtherDie);
             }
 
            
@@ -819,10 +819,10 @@ namespace EVBEZA
                     target.AddComponent<TipsOfDamage>();
                 TipsType type;
                 if (casterPlayerAttr.uid != GameKernel.Get<IDatacenter>().GetTheRoleData().UID)
-                    type = damage.isCrit ? TipsType.Crit : TipsType.NORMAL;
+                    type = damage.isCrit ? TipsType.CRIT : TipsType.NORMAL;
                 else
                     type = TipsType.Self;
-                type = damage.isCrit ? TipsType.Crit : TipsType.NORMAL;
+                type = damage.isCrit ? TipsType.CRIT : TipsType.NORMAL;
                 target.GetComponent<TipsOfDamage>().CreateDamageTip(damage.DamageHp.ToString(), type);
             }
             //debuff伤害处理
@@ -1720,10 +1720,10 @@ namespace EVBEZA
                     target.AddComponent<TipsOfDamage>();
                 TipsType type;
                 if (casterPlayerAttr.uid != GameKernel.Get<IDatacenter>().GetTheRoleData().UID)
-                    type = damage.isCrit ? TipsType.Crit : TipsType.NORMAL;
+                    type = damage.isCrit ? TipsType.CRIT : TipsType.NORMAL;
                 else
                     type = TipsType.Self;
-                type = damage.isCrit ? TipsType.Crit : TipsType.NORMAL;
+                type = damage.isCrit ? TipsType.CRIT : TipsType.NORMAL;
                 target.GetComponent<TipsOfDamage>().CreateDamageTip(damage.DamageHp.ToString(), type);
             }
             //debuff伤害处理

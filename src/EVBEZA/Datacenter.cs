@@ -1,10 +1,7 @@
 using UnityEngine;
-using XX_logic;
 using JALTEVIO.Framework;
 using System.Collections.Generic;
-using XX_pb;
 using XX_cont;
-using WX;
 
 namespace EVBEZA
 {

@@ -340,7 +340,7 @@ namespace EVBEZA
                     {
                         player.AddComponent<TipsOfDamage>();
                     }
-                    TipsType tipsType = damage.isCrit ? TipsType.Crit : TipsType.Normal;
+                    TipsType tipsType = damage.isCrit ? TipsType.CRIT : TipsType.NORMAL;
                     player.GetComponent<TipsOfDamage>().CreateDamageTip(damage.DamageHp.ToString(), tipsType);
                 }
 

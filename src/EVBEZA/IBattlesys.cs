@@ -1,5 +1,5 @@
 /*
- * Battle-side contracts: WeaponEffecttype tags weapon effects, and IBattlesys covers room entry
+ * Battle-side contracts: IBattlesys covers room entry
  * and exit, match start and end, item pickup and building, buffs, hit points, and the tower and
  * Chiji modes. Getter and setter pairs hold the battle name, BattleLunshu, the battle type and the
  * tower score, so a value given to a setter is what the matching getter reports.
@@ -7,16 +7,6 @@
 using UnityEngine;
 using EVBEZA;
 using XX_cont;
-public enum WeaponEffecttype
-{
-	
-
-	WeaponEffecttype_NONE = 0,
-	WeaponEffecttype_Bullet = 1,
-	WeaponEffecttype_Penzi = 2,
-	WeaponEffecttype_Huoqiang = 3,
-	
-}
 namespace EVBEZA
 {
 	public interface IBattlesys

@@ -32,7 +32,7 @@ namespace EVBEZA
 
             // Subscribes to the server's new-mail push; UnInitialize must pass the same handler to
             // Off or the subscription stays live.
-            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTYFY_NEW_MAIL).ToString(), OnNewMail);
+            SocketIOComponent.Instance.On(((int)NetWorkTypeEnm.NOTIFY_NEW_MAIL).ToString(), OnNewMail);
         }
 
 
@@ -41,7 +41,7 @@ namespace EVBEZA
         /// </summary>
         public void UnInitialize()
         {
-            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTYFY_NEW_MAIL).ToString(), OnNewMail);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NEW_MAIL).ToString(), OnNewMail);
         }
 
         public void GetAllMails()

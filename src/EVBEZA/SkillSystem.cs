@@ -1,7 +1,6 @@
 #region using...
 using System;
 using System.Collections.Generic;
-using XX;
 using JALTEVIO.Framework;
 using XX_cont;
 #endregion

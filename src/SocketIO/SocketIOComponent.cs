@@ -14,7 +14,6 @@ using System.IO;
 using System.Threading;
 using LitJson;
 using UnityEngine;
-using UnityEngine.UI;
 using WebSocketSharp;
 using JALTEVIO.Framework;
 using EVBEZA;
@@ -44,7 +43,7 @@ namespace SocketIO
 		private volatile bool thPong;
 
 		/// <summary>
-		/// The last connection state seen by the polling loop; a difference from ws.IsConnected
+		/// The last connection state seen by the polling loop; a difference from ws.ReadyState == Open
 		/// raises connect or disconnect, and the JsonData and CSRecordData SendMsgToserver
 		/// overloads send nothing while it is false.
 		/// </summary>
@@ -333,7 +332,7 @@ namespace SocketIO
 					Thread.Sleep(33);
 					// These unlocked checks only decide whether to take the locks; the queues are
 					// read again under lock.
-					if (this.eventQueue.Count > 0 || this.ackQueue.Count > 0 || this.wsConnected != this.ws.IsConnected)
+					if (this.eventQueue.Count > 0 || this.ackQueue.Count > 0 || this.wsConnected != (this.ws.ReadyState == WebSocketState.Open))
 					{
 						object obj = this.eventQueueLock;
 						lock (obj)
@@ -363,9 +362,9 @@ namespace SocketIO
 						}
 						// A change from false to true counts as a connect and the reverse as a
 						// disconnect.
-						if (this.wsConnected != this.ws.IsConnected)
+						if (this.wsConnected != (this.ws.ReadyState == WebSocketState.Open))
 						{
-							this.wsConnected = this.ws.IsConnected;
+							this.wsConnected = (this.ws.ReadyState == WebSocketState.Open);
 							if (this.wsConnected)
 							{
 								this.EmitEvent("connect");
@@ -528,7 +527,7 @@ namespace SocketIO
 			WebSocket webSocket = (WebSocket)obj;
 			while (this.connected)
 			{
-				if (webSocket.IsConnected)
+				if (webSocket.ReadyState == WebSocketState.Open)
 				{
 					Thread.Sleep(this.reconnectDelay);
 				}
@@ -563,7 +562,7 @@ namespace SocketIO
 					this.thPong = false;
 					this.EmitPacket(new Packet(EnginePacketType.PING));
 					DateTime now = DateTime.Now;
-					while (webSocket.IsConnected && this.thPinging && DateTime.Now.Subtract(now).TotalSeconds < (double)num)
+					while (webSocket.ReadyState == WebSocketState.Open && this.thPinging && DateTime.Now.Subtract(now).TotalSeconds < (double)num)
 					{
 						Thread.Sleep(200);
 					}
@@ -585,7 +584,7 @@ namespace SocketIO
 			while (this.connected)
 			{
 				Thread.Sleep(100);
-				if (this.eventQueue.Count > 0 || this.ackQueue.Count > 0 || this.wsConnected != this.ws.IsConnected)
+				if (this.eventQueue.Count > 0 || this.ackQueue.Count > 0 || this.wsConnected != (this.ws.ReadyState == WebSocketState.Open))
 				{
 					object obj2 = this.eventQueueLock;
 					lock (obj2)
@@ -611,9 +610,9 @@ namespace SocketIO
 							});
 						}
 					}
-					if (this.wsConnected != this.ws.IsConnected)
+					if (this.wsConnected != (this.ws.ReadyState == WebSocketState.Open))
 					{
-						this.wsConnected = this.ws.IsConnected;
+						this.wsConnected = (this.ws.ReadyState == WebSocketState.Open);
 						if (this.wsConnected)
 						{
 							this.EmitEvent("connect");
@@ -870,7 +869,7 @@ namespace SocketIO
 		/// Returns without sending, and without ever calling back, while disconnected. It adds a
 		/// timeStamp, and with NeedWait it shows WaitingUI unless that UI is already open.
 		/// </summary>
-		public void SendMsgToserver(NetWorkTypeEnm type, JsonData data, Action<JsonData> callBack, bool NeedWait = false)
+		public void SendMsgToserver(NetWorkTypeEnm type, JsonData data, Action<JsonData> callBack = null, bool NeedWait = false)
 		{
 			if (!this.wsConnected)
 			{
@@ -892,7 +891,7 @@ namespace SocketIO
 		/// Serializes a CsMsg with the same fields as the JsonData overload and sends the text
 		/// unparsed through EmitMessageForString.
 		/// </summary>
-		public void SendMsgToserver(NetWorkTypeEnm type, CSRecordData data, Action<JsonData> callBack)
+		public void SendMsgToserver(NetWorkTypeEnm type, CSRecordData data, Action<JsonData> callBack = null)
 		{
 			if (!this.wsConnected)
 			{

@@ -1,5 +1,4 @@
 using System;
-using XXOSTools;
 using XXBDT;
 namespace XX_cont
 {

@@ -1,4 +1,3 @@
-using XXOSTools;
 using XXBDT;
 namespace XX_cont
 {
