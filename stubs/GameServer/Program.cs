@@ -78,7 +78,15 @@ namespace GameServer
 				e.Response.Close();
 			};
 			http.AddWebSocketService<Session>("/");
-			http.Start();
+			try
+			{
+				http.Start();
+			}
+			catch (InvalidOperationException e)
+			{
+				Console.Error.WriteLine("cannot listen on 127.0.0.1:" + port + ": " + (e.InnerException ?? e).Message);
+				return 1;
+			}
 			Console.WriteLine("listening 127.0.0.1:" + port);
 			Console.Out.Flush();
 			Thread.Sleep(Timeout.Infinite);

@@ -138,7 +138,19 @@ namespace GameServer
 		{
 			JsonData v = Field(data, key);
 			double d;
-			if (v != null && (v.IsInt || v.IsLong || v.IsDouble || v.IsString) && double.TryParse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+			if (v != null && v.IsInt)
+			{
+				return (int)v;
+			}
+			if (v != null && v.IsLong)
+			{
+				return (long)v;
+			}
+			if (v != null && v.IsDouble)
+			{
+				return (long)(double)v;
+			}
+			if (v != null && v.IsString && double.TryParse((string)v, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
 			{
 				return (long)d;
 			}

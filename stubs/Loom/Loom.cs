@@ -28,8 +28,7 @@ public class Loom : MonoBehaviour
 		ThreadPool.QueueUserWorkItem(_ =>
 		{
 			try { action(); }
-			catch (ThreadAbortException) { }
-			catch (Exception e) { UnityEngine.Debug.LogException(e); }
+			catch (Exception e) when (!(e is ThreadAbortException)) { UnityEngine.Debug.LogException(e); }
 		});
 	}
 

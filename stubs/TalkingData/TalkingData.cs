@@ -10,8 +10,6 @@ public static class TalkingDataGA
 	/// <summary>One line per call, e.g. "OnEvent 刚刚进入游戏 device_model=..."; guarded by its own lock.</summary>
 	public static readonly List<string> Events = new List<string>();
 
-	public static bool Started { get; private set; }
-
 	internal static void Record(string line)
 	{
 		lock (Events) Events.Add(line);
@@ -19,13 +17,11 @@ public static class TalkingDataGA
 
 	public static void OnStart(string appId, string channelId)
 	{
-		Started = true;
 		Record("OnStart " + appId + " " + channelId);
 	}
 
 	public static void OnEnd()
 	{
-		Started = false;
 		Record("OnEnd");
 	}
 
@@ -39,19 +35,17 @@ public static class TalkingDataGA
 
 public class TDGAAccount
 {
-	public string AccountId { get; private set; }
-	public string AccountName { get; private set; }
+	string m_AccountId;
 
 	public static TDGAAccount SetAccount(string accountId)
 	{
 		TalkingDataGA.Record("SetAccount " + accountId);
-		return new TDGAAccount { AccountId = accountId };
+		return new TDGAAccount { m_AccountId = accountId };
 	}
 
 	public void SetAccountName(string accountName)
 	{
-		AccountName = accountName;
-		TalkingDataGA.Record("SetAccountName " + AccountId + " " + accountName);
+		TalkingDataGA.Record("SetAccountName " + m_AccountId + " " + accountName);
 	}
 }
 

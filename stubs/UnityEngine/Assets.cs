@@ -161,7 +161,7 @@ namespace UnityEngine
 		static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
-			if (type == typeof(TextAsset) || path.StartsWith("Bindata/") || name == "MainVersion") return null;
+			if (type == typeof(TextAsset) || path.StartsWith("Bindata/") || path.StartsWith("Prefabs/UI/") || path.StartsWith("Scenes/") || name == "MainVersion") return null;
 			if (type == null || type == typeof(Object))
 			{
 				if (path.StartsWith("Texture")) type = typeof(Texture2D);

@@ -4,6 +4,7 @@
 // One line a node or a component; two spaces of indent a level; '#' starts a comment line.
 //   Name [active=0] [tag=T] [layer=N|LayerName] [pos=x,y,z] [rot=x,y,z] [scale=x,y,z]   a child object
 //   +Type field=value ...                                                                a component of the node above
+//   @Path/Of/View [the object attributes above]     another view file, whole, as a child (its references stay its own)
 // Values, read by the field's (or settable property's) type: numbers, true/false, enum names, "quoted strings",
 // vectors and colors as 1,2,3 (a color also #rrggbb), an object reference as a path from the file's root ('.' is the
 // root; a component-typed field takes that object's component), res:Path for another Resources asset, null,
@@ -55,7 +56,15 @@ namespace UnityEngine
 					continue;
 				}
 				stack.RemoveAll(p => p.Key >= indent);
-				var go = new GameObject(Unquote(tokens[0]));
+				GameObject go;
+				if (text.StartsWith("@"))
+				{
+					if (!File.Exists(Path.Combine(Engine.ResourcesRoot, tokens[0].Substring(1)) + ".prefab")) throw Error(file, n, "no view " + tokens[0]);
+					var view = (GameObject)Resources.Load(tokens[0].Substring(1), typeof(GameObject));
+					go = (GameObject)Engine.Clone(view, null, null);
+					go.name = view.name;
+				}
+				else go = new GameObject(Unquote(tokens[0]));
 				if (stack.Count > 0) { go.transform.m_Parent = stack.Last().Value.transform; go.transform.m_Parent.m_Children.Add(go.transform); }
 				else if (root == null) root = go;
 				else throw Error(file, n, "a view has one root");
