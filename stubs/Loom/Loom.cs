@@ -38,6 +38,12 @@ public class Loom : MonoBehaviour
 		lock (s_Queue) s_Queue.Enqueue(action);
 	}
 
+	/// <summary>Work queued for a host that is gone (the player stopped) is dropped with it.</summary>
+	void OnDestroy()
+	{
+		lock (s_Queue) s_Queue.Clear();
+	}
+
 	/// <summary>Runs the actions queued before this frame, in order; one that throws is reported by the engine
 	/// and the rest run next frame.</summary>
 	void Update()

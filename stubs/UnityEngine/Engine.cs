@@ -44,9 +44,10 @@ namespace UnityEngine
 			return "Resources";
 		}
 
-		/// <summary>Forgets every object, timer and setting held in memory, as a fresh start of the player.</summary>
+		/// <summary>Quits the player (OnApplicationQuit) and forgets every object, timer and setting held in memory, as a fresh start.</summary>
 		public static void Reset()
 		{
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray()) if (!mb.m_Destroyed && mb.m_GameObject.m_Live) Call(mb, "OnApplicationQuit");
 			foreach (GameObject go in s_Roots.ToArray()) DestroyNow(go);
 			s_Roots.Clear(); s_Behaviours.Clear(); s_PendingStart.Clear(); s_PendingDestroy.Clear(); s_TimedDestroy.Clear();
 			s_Coroutines.Clear(); s_Invokes.Clear(); s_Loads.Clear(); s_PendingLevel = null; s_Frame = 0;
