@@ -40,14 +40,16 @@ static class Program
 		double next = 0, waitUntil = 0;
 		while (!Application.quitRequested)
 		{
-			string line;
-			while (clock.Elapsed.TotalSeconds >= waitUntil && commands.TryTake(out line))
+			if (commands.IsCompleted && commands.Count == 0 && clock.Elapsed.TotalSeconds >= waitUntil) break;
+			Engine.Step(Frame, () =>
 			{
-				Console.WriteLine("> " + line);
-				waitUntil = Run(line.Trim(), clock.Elapsed.TotalSeconds);
-			}
-			if (commands.IsCompleted && clock.Elapsed.TotalSeconds >= waitUntil) break;
-			Engine.Step(Frame);
+				string line;
+				while (clock.Elapsed.TotalSeconds >= waitUntil && commands.TryTake(out line))
+				{
+					Console.WriteLine("> " + line);
+					waitUntil = Run(line.Trim(), clock.Elapsed.TotalSeconds);
+				}
+			});
 			next += Frame;
 			double sleep = next - clock.Elapsed.TotalSeconds;
 			if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));

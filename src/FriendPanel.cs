@@ -22,6 +22,9 @@ public class FriendPanel : UIComponent<FriendPanel>
     void Start()
     {
         RefreshFriendUI(GameKernel.Get<IFriendSys>().GetFriendList());
+        // The chat tab starts with no conversation drawn, so a chat push that comes before it opens
+        // (FriendSystem hands it to m_chatUI.OnNewMsg) finds none to draw into.
+        m_chatUI.RefreshChatUI(new List<CsFriendChatInfo>());
     }
 
     /// <summary>

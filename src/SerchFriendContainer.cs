@@ -27,8 +27,8 @@ public class SerchFriendContainer : MonoBehaviour
 
     public void OnSerchFriend(string ID)
     {
-        // Cleared before each search; the add request below is sent only while this is non-null,
-        // and the search callback never sets it.
+        // Cleared before each search and set by a found player; the add request below is sent only
+        // while this is non-null.
         mFriendInfo = null;
 
         JsonData jd = new JsonData();
@@ -41,6 +41,7 @@ public class SerchFriendContainer : MonoBehaviour
             {
                 CsREQ_SERCHFRIEND_BY_ID cs = JsonMapper.ToObject<CsREQ_SERCHFRIEND_BY_ID>(obj["data"].ToJson());
 
+                mFriendInfo = cs.friend_info;
                 m_element.Refresh(cs.friend_info);
                 m_element.gameObject.SetActive(true);
 

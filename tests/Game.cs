@@ -63,18 +63,31 @@ public sealed class Game : IDisposable
 	/// <summary>The active object at PATH (from a root, or its last parts), or null.</summary>
 	public GameObject Find(string path) { return Show.Find(path); }
 
+	/// <summary>A touch (or other input) in the next frame, after its Start calls, as Unity's input comes.</summary>
+	public bool Input(Func<bool> touch)
+	{
+		bool took = false;
+		Engine.Step(Frame, () => took = touch());
+		return took;
+	}
+
 	public void Click(string path)
 	{
 		GameObject go = Find(path);
 		Assert.True(go != null, "no active object at " + path + "\n" + Show.Tree(null));
-		Assert.True(UICamera.Click(go), "nothing took the touch at " + path);
-		Engine.Step(Frame);
+		Assert.True(Input(() => UICamera.Click(go)), "nothing took the touch at " + path);
 	}
 
 	public void Type(string path, string text, bool submit = true)
 	{
-		Assert.True(UICamera.Type(Find(path), text, submit), "no input at " + path);
-		Engine.Step(Frame);
+		GameObject go = Find(path);
+		Assert.True(Input(() => UICamera.Type(go, text, submit)), "no input at " + path);
+	}
+
+	/// <summary>A message from the device to a named object (the host's `send`).</summary>
+	public void Send(string obj, string method, string arg)
+	{
+		Input(() => { GameObject.Find(obj).SendMessage(method, arg); return true; });
 	}
 
 	public string Screen { get { return Show.Tree(null); } }

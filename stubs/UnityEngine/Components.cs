@@ -415,7 +415,7 @@ namespace UnityEngine
 		public bool Warp(Vector3 p) { transform.position = p; m_HasPath = false; return true; }
 		public void Move(Vector3 offset) { transform.position += offset; }
 
-		internal void Tick()
+		internal override void Tick()
 		{
 			if (!m_HasPath || m_Stopped) { velocity = Vector3.zero; return; }
 			Vector3 pos = transform.position, to = m_Destination - pos;
@@ -452,27 +452,76 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object { }
 
-	/// <summary>Keeps its parameters and the state last played or crossfaded; plays no clips and fires no events.</summary>
+	/// <summary>
+	/// Not Unity API: a clip of the controller or Animation that the prefab's view file lists (the state or clip name,
+	/// `when` "Param=value" to enter it when that parameter is set to the value, `length`, the state that follows
+	/// (`next`), and its events as "time:Function[:intArg]"), since no clips play here: the Animator or Animation
+	/// sends each event to its object with SendMessage once that time has passed in the clip, as the engine would.
+	/// </summary>
+	[Serializable]
+	public class ClipEvents
+	{
+		public string state, when, next;
+		public float length = 1f;
+		public string[] events = new string[0];
+
+		internal bool Enters(string param, object value)
+		{
+			int eq = when == null ? -1 : when.IndexOf('=');
+			return eq > 0 && when.Substring(0, eq) == param && Convert.ToString(value is bool ? ((bool)value ? 1 : 0) : value, System.Globalization.CultureInfo.InvariantCulture) == when.Substring(eq + 1);
+		}
+
+		/// <summary>Sends the events due between the clip times `from` (excluded, below 0 for none yet) and `to`.</summary>
+		internal void Fire(GameObject go, float from, float to)
+		{
+			foreach (string e in events)
+			{
+				string[] p = e.Split(':');
+				float t = float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture);
+				if (t > from && t <= to && go.activeInHierarchy) Engine.SendMessage(go, p[1], p.Length > 2 ? (object)int.Parse(p[2]) : null);
+			}
+		}
+	}
+
+	/// <summary>Keeps its parameters and the state last played or crossfaded; plays no clips, but sends the events of the
+	/// clips its view file lists (ClipEvents) and enters a listed state when its parameter is set.</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
-		string m_State = "";
-		float m_StateTime;
+		[SerializeField] internal string m_State = "";
+		[SerializeField] internal ClipEvents[] m_Clips = new ClipEvents[0];
+		float m_StateTime, m_Fired = -1f;
 		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public bool applyRootMotion;
-		public void SetFloat(string n, float v) { m_Params[n] = v; }
-		public void SetFloat(string n, float v, float dampTime, float deltaTime) { m_Params[n] = v; }
+		public void SetFloat(string n, float v) { Set(n, v); }
+		public void SetFloat(string n, float v, float dampTime, float deltaTime) { Set(n, v); }
 		public float GetFloat(string n) { object v; return m_Params.TryGetValue(n, out v) && v is float ? (float)v : 0f; }
-		public void SetInteger(string n, int v) { m_Params[n] = v; }
+		public void SetInteger(string n, int v) { Set(n, v); }
 		public int GetInteger(string n) { object v; return m_Params.TryGetValue(n, out v) && v is int ? (int)v : 0; }
-		public void SetBool(string n, bool v) { m_Params[n] = v; }
+		public void SetBool(string n, bool v) { Set(n, v); }
 		public bool GetBool(string n) { object v; return m_Params.TryGetValue(n, out v) && v is bool && (bool)v; }
-		public void SetTrigger(string n) { m_Params[n] = true; }
+		public void SetTrigger(string n) { Set(n, true); }
 		public void ResetTrigger(string n) { m_Params[n] = false; }
+		void Set(string n, object v)
+		{
+			object old;
+			bool changed = !m_Params.TryGetValue(n, out old) || !Equals(old, v);
+			m_Params[n] = v;
+			foreach (ClipEvents c in m_Clips) if (changed && c.Enters(n, v) && c.state != m_State) { Play(c.state); break; }
+		}
 		public void Play(string state) { Play(state, -1, 0f); }
 		public void Play(string state, int layer) { Play(state, layer, 0f); }
-		public void Play(string state, int layer, float normalizedTime) { m_State = state; m_StateTime = Time.time; }
+		public void Play(string state, int layer, float normalizedTime) { m_State = state; m_StateTime = Time.time; m_Fired = -1f; }
+		internal override void Tick()
+		{
+			ClipEvents c = Array.Find(m_Clips, x => x.state == m_State);
+			if (c == null) return;
+			float t = (Time.time - m_StateTime) * speed;
+			c.Fire(m_GameObject, m_Fired, t);
+			m_Fired = t;
+			if (t >= c.length && !string.IsNullOrEmpty(c.next) && c.state == m_State) Play(c.next);
+		}
 		public void CrossFade(string state, float duration) { Play(state); }
 		public void CrossFade(string state, float duration, int layer) { Play(state); }
 		public void Rebind() { m_Params.Clear(); m_State = ""; }
@@ -503,12 +552,24 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	/// <summary>The legacy Animation: remembers which clip plays; playing takes no time.</summary>
+	/// <summary>The legacy Animation: remembers which clip plays; playing takes no time, but a clip its view file lists
+	/// (ClipEvents) sends its events and stops at its length.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		[SerializeField] internal string m_Clip = "";
+		[SerializeField] internal ClipEvents[] m_Clips = new ClipEvents[0];
 		string m_Playing;
+		float m_Start, m_Fired = -1f;
+		internal override void Tick()
+		{
+			ClipEvents c = Array.Find(m_Clips, x => x.state == m_Playing);
+			if (c == null) return;
+			float t = Time.time - m_Start;
+			c.Fire(m_GameObject, m_Fired, t);
+			m_Fired = t;
+			if (t >= c.length && c.state == m_Playing) m_Playing = null;
+		}
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;
 		public AnimationClip clip { get { return new AnimationClip { name = m_Clip }; } set { m_Clip = value == null ? "" : value.name; } }
@@ -524,7 +585,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing != null; } }
 		public bool IsPlaying(string name) { return m_Playing == name; }
 		public bool Play() { return Play(m_Clip); }
-		public bool Play(string name) { m_Playing = name; this[name].enabled = true; return true; }
+		public bool Play(string name) { m_Playing = name; m_Start = Time.time; m_Fired = -1f; this[name].enabled = true; return true; }
 		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public bool Play(PlayMode mode) { return Play(); }
 		public void CrossFade(string name) { Play(name); }

@@ -53,19 +53,26 @@ namespace UnityEngine
 			s_Coroutines.Clear(); s_Invokes.Clear(); s_Loads.Clear(); s_PendingLevel = null; s_Frame = 0;
 			Log.Clear(); Exceptions.Clear();
 			Time.Reset(); Application.Reset(); Resources.Reset(); Input.Reset(); Physics.Reset();
+			lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
 		}
 
-		/// <summary>Runs one frame of the player loop with the given unscaled delta time.</summary>
-		public static void Step(float dt)
+		/// <summary>Runs one frame of the player loop with the given unscaled delta time; the device's input (touches,
+		/// messages) is handed over once the frame's Start calls have run, as the input pass of Unity's Update.</summary>
+		public static void Step(float dt, Action input = null)
 		{
 			s_Frame++;
 			Time.Advance(dt);
 			RunStarts();
+			if (input != null)
+			{
+				try { input(); }
+				catch (Exception e) { Report(e); }
+			}
 			CallAll("FixedUpdate");
 			Physics.Step();
 			RunStarts();
 			CallAll("Update");
-			foreach (NavMeshAgent a in AllSceneObjects().SelectMany(g => g.m_Components.OfType<NavMeshAgent>()).ToArray())
+			foreach (Behaviour a in AllSceneObjects().SelectMany(g => g.m_Components.OfType<Behaviour>()).Where(b => !(b is MonoBehaviour)).ToArray())
 				if (a.m_Enabled && !a.m_Destroyed && a.m_GameObject.m_Live) a.Tick();
 			RunInvokes();
 			RunCoroutines(false);

@@ -127,6 +127,8 @@ namespace UnityEngine
 			}
 		}
 		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
+		/// <summary>Engine components that run each frame after Update (NavMeshAgent, Animator, Animation).</summary>
+		internal virtual void Tick() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
