@@ -49,7 +49,7 @@ public class shuiguojiUI : MonoBehaviour
 
     public GameObject HelpGo;
 
-    private ShuiguoijiAudio m_audio;
+    public ShuiguoijiAudio m_audio;
 
     public void OnOpenHelpGo()
     {

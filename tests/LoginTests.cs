@@ -12,7 +12,7 @@ public class LoginTests
 	{
 		using (var game = new Game())
 		{
-			game.Until(() => game.Find("UILogin(Clone)/Version") != null, what: "the login screen");
+			game.Until(() => !string.IsNullOrEmpty(game.Label("UILogin(Clone)/Version")), what: "the login screen");
 			Assert.Equal("版本号：[00ff00]1.0.0[-]", game.Label("UILogin(Clone)/Version"));
 			game.Login();
 			var role = JALTEVIO.Framework.GameKernel.Get<EVBEZA.IDatacenter>().GetTheRoleData();

@@ -463,6 +463,7 @@ namespace EVBEZA
             SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_ADD_BUFF).ToString(), OnAddBuffNotify);
             SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_SCORE_CHANGE).ToString(), OnScoreChangeNotify);
             SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_CHANGE_ATTR).ToString(), OnAttrChangeNotify);
+            SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_OTHERS_Add_Skill).ToString(), OnSkillChangeNotify);
             SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_SCORE_CHANGE).ToString(), OnRankingScoreChangeNotify);
             SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_RANKING_GAME_OVER).ToString(), OnRankingMatchEnd);
 

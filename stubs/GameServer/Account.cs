@@ -28,7 +28,7 @@ namespace GameServer
 		public List<Role> roles = new List<Role> { new Role { id = 1, level = 1 } };
 		/// <summary>The default battle items: ids 1 to 11 at level 1, as the client's DefaultBattleItemList.</summary>
 		public List<Item> items = Enumerable.Range(1, 11).Select(i => new Item { id = i, level = 1 }).ToList();
-		public List<RoleTalents> talents = new List<RoleTalents> { new RoleTalents { RoleId = 1, RoleLevel = 1 } };
+		public List<RoleTalents> talents = Lobby.StartTalents();
 		public List<Fashion> fashions = new List<Fashion>();
 		/// <summary>The link the account is logged in on, or null while offline.</summary>
 		public Session Link;

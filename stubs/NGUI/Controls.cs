@@ -234,6 +234,15 @@ public class UIDragScrollView : MonoBehaviour
 	public UIScrollView scrollView;
 }
 
+/// <summary>NGUI's Button Activate: a click sets the target's active state.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() { if (target != null) target.SetActive(state); }
+}
+
 /// <summary>Runs onPress when its object is pressed and onRelease when the touch lifts.</summary>
 public class UIEventTrigger : MonoBehaviour
 {

@@ -274,15 +274,17 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			var all = Engine.AllSceneObjects().SelectMany(g => g.m_Components.OfType<Collider>()).Where(c => c.Active).ToArray();
+			var shapes = all.Select(c => new Shaped(c)).ToArray();
 			var now = new HashSet<long>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					Collider x = all[i], y = all[j];
 					if (!x.m_IsTrigger && !y.m_IsTrigger) continue;
+					if (!shapes[i].bounds.Intersects(shapes[j].bounds)) continue;
 					if (x.m_GameObject == y.m_GameObject || GetIgnoreLayerCollision(x.m_GameObject.layer, y.m_GameObject.layer)) continue;
-					if (!HasBody(x) && !HasBody(y)) continue;
-					if (!Overlap(x, y)) continue;
+					if (!shapes[i].body && !shapes[j].body) continue;
+					if (!Overlap(shapes[i], shapes[j])) continue;
 					long key = Key(x, y);
 					now.Add(key);
 					s_Colliders[key] = new KeyValuePair<Collider, Collider>(x, y);
@@ -314,11 +316,24 @@ namespace UnityEngine
 			if (!Object.IsNull(a) && !Object.IsNull(b) && b.m_GameObject.m_Live) Engine.SendMessage(b.m_GameObject, message, a);
 		}
 
-		internal static bool Overlap(Collider x, Collider y)
+		/// <summary>A collider's world shape and bounds, worked out once a step.</summary>
+		class Shaped
 		{
-			Vector3 a1, b1, a2, b2; float r1, r2; Bounds box1, box2;
-			x.Shape(out a1, out b1, out r1, out box1);
-			y.Shape(out a2, out b2, out r2, out box2);
+			public Vector3 a, b;
+			public float r;
+			public Bounds box, bounds;
+			public bool body;
+			public Shaped(Collider c)
+			{
+				c.Shape(out a, out b, out r, out box);
+				bounds = r < 0 ? box : new Bounds((a + b) * 0.5f, new Vector3(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y), Mathf.Abs(a.z - b.z)) + Vector3.one * 2f * r);
+				body = HasBody(c);
+			}
+		}
+
+		static bool Overlap(Shaped x, Shaped y)
+		{
+			Vector3 a1 = x.a, b1 = x.b, a2 = y.a, b2 = y.b; float r1 = x.r, r2 = y.r; Bounds box1 = x.box, box2 = y.box;
 			if (r1 < 0 && r2 < 0) return box1.Intersects(box2);
 			if (r1 < 0) return SegmentBox(a2, b2, r2, box1);
 			if (r2 < 0) return SegmentBox(a1, b1, r1, box2);
