@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using SocketIO;
 using UnityEngine;
 using Xunit;
@@ -60,6 +63,79 @@ public class LoginTests
 			game.Wait(1f);
 			Assert.NotNull(game.Find("UILogin(Clone)/WxLogin"));
 			Assert.Null(game.Find("UIMainMenu(Clone)"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>J4: a short absence changes nothing; after more than 120 s away the game asks the player to log in
+	/// again and goes back to the login screen.</summary>
+	[Fact]
+	public void ALongAbsenceAsksToLogInAgain()
+	{
+		using (var game = new Game())
+		{
+			game.Login();
+			FieldInfo left = typeof(SocketIOComponent).GetField("LastBackTimestamp", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+			game.Input(() => { Application.SetFocus(false); return true; });
+			game.Input(() => { Application.SetFocus(true); return true; });
+			game.Wait(1f);
+			Assert.Null(game.Find("ChoosePanel(Clone)"));
+
+			game.Input(() => { Application.SetFocus(false); return true; });
+			left.SetValue(SocketIOComponent.Instance, (long)left.GetValue(SocketIOComponent.Instance) - 121);
+			game.Input(() => { Application.SetFocus(true); return true; });
+			game.Until(() => game.Find("ChoosePanel(Clone)") != null, what: "the relogin dialog");
+			Assert.Equal("和服务器断开连接，请重新登陆", game.Label("ChoosePanel(Clone)/Content"));
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => Application.loadedLevelName == "LoginScene" && game.Find("UILogin(Clone)/StartBtn") != null, what: "the login screen");
+			Assert.Null(game.Find("UIMainMenu(Clone)"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>J5: when the server cuts the link the client connects again and sends RECONNECT_TO_SERVER, so the
+	/// account answers the lobby's requests again.</summary>
+	[Fact]
+	public void ACutLinkReconnectsToTheSameAccount()
+	{
+		using (var game = new Game("--verbose"))
+		{
+			game.Login();
+			Assert.Equal("dropped", new WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"));
+			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request 10002 ") && l.EndsWith("errno 0")); }, what: "the reconnect");
+			game.Click("UIMainMenu(Clone)/DownBtn/Mail");
+			game.Until(() => game.Find("UIMainMenu(Clone)/MailContainer/Yes/Grid/MailElement(Clone)") != null, what: "the mail list");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>J16: a tip fades out and goes; the fixed tip and the award panel close from their buttons; the choose
+	/// panel's cancel closes it without running the OK action.</summary>
+	[Fact]
+	public void SharedNoticesShowTheirTextAndClose()
+	{
+		using (var game = new Game())
+		{
+			game.Login();
+			game.Input(() => { UISystem.Instance.showTip("提示一"); return true; });
+			game.Until(() => game.Screen.Contains("\"提示一\""), what: "the tip");
+			game.Until(() => game.Find("Tips(Clone)") == null, what: "the tip to go");
+
+			game.Input(() => { UISystem.Instance.showFixedTip("固定提示"); return true; });
+			Assert.Equal("固定提示", game.Label("FixedTip(Clone)/Content"));
+			game.Click("FixedTip(Clone)/CloseBtn");
+			Assert.Null(game.Find("FixedTip(Clone)"));
+
+			game.Input(() => { UISystem.Instance.showAwardPanel(new List<AwardInfo> { new AwardInfo { m_awardType = 1, m_awardNum = 5 } }); return true; });
+			Assert.Equal("X5", game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num"));
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			Assert.Null(game.Find("AwardPanel(Clone)"));
+
+			game.Input(() => { Input.PressKey(KeyCode.Escape); return true; });
+			game.Until(() => game.Find("ChoosePanel(Clone)") != null, what: "the quit dialog");
+			game.Click("ChoosePanel(Clone)/CancelBtn");
+			Assert.Null(game.Find("ChoosePanel(Clone)"));
+			Assert.False(Application.quitRequested);
 			game.NoErrors();
 		}
 	}

@@ -75,7 +75,7 @@ namespace GameServer
 					foreach (IWebSocketSession s in http.WebSocketServices["/"].Sessions.Sessions) s.Context.WebSocket.Close();
 				}
 				// Response.Close(byte[], bool) of this package sends nothing, so the body is written to the stream.
-				byte[] body = System.Text.Encoding.UTF8.GetBytes(e.Request.Url.AbsolutePath == "/iplist.php" ? "127.0.0.1:" + port : "");
+				byte[] body = System.Text.Encoding.UTF8.GetBytes(e.Request.Url.AbsolutePath == "/iplist.php" ? "127.0.0.1:" + port : e.Request.Url.AbsolutePath == "/drop" ? "dropped" : "");
 				e.Response.StatusCode = body.Length > 0 ? 200 : 404;
 				e.Response.ContentType = "text/plain; charset=utf-8";
 				e.Response.ContentLength64 = body.Length;
