@@ -26,9 +26,9 @@ public class LobbyTests
 		game.Login();
 		game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
 		game.Click("UIshouchong(Clone)/CloseBtn");
-		game.Until(() => game.Find("ZhuanpanPanel(Clone)") != null, what: "the wheel pop-up");
+		game.Until(() => game.Label("ZhuanpanPanel(Clone)/Title") == "免费抽取", what: "the wheel pop-up");
 		game.Click("ZhuanpanPanel(Clone)/CloseBtn");
-		game.Until(() => game.Find("SevenDayPanel(Clone)") != null, what: "the seven-day pop-up");
+		game.Until(() => (game.Label("SevenDayPanel(Clone)/Days/1/AwardItem/Num") ?? "") != "", what: "the seven-day pop-up");
 		game.Click("SevenDayPanel(Clone)/CloseBtn");
 		return game;
 	}
