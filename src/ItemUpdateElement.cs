@@ -1,7 +1,7 @@
 /*
  * One row of the battle item list in UIMainMenu: name, level, icon, this and next level's text and the
- * price, with the unlock button while locked, the upgrade button while a next level exists, and the
- * max mark at the top level. Its buttons pass the row's root object to UIMainMenu.UnlockItem or
+ * price, with the unlock button while locked and the max mark at the top level. The upgrade button stays:
+ * UIMainMenu.UpdateItem itself answers a locked item ("尚未解锁") and one at its top level ("满级"). Its buttons pass the row's root object to UIMainMenu.UnlockItem or
  * UpdateItem, which find the item by that object.
  */
 using UnityEngine;
@@ -27,7 +27,6 @@ public class ItemUpdateElement : MonoBehaviour
         NextLevelLabel.text = info.NextLevelLabel;
         PriceLabel.text = info.Priice.ToString();
         UnlockBtn.SetActive(info.IfLocked == ItemUpdateStatus.ItemUpdateStatus_Lock);
-        UpdateBtn.SetActive(info.IfLocked == ItemUpdateStatus.ItemUpdateStatus_Update);
         MaxGo.SetActive(info.IfLocked == ItemUpdateStatus.ItemUpdateStatus_Max);
         PriceLabel.gameObject.SetActive(info.IfLocked != ItemUpdateStatus.ItemUpdateStatus_Max);
     }

@@ -116,4 +116,139 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>Touches an object found by the test (rows are clones of one template, so all share a name).</summary>
+	internal static void Touch(Game game, GameObject go)
+	{
+		Assert.True(go != null && game.Input(() => UICamera.Click(go)), "no touch at " + (go == null ? "null" : go.name));
+	}
+
+	internal static GameObject Row(Game game, string grid, int row) { return game.Find(grid).transform.GetChild(row).gameObject; }
+
+	/// <summary>The shop offer every 99999 refusal opens: a choice whose OK leads to the ads panel.</summary>
+	internal static void SeeShopOffer(Game game)
+	{
+		game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "金币不足，是否及时充值", what: "the shop offer");
+		game.Click("ChoosePanel(Clone)/CancelBtn");
+	}
+
+	/// <summary>B: roles: selecting a role shows its stats and the buy button; buying it (zuanshi) makes it the
+	/// fighting role; an owned role upgrades for gold; a role the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void RolesBuySelectAndUpgrade()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Roles = Menu + "RoleAbout/RoleContainer/Grid", Status = Menu + "RoleAbout/StatusContainer/";
+			game.Click(Menu + "DownBtn/juese");
+			Assert.Equal("RoleContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			Touch(game, Row(game, Roles, 1));
+			Assert.Equal("胡子大叔", game.Label(Status + "Name"));
+			Assert.Equal("0", game.Label(Status + "Level"));
+			Assert.NotNull(game.Find(Status + "BuyBtn"));
+			Assert.Null(game.Find(Status + "GoFightBtn"));
+
+			game.Click(Status + "BuyBtn");
+			game.Until(() => game.Find("ChoosePanel(Clone)") != null, what: "the buy dialog");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => Role.curRoleInfo == 2, what: "role 2 fighting");
+			Assert.Equal(0u, Role.zuanshi);
+			Assert.Equal(Vector3.one, Row(game, Roles, 1).transform.Find("zhan").localScale);
+			Assert.Equal(Vector3.zero, Row(game, Roles, 0).transform.Find("zhan").localScale);
+
+			game.Click(Status + "UpdateBtn");
+			Assert.Equal("1000", game.Label(Menu + "RoleAbout/RoleUpdateContainer/GoldNeed"));
+			game.Click(Menu + "RoleAbout/RoleUpdateContainer/UpdateBtn");
+			game.Until(() => game.Find(Menu + "RoleAbout/RoleUpdateContainer/Shengjichenggong") != null, what: "the level-up");
+			Assert.Equal("2", game.Label(Status + "Level"));
+			Assert.Equal(2000u, Role.gold);
+
+			Touch(game, Row(game, Roles, 0));
+			game.Click(Status + "GoFightBtn");
+			game.Until(() => Role.curRoleInfo == 1, what: "role 1 fighting again");
+			Touch(game, Row(game, Roles, 2));
+			game.Click(Status + "BuyBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			SeeShopOffer(game);
+			Assert.False(Role.mRoleInfoList.Contains(3));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C: talents: the list shows the role's talents, a locked one is unlocked for gold and swapped
+	/// into an equipped slot of its kind; one the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void TalentsUnlockAndSwap()
+	{
+		using (var game = Enter())
+		{
+			const string Talents = Menu + "RoleAbout/TalentContainer/";
+			game.Click(Menu + "DownBtn/juese");
+			game.Click(Menu + "RoleAbout/RoleContainer/TalentContainer/TalentBtn");
+			game.Until(() => game.Find(Talents + "AllTalent/Grid/B28") != null, what: "the talent list");
+			Assert.Equal("冰霜喷射", game.Label(Talents + "SkillName"));
+			Assert.Equal("专属", game.Label(Talents + "SkillType"));
+
+			game.Click(Talents + "AllTalent/Grid/B28");
+			Assert.Equal("磁力", game.Label(Talents + "SkillName"));
+			Assert.Equal("通用", game.Label(Talents + "SkillType"));
+			game.Click(Talents + "Unlock");
+			See(game, "解锁成功");
+			Assert.Equal(800u, Role.gold);
+			game.Click(Talents + "AllTalent/Grid/A28");
+			game.Click(Talents + "EquipBtn");
+			GameObject old = game.Find(Talents + "Equiptalent/Grid/tongyong1").transform.GetChild(0).gameObject;
+			Assert.True(old.GetComponent<TalentElement>().GoTihuan.activeSelf);
+			Assert.Equal(9, old.GetComponent<TalentElement>().m_info.SkillID);
+			Touch(game, old);
+			game.Until(() => game.Find(Talents + "AllTalent/Grid/A29") != null, what: "the swap");
+			Assert.Equal(8, game.Find(Talents + "Equiptalent/Grid/tongyong1").transform.GetChild(0).GetComponent<TalentElement>().m_info.SkillID);
+
+			game.Click(Talents + "AllTalent/Grid/B019");
+			game.Click(Talents + "Unlock");
+			SeeShopOffer(game);
+			Assert.NotNull(game.Find(Talents + "AllTalent/Grid/B019"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>D: battle items: the list, an upgrade, an unlock; an item not unlocked and one at its top level are
+	/// answered on the spot, without a request.</summary>
+	[Fact]
+	public void BattleItemsUnlockUpgradeAndRefusals()
+	{
+		using (var game = Enter())
+		{
+			const string Items = Menu + "ItemContainer/Grid";
+			game.Click(Menu + "DownBtn/Item");
+			Assert.Equal(9, game.Find(Items).transform.childCount);
+			Transform first = Row(game, Items, 0).transform, last = Row(game, Items, 8).transform;
+			Assert.Equal("疾风药剂", first.Find("Name").GetComponent<UILabel>().text);
+			Assert.Equal("Lv.1", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal("500", first.Find("Price").GetComponent<UILabel>().text);
+			Assert.Equal("急速药剂", last.Find("Name").GetComponent<UILabel>().text);
+			Assert.True(last.Find("UnlockBtn").gameObject.activeSelf);
+
+			ClickRow(game, Items, 8, "UpdateBtn");
+			See(game, "尚未解锁");
+			ClickRow(game, Items, 8, "UnlockBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "解锁成功");
+			Assert.Equal(700u, Role.gold);
+			Assert.False(last.Find("UnlockBtn").gameObject.activeSelf);
+			Assert.Equal("600", last.Find("Price").GetComponent<UILabel>().text);
+
+			ClickRow(game, Items, 0, "UpdateBtn");
+			See(game, "升级成功");
+			Assert.Equal("Lv.2", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal(200u, Role.gold);
+			ClickRow(game, Items, 0, "UpdateBtn");
+			SeeShopOffer(game);
+			Role.mBattleItemList[1] = 3;
+			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level tip");
+			game.NoErrors();
+		}
+	}
 }
