@@ -22,7 +22,7 @@ public class LobbyTests
 	/// <summary>Logs in and closes the activity pop-ups the first lobby entry queues.</summary>
 	internal static Game Enter(string serverArgs = "")
 	{
-		var game = new Game(serverArgs);
+		var game = new Game(serverArgs + " --verbose");
 		game.Login();
 		game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
 		game.Click("UIshouchong(Clone)/CloseBtn");
@@ -248,6 +248,55 @@ public class LobbyTests
 			Role.mBattleItemList[1] = 3;
 			ClickRow(game, Items, 0, "UpdateBtn");
 			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level tip");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: matches: the classic room list with its rule and prize table, a match started from a room (the
+	/// wait panel and its count), quitting it; quick play; a room the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void MatchRoomsWaitAndQuit()
+	{
+		using (var game = Enter())
+		{
+			const string Rooms = Menu + "MatchContainer/RoomPanel/RoomGrid/", Wait = Menu + "WaitPanel/";
+			game.Click(Menu + "RoomContainer/jingdianmoshi");
+			game.Until(() => game.Find(Rooms + "2") != null, what: "the room list");
+			Assert.Equal("MatchContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			Assert.Equal("初级场", game.Label(Rooms + "1/Desc"));
+			Assert.Equal("100", game.Label(Rooms + "1/Price"));
+			game.Click(Menu + "LeftUp/HelpBtn");
+			Assert.Equal("10人混战，按积分排名领取奖励", game.Label(Menu + "MatchContainer/RoomHelp/BG/DescLabel"));
+			game.Click(Menu + "MatchContainer/RoomHelp/Close");
+			game.Click(Rooms + "1/AwardBtn");
+			Transform awards = game.Find(Menu + "MatchContainer/RoomAward/Grid").transform;
+			Assert.Equal(20, awards.childCount);
+			Assert.Equal("1", awards.GetChild(0).Find("Ranking").GetComponent<UILabel>().text);
+			Assert.Equal("X200", awards.GetChild(0).Find("Grid").GetChild(0).Find("Num").GetComponent<UILabel>().text);
+			game.Click(Menu + "MatchContainer/RoomAward/Close");
+
+			game.Click(Rooms + "0/ReturnBtn");
+			game.Until(() => game.Find(Wait + "MatchName") != null, what: "the wait panel");
+			Assert.Equal("新手场", game.Label(Wait + "MatchName"));
+			Assert.Equal("1", game.Label(Wait + "PersonNum"));
+			Assert.Equal(GAMETYPE.GAMETYPE_ENM_CLASSIC, GameKernel.Get<IBattlesys>().GetBattleType());
+			game.Click(Wait + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => game.Find(Menu + "WaitPanel") == null, what: "the wait panel to close");
+			Assert.Equal("0", UIMainMenu.Instance.WaitPanel.transform.Find("PersonNum").GetComponent<UILabel>().text);
+
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "RoomContainer/QuickPlay");
+			game.Until(() => game.Label(Wait + "MatchName") == "新手场", what: "quick play's wait panel");
+			game.Click(Wait + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => game.Find(Menu + "WaitPanel") == null, what: "the wait panel to close");
+
+			game.Click(Menu + "RoomContainer/jinbichang");
+			game.Until(() => game.Label(Rooms + "2/Price") == "5000", what: "the coin rooms");
+			game.Click(Rooms + "2/ReturnBtn");
+			SeeShopOffer(game);
+			Assert.Null(game.Find(Menu + "WaitPanel"));
 			game.NoErrors();
 		}
 	}

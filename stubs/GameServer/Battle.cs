@@ -183,7 +183,8 @@ namespace GameServer
 		static Reply Enter(Session session, JsonData data)
 		{
 			Account me = Me(session);
-			int type = Server.Int(data, "game_type"), sub = Server.Int(data, "game_sub_type");
+			// The old classic screen (UIjingdian) names no room: the first classic room.
+			int type = Server.Field(data, "game_type") == null ? 1 : Server.Int(data, "game_type"), sub = Server.Field(data, "game_sub_type") == null ? 1 : Server.Int(data, "game_sub_type");
 			var ask = new JsonData();
 			ask["gameType"] = type;
 			JsonData rooms = Server.Handlers[Codes.REQ_ROOM_INFO](session, ask).data["room_info_List"];
@@ -196,6 +197,7 @@ namespace GameServer
 			if (!s_Waiting.TryGetValue(key, out queue)) s_Waiting[key] = queue = new List<Account>();
 			if (queue.Contains(me)) throw new Refusal(5, "already waiting");
 			queue.Add(me);
+			Lobby.MatchCounts(queue, type, sub);
 			if (queue.Count == 1)
 			{
 				Server.After(2, () =>

@@ -14,7 +14,7 @@ namespace GameServer
 {
 	public static partial class Codes
 	{
-		public const int REQ_QUIT_RANDOM_MATCH = 10014, REQ_RECONECT_ROOM = 10036, REQ_ROOM_INFO = 10050;
+		public const int REQ_QUIT_RANDOM_MATCH = 10014, NOTIFY_MATCHED_PERSON_NUM = 10015, REQ_RECONECT_ROOM = 10036, REQ_ROOM_INFO = 10050, NOTIFY_MATCH_NUM = 10052;
 		public const int REQ_BUY_ROLE = 11001, REQ_CHANGE_ROLE = 11002, REQ_LOCK_ITEM = 11003, REQ_UPDATE_ITEM = 11004,
 			REQ_UPDATE_ROLE = 11005, REQ_UNLOCK_TALENT = 11006, REQ_CHANGE_TALENT = 11007, REQ_ALL_TALENT = 11008;
 		public const int REQ_REQ_CDK_AWARD = 12111, REQ_CHANGE_NAME_INFO = 12112, REQ_CHANGE_NAME = 12113,
@@ -414,14 +414,28 @@ namespace GameServer
 			return (Dictionary<string, List<Account>>)typeof(Battle).GetField("s_Waiting", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		}
 
+		/// <summary>The wait panels' counts: everyone waiting for that room hears how many wait (10015); a competition
+		/// room's count also goes to every player, for the lobby's room list (10052).</summary>
+		public static void MatchCounts(List<Account> queue, int type, int sub)
+		{
+			var j = new JsonData();
+			j["person_num"] = queue.Count;
+			foreach (Account a in queue) Server.Push(a, Codes.NOTIFY_MATCHED_PERSON_NUM, j);
+			if (type != 3) return;
+			j["gameSubType"] = sub;
+			Server.PushAll(Codes.NOTIFY_MATCH_NUM, j);
+		}
+
 		/// <summary>Leaves the queue before the room opens; a room already found can't be left from here.</summary>
 		[Request(Codes.REQ_QUIT_RANDOM_MATCH)]
 		static Reply QuitMatch(Session s, JsonData data)
 		{
 			Account a = Me(s);
-			List<Account> queue = Waiting().Values.FirstOrDefault(q => q.Contains(a));
-			if (queue == null) throw new Refusal(1, "不在匹配中");
-			queue.Remove(a);
+			KeyValuePair<string, List<Account>> queue = Waiting().FirstOrDefault(q => q.Value.Contains(a));
+			if (queue.Value == null) throw new Refusal(1, "不在匹配中");
+			queue.Value.Remove(a);
+			string[] room = queue.Key.Split('/');
+			MatchCounts(queue.Value, int.Parse(room[0]), int.Parse(room[1]));
 			return Server.Ok();
 		}
 
