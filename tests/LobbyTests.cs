@@ -300,4 +300,45 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>E: the old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
+	/// refund tip, and goes back to the lobby.</summary>
+	[Fact]
+	public void OldClassicScreenMatchesAndQuits()
+	{
+		using (var game = Enter())
+		{
+			const string Old = "UIjingdian(Clone)/";
+			game.Click(Menu + "Activity/Jingdian");
+			game.Until(() => game.Find(Old + "StartMatchBtn") != null && !UIMainMenu.HasInstance, what: "the classic screen");
+			game.Click(Old + "StartMatchBtn");
+			game.Until(() => game.Label(Old + "MatchedNum") == "1", what: "the waiting count");
+			Assert.NotNull(game.Find(Old + "QuitMatchBtn"));
+			Assert.Null(game.Find(Old + "StartMatchBtn"));
+			game.Click(Old + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "您已经退出匹配金币会退回您的帐户");
+			Assert.NotNull(game.Find(Old + "StartMatchBtn"));
+			game.Click(Old + "BackBtn");
+			game.Until(() => UIMainMenu.HasInstance && game.Find("UIjingdian(Clone)") == null, what: "the lobby again");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
+	/// still waiting for it, with the wait panel open.</summary>
+	[Fact]
+	public void MatchingSurvivesACutLink()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "RoomContainer/QuickPlay");
+			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
+			try { new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"); }
+			catch (System.Net.WebException) { } // the cut answers 404, with no body
+			game.Until(() => game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")), 100, "the room asked again");
+			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
+			game.NoErrors();
+		}
+	}
 }
