@@ -341,4 +341,78 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>Whether the server has answered this request code without an error (its --verbose lines).</summary>
+	internal static bool Answered(Game game, int code)
+	{
+		lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request " + code + " {") && l.EndsWith("errno 0"));
+	}
+
+	/// <summary>G: first recharge through WeChat Pay: the order is made and the device's pay screen called; the
+	/// device's "paid" callback is checked with the server, which never confirms a payment, so nothing is granted;
+	/// a cancelled payment says so.</summary>
+	[Fact]
+	public void FirstRechargeStaysUnpaid()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "Activity/shouchong");
+			game.Click("UIshouchong(Clone)/BuyBtn");
+			game.Until(() => Answered(game, 12102) && UIMainMenu.Instance.zhezhao.transform.localScale == Vector3.zero, what: "the order");
+			game.Send("SocketIO", "OnWXBuyBack", "1");
+			See(game, "购买失败");
+			Assert.True(Answered(game, 12103));
+			Assert.False(Role.mRoleInfoList.Contains(2));
+			Assert.NotNull(game.Find("UIshouchong(Clone)"));
+			Assert.NotNull(game.Find(Menu + "Activity/shouchong"));
+			game.Send("SocketIO", "OnWXBuyBack", "-2");
+			See(game, "支付失败");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons and mailed;
+	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
+	/// the balance.</summary>
+	[Fact]
+	public void PrizeAndCurrencyExchange()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Ex = Menu + "ExchangeContainer/";
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Ex + "BG/Grid/2") != null, what: "the prize list");
+			Assert.Equal("10000金币", game.Label(Ex + "BG/Grid/0/Name"));
+			Assert.Equal("50", game.Label(Ex + "BG/Grid/0/Price"));
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			Assert.Equal("本日可兑换：5/5", game.Label(Ex + "ExchangeCheck/SelfRemain"));
+			Assert.Equal("库存：9999", game.Label(Ex + "ExchangeCheck/Store"));
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			See(game, "恭喜兑换成功 请在邮箱收取兑换码");
+			game.Until(() => Role.diamond == 50, what: "the coupons paid");
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => game.Label(Ex + "ExchangeCheck/SelfRemain") == "本日可兑换：4/5", what: "the day's limit counted");
+			game.Click(Ex + "ExchangeCheck/CloseBtn");
+			game.Click(Ex + "BG/Grid/2");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			See(game, "兑换券不足");
+
+			game.Click(Menu + "RightUp/AddZuanshi");
+			Assert.Equal("兑换金币", game.Label(Menu + "Duihuan/Title"));
+			game.Click(Menu + "Duihuan/OkBtn");
+			See(game, "当前兑换金额为0");
+			for (int i = 0; i < 3; i++) game.Click(Menu + "Duihuan/Add");
+			Assert.Equal("3000", game.Label(Menu + "Duihuan/After"));
+			game.Click(Menu + "Duihuan/Add");
+			See(game, "钻石不足");
+			long gold = Role.gold;
+			game.Click(Menu + "Duihuan/OkBtn");
+			See(game, "兑换成功");
+			game.Until(() => Role.zuanshi == 0 && Role.gold == gold + 3000, what: "the exchange on the balances");
+			game.NoErrors();
+		}
+	}
 }

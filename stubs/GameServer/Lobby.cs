@@ -130,7 +130,10 @@ namespace GameServer
 		public static JsonData With(string key, object value)
 		{
 			var j = new JsonData();
-			j[key] = Server.ToJson(value) ?? new JsonData();
+			if (value is bool) j[key] = (bool)value;
+			else if (value is int) j[key] = (int)value;
+			else if (value is string) j[key] = (string)value;
+			else j[key] = Server.ToJson(value) ?? new JsonData();
 			return j;
 		}
 
