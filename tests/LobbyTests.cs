@@ -415,4 +415,59 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>I: the first entry's pop-ups come one after another: first recharge, the wheel (a free spin, then a paid
+	/// one), the seven-day reward (today's taken); then the lottery's free coin and diamond draws, and a ten-draw the
+	/// player can't pay for.</summary>
+	[Fact]
+	public void ActivitiesWheelSevenDayAndDraws()
+	{
+		using (var game = new Game("--verbose"))
+		{
+			game.Login();
+			game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
+			Assert.Null(game.Find("ZhuanpanPanel(Clone)"));
+			game.Click("UIshouchong(Clone)/CloseBtn");
+			const string Wheel = "ZhuanpanPanel(Clone)/";
+			game.Until(() => game.Label(Wheel + "Title") == "免费抽取", what: "the wheel pop-up");
+			game.Click(Wheel + "StartBtn");
+			game.Until(() => game.Find("AwardPanel(Clone)/Grid/AwardItem(Clone)") != null, 30, "the wheel's prize");
+			Assert.Equal("500金币一次", game.Label(Wheel + "Title"));
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Wheel + "StartBtn");
+			game.Until(() => game.Find("AwardPanel(Clone)/Grid/AwardItem(Clone)") != null, 30, "the paid spin's prize");
+			lock (game.ServerErrors) Assert.Contains(game.ServerErrors, l => l.StartsWith("request 12107 {") && l.Contains("\"zhuanpan_type\":2") && l.EndsWith("errno 0"));
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Wheel + "CloseBtn");
+
+			const string Seven = "SevenDayPanel(Clone)/";
+			game.Until(() => game.Label(Seven + "Days/1/AwardItem/Num") == "X500", what: "the seven-day pop-up");
+			Assert.Equal(Vector3.zero, game.Find(Seven + "Days/1/zhezhao").transform.localScale);
+			game.Click(Seven + "LingquBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X500", what: "day 1's award");
+			Assert.Equal(Vector3.one, game.Find(Seven + "Days/1/zhezhao").transform.localScale);
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Seven + "LingquBtn");
+			See(game, "今日奖励已领取");
+			game.Click(Seven + "CloseBtn");
+
+			const string Draw = Menu + "ShilianchouPanel/";
+			game.Click(Menu + "DownBtn/Shilianchou");
+			game.Until(() => game.Label(Draw + "CoinPrice") == "免费" && game.Label(Draw + "DiamondPrice") == "免费", what: "the free draws");
+			game.Click(Draw + "2");
+			game.Until(() => game.Find("shilianchouAwardPanel(Clone)/OneBtns/OkBtn") != null, what: "the coin draw");
+			Assert.Single(game.Find("shilianchouAwardPanel(Clone)/Grid").transform.Cast<Transform>());
+			game.Click("shilianchouAwardPanel(Clone)/OneBtns/OkBtn");
+			game.Until(() => game.Label(Draw + "CoinPrice") == "8000", what: "the coin draw's price back");
+			Assert.Equal("9", game.Label(Draw + "CoinCrit"));
+			game.Click(Draw + "5");
+			game.Until(() => game.Find("shilianchouAwardPanel(Clone)/OneBtns/OkBtn") != null, what: "the diamond draw");
+			game.Click("shilianchouAwardPanel(Clone)/OneBtns/OkBtn");
+			game.Until(() => game.Label(Draw + "DiamondPrice") == "280", what: "the diamond draw's price back");
+			game.Click(Draw + "3");
+			See(game, "金币不足");
+			Assert.Null(game.Find("shilianchouAwardPanel(Clone)"));
+			game.NoErrors();
+		}
+	}
 }
