@@ -470,4 +470,36 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>J: tasks: the day's login task is claimed, its active points open the first box, which is claimed;
+	/// the task dot goes once nothing is left to claim; a task's "go" opens its page.</summary>
+	[Fact]
+	public void TasksClaimBoxAndGoTo()
+	{
+		using (var game = Enter())
+		{
+			const string Tasks = Menu + "TaskContainer/";
+			game.Until(() => Shown(game, Menu + "DownBtn/Task/Red"), what: "the task dot");
+			game.Click(Menu + "DownBtn/Task");
+			game.Until(() => game.Find(Tasks + "Grid/A6") != null, what: "the task list");
+			Assert.Equal("0/1", game.Label(Tasks + "Grid/B3/Jindu"));
+			Assert.Equal("0", game.Label(Tasks + "ActivePoint"));
+			game.Click(Tasks + "Grid/A6/PickBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X100", what: "the task's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => game.Find(Tasks + "Grid/C6") != null && game.Label(Tasks + "ActivePoint") == "20", what: "the task claimed");
+			Assert.True(game.Find(Tasks + "Boxes/1").GetComponent<TweenRotation>().enabled);
+			game.Click(Tasks + "Boxes/2");
+			game.Click(Tasks + "Boxes/1");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X500", what: "the box's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => !game.Find(Tasks + "Boxes/1").GetComponent<TweenRotation>().enabled, what: "the box claimed");
+			Assert.False(Shown(game, Menu + "DownBtn/Task/Red"));
+			Assert.Equal(1600u, Role.gold);
+
+			game.Click(Tasks + "Grid/B3/GotoBtn");
+			Assert.Equal("ItemContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			game.NoErrors();
+		}
+	}
 }
