@@ -22,13 +22,13 @@ public class LobbyTests
 	/// <summary>Logs in and closes the activity pop-ups the first lobby entry queues.</summary>
 	internal static Game Enter(string serverArgs = "")
 	{
-		var game = new Game(serverArgs);
+		var game = new Game(serverArgs + " --verbose");
 		game.Login();
 		game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
 		game.Click("UIshouchong(Clone)/CloseBtn");
-		game.Until(() => game.Find("ZhuanpanPanel(Clone)") != null, what: "the wheel pop-up");
+		game.Until(() => game.Label("ZhuanpanPanel(Clone)/Title") == "免费抽取", what: "the wheel pop-up");
 		game.Click("ZhuanpanPanel(Clone)/CloseBtn");
-		game.Until(() => game.Find("SevenDayPanel(Clone)") != null, what: "the seven-day pop-up");
+		game.Until(() => (game.Label("SevenDayPanel(Clone)/Days/1/AwardItem/Num") ?? "") != "", what: "the seven-day pop-up");
 		game.Click("SevenDayPanel(Clone)/CloseBtn");
 		return game;
 	}
@@ -113,6 +113,392 @@ public class LobbyTests
 				}
 				else Assert.Null(game.Find("AwardPanel(Clone)"));
 			}
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>Touches an object found by the test (rows are clones of one template, so all share a name).</summary>
+	internal static void Touch(Game game, GameObject go)
+	{
+		Assert.True(go != null && game.Input(() => UICamera.Click(go)), "no touch at " + (go == null ? "null" : go.name));
+	}
+
+	internal static GameObject Row(Game game, string grid, int row) { return game.Find(grid).transform.GetChild(row).gameObject; }
+
+	/// <summary>The shop offer every 99999 refusal opens: a choice whose OK leads to the ads panel.</summary>
+	internal static void SeeShopOffer(Game game)
+	{
+		game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "金币不足，是否及时充值", what: "the shop offer");
+		game.Click("ChoosePanel(Clone)/CancelBtn");
+	}
+
+	/// <summary>B: roles: selecting a role shows its stats and the buy button; buying it (zuanshi) makes it the
+	/// fighting role; an owned role upgrades for gold; a role the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void RolesBuySelectAndUpgrade()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Roles = Menu + "RoleAbout/RoleContainer/Grid", Status = Menu + "RoleAbout/StatusContainer/";
+			game.Click(Menu + "DownBtn/juese");
+			Assert.Equal("RoleContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			Touch(game, Row(game, Roles, 1));
+			Assert.Equal("胡子大叔", game.Label(Status + "Name"));
+			Assert.Equal("0", game.Label(Status + "Level"));
+			Assert.NotNull(game.Find(Status + "BuyBtn"));
+			Assert.Null(game.Find(Status + "GoFightBtn"));
+
+			game.Click(Status + "BuyBtn");
+			game.Until(() => game.Find("ChoosePanel(Clone)") != null, what: "the buy dialog");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => Role.curRoleInfo == 2, what: "role 2 fighting");
+			Assert.Equal(0u, Role.zuanshi);
+			Assert.Equal(Vector3.one, Row(game, Roles, 1).transform.Find("zhan").localScale);
+			Assert.Equal(Vector3.zero, Row(game, Roles, 0).transform.Find("zhan").localScale);
+
+			game.Click(Status + "UpdateBtn");
+			Assert.Equal("1000", game.Label(Menu + "RoleAbout/RoleUpdateContainer/GoldNeed"));
+			game.Click(Menu + "RoleAbout/RoleUpdateContainer/UpdateBtn");
+			game.Until(() => game.Find(Menu + "RoleAbout/RoleUpdateContainer/Shengjichenggong") != null, what: "the level-up");
+			Assert.Equal("2", game.Label(Status + "Level"));
+			Assert.Equal(2000u, Role.gold);
+
+			Touch(game, Row(game, Roles, 0));
+			game.Click(Status + "GoFightBtn");
+			game.Until(() => Role.curRoleInfo == 1, what: "role 1 fighting again");
+			Touch(game, Row(game, Roles, 2));
+			game.Click(Status + "BuyBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			SeeShopOffer(game);
+			Assert.False(Role.mRoleInfoList.Contains(3));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C: talents: the list shows the role's talents, a locked one is unlocked for gold and swapped
+	/// into an equipped slot of its kind; one the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void TalentsUnlockAndSwap()
+	{
+		using (var game = Enter())
+		{
+			const string Talents = Menu + "RoleAbout/TalentContainer/";
+			game.Click(Menu + "DownBtn/juese");
+			game.Click(Menu + "RoleAbout/RoleContainer/TalentContainer/TalentBtn");
+			game.Until(() => game.Find(Talents + "AllTalent/Grid/B28") != null, what: "the talent list");
+			Assert.Equal("冰霜喷射", game.Label(Talents + "SkillName"));
+			Assert.Equal("专属", game.Label(Talents + "SkillType"));
+
+			game.Click(Talents + "AllTalent/Grid/B28");
+			Assert.Equal("磁力", game.Label(Talents + "SkillName"));
+			Assert.Equal("通用", game.Label(Talents + "SkillType"));
+			game.Click(Talents + "Unlock");
+			See(game, "解锁成功");
+			Assert.Equal(800u, Role.gold);
+			game.Click(Talents + "AllTalent/Grid/A28");
+			game.Click(Talents + "EquipBtn");
+			GameObject old = game.Find(Talents + "Equiptalent/Grid/tongyong1").transform.GetChild(0).gameObject;
+			Assert.True(old.GetComponent<TalentElement>().GoTihuan.activeSelf);
+			Assert.Equal(9, old.GetComponent<TalentElement>().m_info.SkillID);
+			Touch(game, old);
+			game.Until(() => game.Find(Talents + "AllTalent/Grid/A29") != null, what: "the swap");
+			Assert.Equal(8, game.Find(Talents + "Equiptalent/Grid/tongyong1").transform.GetChild(0).GetComponent<TalentElement>().m_info.SkillID);
+
+			game.Click(Talents + "AllTalent/Grid/B019");
+			game.Click(Talents + "Unlock");
+			SeeShopOffer(game);
+			Assert.NotNull(game.Find(Talents + "AllTalent/Grid/B019"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>D: battle items: the list, an upgrade, an unlock; an item not unlocked and one at its top level are
+	/// answered on the spot, without a request.</summary>
+	[Fact]
+	public void BattleItemsUnlockUpgradeAndRefusals()
+	{
+		using (var game = Enter())
+		{
+			const string Items = Menu + "ItemContainer/Grid";
+			game.Click(Menu + "DownBtn/Item");
+			Assert.Equal(9, game.Find(Items).transform.childCount);
+			Transform first = Row(game, Items, 0).transform, last = Row(game, Items, 8).transform;
+			Assert.Equal("疾风药剂", first.Find("Name").GetComponent<UILabel>().text);
+			Assert.Equal("Lv.1", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal("500", first.Find("Price").GetComponent<UILabel>().text);
+			Assert.Equal("急速药剂", last.Find("Name").GetComponent<UILabel>().text);
+			Assert.True(last.Find("UnlockBtn").gameObject.activeSelf);
+
+			ClickRow(game, Items, 8, "UpdateBtn");
+			See(game, "尚未解锁");
+			ClickRow(game, Items, 8, "UnlockBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "解锁成功");
+			Assert.Equal(700u, Role.gold);
+			Assert.False(last.Find("UnlockBtn").gameObject.activeSelf);
+			Assert.Equal("600", last.Find("Price").GetComponent<UILabel>().text);
+
+			ClickRow(game, Items, 0, "UpdateBtn");
+			See(game, "升级成功");
+			Assert.Equal("Lv.2", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal(200u, Role.gold);
+			ClickRow(game, Items, 0, "UpdateBtn");
+			SeeShopOffer(game);
+			Role.mBattleItemList[1] = 3;
+			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level tip");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: matches: the classic room list with its rule and prize table, a match started from a room (the
+	/// wait panel and its count), quitting it; quick play; a room the player can't pay for opens the shop offer.</summary>
+	[Fact]
+	public void MatchRoomsWaitAndQuit()
+	{
+		using (var game = Enter())
+		{
+			const string Rooms = Menu + "MatchContainer/RoomPanel/RoomGrid/", Wait = Menu + "WaitPanel/";
+			game.Click(Menu + "RoomContainer/jingdianmoshi");
+			game.Until(() => game.Find(Rooms + "2") != null, what: "the room list");
+			Assert.Equal("MatchContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			Assert.Equal("初级场", game.Label(Rooms + "1/Desc"));
+			Assert.Equal("100", game.Label(Rooms + "1/Price"));
+			game.Click(Menu + "LeftUp/HelpBtn");
+			Assert.Equal("10人混战，按积分排名领取奖励", game.Label(Menu + "MatchContainer/RoomHelp/BG/DescLabel"));
+			game.Click(Menu + "MatchContainer/RoomHelp/Close");
+			game.Click(Rooms + "1/AwardBtn");
+			Transform awards = game.Find(Menu + "MatchContainer/RoomAward/Grid").transform;
+			Assert.Equal(20, awards.childCount);
+			Assert.Equal("1", awards.GetChild(0).Find("Ranking").GetComponent<UILabel>().text);
+			Assert.Equal("X200", awards.GetChild(0).Find("Grid").GetChild(0).Find("Num").GetComponent<UILabel>().text);
+			game.Click(Menu + "MatchContainer/RoomAward/Close");
+
+			game.Click(Rooms + "0/ReturnBtn");
+			game.Until(() => game.Find(Wait + "MatchName") != null, what: "the wait panel");
+			Assert.Equal("新手场", game.Label(Wait + "MatchName"));
+			Assert.Equal("1", game.Label(Wait + "PersonNum"));
+			Assert.Equal(GAMETYPE.GAMETYPE_ENM_CLASSIC, GameKernel.Get<IBattlesys>().GetBattleType());
+			game.Click(Wait + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => game.Find(Menu + "WaitPanel") == null, what: "the wait panel to close");
+			Assert.Equal("0", UIMainMenu.Instance.WaitPanel.transform.Find("PersonNum").GetComponent<UILabel>().text);
+
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "RoomContainer/QuickPlay");
+			game.Until(() => game.Label(Wait + "MatchName") == "新手场", what: "quick play's wait panel");
+			game.Click(Wait + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => game.Find(Menu + "WaitPanel") == null, what: "the wait panel to close");
+
+			game.Click(Menu + "RoomContainer/jinbichang");
+			game.Until(() => game.Label(Rooms + "2/Price") == "5000", what: "the coin rooms");
+			game.Click(Rooms + "2/ReturnBtn");
+			SeeShopOffer(game);
+			Assert.Null(game.Find(Menu + "WaitPanel"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: the old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
+	/// refund tip, and goes back to the lobby.</summary>
+	[Fact]
+	public void OldClassicScreenMatchesAndQuits()
+	{
+		using (var game = Enter())
+		{
+			const string Old = "UIjingdian(Clone)/";
+			game.Click(Menu + "Activity/Jingdian");
+			game.Until(() => game.Find(Old + "StartMatchBtn") != null && !UIMainMenu.HasInstance, what: "the classic screen");
+			game.Click(Old + "StartMatchBtn");
+			game.Until(() => game.Label(Old + "MatchedNum") == "1", what: "the waiting count");
+			Assert.NotNull(game.Find(Old + "QuitMatchBtn"));
+			Assert.Null(game.Find(Old + "StartMatchBtn"));
+			game.Click(Old + "QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "您已经退出匹配金币会退回您的帐户");
+			Assert.NotNull(game.Find(Old + "StartMatchBtn"));
+			game.Click(Old + "BackBtn");
+			game.Until(() => UIMainMenu.HasInstance && game.Find("UIjingdian(Clone)") == null, what: "the lobby again");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
+	/// still waiting for it, with the wait panel open.</summary>
+	[Fact]
+	public void MatchingSurvivesACutLink()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "RoomContainer/QuickPlay");
+			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
+			try { new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"); }
+			catch (System.Net.WebException) { } // the cut answers 404, with no body
+			game.Until(() => game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")), 100, "the room asked again");
+			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>Whether the server has answered this request code without an error (its --verbose lines).</summary>
+	internal static bool Answered(Game game, int code)
+	{
+		lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request " + code + " {") && l.EndsWith("errno 0"));
+	}
+
+	/// <summary>G: first recharge through WeChat Pay: the order is made and the device's pay screen called; the
+	/// device's "paid" callback is checked with the server, which never confirms a payment, so nothing is granted;
+	/// a cancelled payment says so.</summary>
+	[Fact]
+	public void FirstRechargeStaysUnpaid()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "Activity/shouchong");
+			game.Click("UIshouchong(Clone)/BuyBtn");
+			game.Until(() => Answered(game, 12102) && UIMainMenu.Instance.zhezhao.transform.localScale == Vector3.zero, what: "the order");
+			game.Send("SocketIO", "OnWXBuyBack", "1");
+			See(game, "购买失败");
+			Assert.True(Answered(game, 12103));
+			Assert.False(Role.mRoleInfoList.Contains(2));
+			Assert.NotNull(game.Find("UIshouchong(Clone)"));
+			Assert.NotNull(game.Find(Menu + "Activity/shouchong"));
+			game.Send("SocketIO", "OnWXBuyBack", "-2");
+			See(game, "支付失败");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons and mailed;
+	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
+	/// the balance.</summary>
+	[Fact]
+	public void PrizeAndCurrencyExchange()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Ex = Menu + "ExchangeContainer/";
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Ex + "BG/Grid/2") != null, what: "the prize list");
+			Assert.Equal("10000金币", game.Label(Ex + "BG/Grid/0/Name"));
+			Assert.Equal("50", game.Label(Ex + "BG/Grid/0/Price"));
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			Assert.Equal("本日可兑换：5/5", game.Label(Ex + "ExchangeCheck/SelfRemain"));
+			Assert.Equal("库存：9999", game.Label(Ex + "ExchangeCheck/Store"));
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			See(game, "恭喜兑换成功 请在邮箱收取兑换码");
+			game.Until(() => Role.diamond == 50, what: "the coupons paid");
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => game.Label(Ex + "ExchangeCheck/SelfRemain") == "本日可兑换：4/5", what: "the day's limit counted");
+			game.Click(Ex + "ExchangeCheck/CloseBtn");
+			game.Click(Ex + "BG/Grid/2");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			See(game, "兑换券不足");
+
+			game.Click(Menu + "RightUp/AddZuanshi");
+			Assert.Equal("兑换金币", game.Label(Menu + "Duihuan/Title"));
+			game.Click(Menu + "Duihuan/OkBtn");
+			See(game, "当前兑换金额为0");
+			for (int i = 0; i < 3; i++) game.Click(Menu + "Duihuan/Add");
+			Assert.Equal("3000", game.Label(Menu + "Duihuan/After"));
+			game.Click(Menu + "Duihuan/Add");
+			See(game, "钻石不足");
+			long gold = Role.gold;
+			game.Click(Menu + "Duihuan/OkBtn");
+			See(game, "兑换成功");
+			game.Until(() => Role.zuanshi == 0 && Role.gold == gold + 3000, what: "the exchange on the balances");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>I: the first entry's pop-ups come one after another: first recharge, the wheel (a free spin, then a paid
+	/// one), the seven-day reward (today's taken); then the lottery's free coin and diamond draws, and a ten-draw the
+	/// player can't pay for.</summary>
+	[Fact]
+	public void ActivitiesWheelSevenDayAndDraws()
+	{
+		using (var game = new Game("--verbose"))
+		{
+			game.Login();
+			game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
+			Assert.Null(game.Find("ZhuanpanPanel(Clone)"));
+			game.Click("UIshouchong(Clone)/CloseBtn");
+			const string Wheel = "ZhuanpanPanel(Clone)/";
+			game.Until(() => game.Label(Wheel + "Title") == "免费抽取", what: "the wheel pop-up");
+			game.Click(Wheel + "StartBtn");
+			game.Until(() => game.Find("AwardPanel(Clone)/Grid/AwardItem(Clone)") != null, 30, "the wheel's prize");
+			Assert.Equal("500金币一次", game.Label(Wheel + "Title"));
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Wheel + "StartBtn");
+			game.Until(() => game.Find("AwardPanel(Clone)/Grid/AwardItem(Clone)") != null, 30, "the paid spin's prize");
+			lock (game.ServerErrors) Assert.Contains(game.ServerErrors, l => l.StartsWith("request 12107 {") && l.Contains("\"zhuanpan_type\":2") && l.EndsWith("errno 0"));
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Wheel + "CloseBtn");
+
+			const string Seven = "SevenDayPanel(Clone)/";
+			game.Until(() => game.Label(Seven + "Days/1/AwardItem/Num") == "X500", what: "the seven-day pop-up");
+			Assert.Equal(Vector3.zero, game.Find(Seven + "Days/1/zhezhao").transform.localScale);
+			game.Click(Seven + "LingquBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X500", what: "day 1's award");
+			Assert.Equal(Vector3.one, game.Find(Seven + "Days/1/zhezhao").transform.localScale);
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Seven + "LingquBtn");
+			See(game, "今日奖励已领取");
+			game.Click(Seven + "CloseBtn");
+
+			const string Draw = Menu + "ShilianchouPanel/";
+			game.Click(Menu + "DownBtn/Shilianchou");
+			game.Until(() => game.Label(Draw + "CoinPrice") == "免费" && game.Label(Draw + "DiamondPrice") == "免费", what: "the free draws");
+			game.Click(Draw + "2");
+			game.Until(() => game.Find("shilianchouAwardPanel(Clone)/OneBtns/OkBtn") != null, what: "the coin draw");
+			Assert.Single(game.Find("shilianchouAwardPanel(Clone)/Grid").transform.Cast<Transform>());
+			game.Click("shilianchouAwardPanel(Clone)/OneBtns/OkBtn");
+			game.Until(() => game.Label(Draw + "CoinPrice") == "8000", what: "the coin draw's price back");
+			Assert.Equal("9", game.Label(Draw + "CoinCrit"));
+			game.Click(Draw + "5");
+			game.Until(() => game.Find("shilianchouAwardPanel(Clone)/OneBtns/OkBtn") != null, what: "the diamond draw");
+			game.Click("shilianchouAwardPanel(Clone)/OneBtns/OkBtn");
+			game.Until(() => game.Label(Draw + "DiamondPrice") == "280", what: "the diamond draw's price back");
+			game.Click(Draw + "3");
+			See(game, "金币不足");
+			Assert.Null(game.Find("shilianchouAwardPanel(Clone)"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>J: tasks: the day's login task is claimed, its active points open the first box, which is claimed;
+	/// the task dot goes once nothing is left to claim; a task's "go" opens its page.</summary>
+	[Fact]
+	public void TasksClaimBoxAndGoTo()
+	{
+		using (var game = Enter())
+		{
+			const string Tasks = Menu + "TaskContainer/";
+			game.Until(() => Shown(game, Menu + "DownBtn/Task/Red"), what: "the task dot");
+			game.Click(Menu + "DownBtn/Task");
+			game.Until(() => game.Find(Tasks + "Grid/A6") != null, what: "the task list");
+			Assert.Equal("0/1", game.Label(Tasks + "Grid/B3/Jindu"));
+			Assert.Equal("0", game.Label(Tasks + "ActivePoint"));
+			game.Click(Tasks + "Grid/A6/PickBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X100", what: "the task's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => game.Find(Tasks + "Grid/C6") != null && game.Label(Tasks + "ActivePoint") == "20", what: "the task claimed");
+			Assert.True(game.Find(Tasks + "Boxes/1").GetComponent<TweenRotation>().enabled);
+			game.Click(Tasks + "Boxes/2");
+			game.Click(Tasks + "Boxes/1");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X500", what: "the box's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => !game.Find(Tasks + "Boxes/1").GetComponent<TweenRotation>().enabled, what: "the box claimed");
+			Assert.False(Shown(game, Menu + "DownBtn/Task/Red"));
+			Assert.Equal(1600u, Role.gold);
+
+			game.Click(Tasks + "Grid/B3/GotoBtn");
+			Assert.Equal("ItemContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
 			game.NoErrors();
 		}
 	}
