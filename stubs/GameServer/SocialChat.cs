@@ -1,6 +1,7 @@
 // Social area, world chat and horns (13007-13010), read by src/CommonChat.cs and ChatUI. A normal message goes to
 // everyone (13009); a horn message costs a horn and is pinned (if_top). The pinned pair 13008 answers is the last two
-// horn messages, the welcome line until there are any. A horn costs HornPrice gold (CommonChat.HornPrice).
+// horn messages, the welcome line until there are any. A horn costs HornPrice zuanshi (CommonChat.HornPrice; ChatUI
+// shows the cost as zuanshi).
 using System.Collections.Generic;
 using LitJson;
 
@@ -102,8 +103,8 @@ namespace GameServer
 			Account me = SocialFriends.Me(s);
 			int n = Server.Int(data, "horn_buy_num");
 			if (n <= 0) throw new Refusal(400, "您最少需要购买一个喇叭");
-			if (me.gold < (long)n * HornPrice) throw new Refusal(Server.NotEnough, "金币不足");
-			me.gold -= (long)n * HornPrice;
+			if (me.zuanshi < (long)n * HornPrice) throw new Refusal(Server.NotEnough, "钻石不足");
+			me.zuanshi -= (long)n * HornPrice;
 			me.horn_num += n;
 			PushMoney(me);
 			var j = new JsonData();
