@@ -201,7 +201,7 @@ public class SocialTests
 	[Fact]
 	public void WorldChatLinesHornsAndAddFriend()
 	{
-		using (var game = LobbyTests.Enter("--verbose"))
+		using (var game = LobbyTests.Enter())
 		using (var peer = new SocialPeer(game.Port, "阿强"))
 		{
 			game.Until(() => game.Label(Chat + "HornNum") == "0", what: "the horn count");
@@ -358,6 +358,7 @@ public class SocialTests
 			a.Ask(16501, teamA + ",\"invited_id\":" + MyId + "}");
 			b.Ask(16501, teamB + ",\"invited_id\":" + MyId + "}");
 			game.Until(() => game.Label("TeamInvitePanel(Clone)/Inviter/Name") == "队长甲", what: "the first invitation");
+			game.Wait(1f);
 			game.Click("TeamInvitePanel(Clone)/NoBtn");
 			Assert.Equal(LobbyTests.Role.m_strName, (string)a.Push(16504, game)["refuse_name"]);
 			game.Until(() => game.Label("TeamInvitePanel(Clone)/Inviter/Name") == "队长乙", what: "the next invitation");
@@ -413,6 +414,86 @@ public class SocialTests
 			a.Push(16504, game);
 			game.Until(() => game.Find("TeamInvitePanel(Clone)") == null, what: "the panel closed");
 			Assert.Equal("对方拒绝接受组队邀请", (string)a.Call(16501, teamA + ",\"invited_id\":" + MyId + "}")["errstr"]);
+		}
+	}
+
+	const string Fashion = "UIMainMenu(Clone)/FashionListContainer/";
+
+	static Transform Hero { get { return GameObject.FindGameObjectWithTag("Player").transform; } }
+
+	static void ClickItem(Game game, int id, string child)
+	{
+		GameObject go = game.Find(Fashion + "List/Grid/" + id + (child == null ? "" : "/" + child));
+		Assert.True(go != null, "no fashion row " + id + "\n" + game.Screen);
+		Assert.True(game.Input(() => UICamera.Click(go)), "no touch at fashion row " + id);
+	}
+
+	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role, an item's details,
+	/// bought for 30 days, equipped (worn again after a new login), unequipped; a pet bought for ever; a footprint for
+	/// 7 days; and an item dearer than the gold left is refused.</summary>
+	[Fact]
+	public void FashionBrowseBuyEquipAndWear()
+	{
+		using (var game = LobbyTests.Enter())
+		{
+			game.Click(Menu + "DownBtn/Fashion");
+			game.Until(() => Rows(game, Fashion + "List/Grid") == 2, what: "the wings");
+			Assert.Equal("大天使之翼", game.Label(Fashion + "List/Grid/1/Name"));
+			Assert.Equal("500", game.Label(Fashion + "List/Grid/1/Price/Label"));
+			Assert.NotNull(Hero.Find("Fashion/1"));
+
+			ClickItem(game, 1, "InfoBtn");
+			Assert.Equal("时装类型：翅膀", game.Label(Fashion + "Info/Type"));
+			Assert.Equal("150", game.Label(Fashion + "Info/Common/Toggle30/Price"));
+			Assert.Equal("小于一天", game.Label(Fashion + "Info/Common/Time"));
+			game.Click(Fashion + "Info/Common/Toggle30");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Label(Fashion + "Info/Common/Time") == "30天", what: "thirty days bought");
+			Assert.Equal("30天", game.Label(Fashion + "List/Grid/1/Info/Time"));
+			game.Until(() => LobbyTests.Role.gold == 850, what: "the gold paid");
+			game.Click(Fashion + "Info/Common/EquipBtn");
+			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") != null, what: "the wings worn");
+			Assert.NotNull(game.Find(Fashion + "Info/Common/UnEquipBtn"));
+			game.Click(Fashion + "Info/CloseBtn");
+
+			game.Click(Fashion + "Tabs/5");
+			game.Until(() => game.Find(Fashion + "List/Grid/3") != null, what: "the pets");
+			Assert.NotNull(Hero.Find("Fashion/3"));
+			ClickItem(game, 4, "InfoBtn");
+			game.Click(Fashion + "Info/Common/ToggleAll");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Find(Fashion + "Info/Yongjiu/EquipBtn") != null, what: "the pet for ever");
+			Assert.Equal("永久", game.Label(Fashion + "List/Grid/4/Info/Time"));
+			game.Click(Fashion + "Info/CloseBtn");
+
+			game.Click(Fashion + "Tabs/2");
+			game.Until(() => game.Find(Fashion + "List/Grid/2") != null, what: "the footprints");
+			ClickItem(game, 2, null);
+			Assert.Equal("时装类型：脚印", game.Label(Fashion + "Info/Type"));
+			game.Click(Fashion + "Info/Common/Toggle7");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Label(Fashion + "Info/Common/Time") == "7天", what: "seven days bought");
+			game.Click(Fashion + "Info/CloseBtn");
+
+			game.Click(Fashion + "Tabs/4");
+			game.Until(() => game.Find(Fashion + "List/Grid/7") != null, what: "the props");
+			ClickItem(game, 7, "InfoBtn");
+			game.Click(Fashion + "Info/Common/ToggleAll");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			See(game, "金币不足");
+			Assert.Equal("600", game.Label(Fashion + "List/Grid/7/Price/Label"));
+
+			game.Start();
+			game.Login();
+			game.Until(() => Hero.Find("Fashion/1") != null, what: "the wings worn in the lobby");
+			Assert.Null(Hero.Find("Fashion/4"));
+			game.Click(Menu + "DownBtn/Fashion");
+			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") != null, what: "the wings listed as worn");
+			ClickItem(game, 1, "InfoBtn");
+			game.Click(Fashion + "Info/Common/UnEquipBtn");
+			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") == null, what: "the wings taken off");
+			Assert.Null(Hero.Find("Fashion/1"));
+			game.NoErrors();
 		}
 	}
 }
