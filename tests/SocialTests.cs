@@ -41,7 +41,7 @@ public class SocialTests
 		peer.Ask(16001, "{\"friend_id_list\":[" + MyId + "]}");
 		if (game.Find("FriendPanel(Clone)") == null) OpenFriendPanel(game);
 		game.Click(Panel + "ApplyBtn");
-		game.Until(() => Rows(game, Panel + "ApproveContainer/Grid") == 1, what: "the request");
+		game.Until(() => Rows(game, Panel + "ApproveContainer/Grid") == 1 && RowLabel(game, Panel + "ApproveContainer/Grid", 0, "Name") == peer.Name, what: "the request");
 		LobbyTests.ClickRow(game, Panel + "ApproveContainer/Grid", 0, "YesBtn");
 		peer.Push(16007, game);
 		game.Until(() => game.Screen.Contains("\"" + peer.Name + "\"") && Rows(game, Panel + "FriendList/Grid") > 0, what: "the new friend");
@@ -161,33 +161,99 @@ public class SocialTests
 	}
 
 	/// <summary>B: private chat: the chat opens from a friend's row with that friend picked, a sent line shows on both
-	/// sides and the friend's answer arrives by push.</summary>
+	/// sides, the friend's answer arrives by push, another conversation is picked with the line it got before; the
+	/// social screen, closed and opened again, draws the friends it keeps.</summary>
 	[Fact]
-	public void PrivateChatSendAndReceive()
+	public void PrivateChatSendReceiveAndPick()
 	{
 		using (var game = LobbyTests.Enter())
 		using (var peer = new SocialPeer(game.Port, "阿强"))
+		using (var red = new SocialPeer(game.Port, "小红"))
 		{
 			BeFriends(game, peer);
-			LobbyTests.ClickRow(game, Panel + "FriendList/Grid", 0, "ChatBtn");
-			game.Until(() => Rows(game, Panel + "ChatContainer/FriendGrid") == 1, what: "the conversations");
-			Assert.Equal("阿强", RowLabel(game, Panel + "ChatContainer/FriendGrid", 0, "Name"));
+			BeFriends(game, red);
+			red.Ask(16010, "{\"receiver_id\":" + MyId + ",\"msginfo\":\"在吗\"}");
+			ClickRowOf(game, Panel + "FriendList/Grid", "阿强", "ChatBtn");
+			game.Until(() => Rows(game, Panel + "ChatContainer/FriendGrid") == 2, what: "the conversations");
 			Assert.Equal("在线", RowLabel(game, Panel + "ChatContainer/FriendGrid", 0, "State"));
+			Assert.Equal(Vector3.one, game.Find(Panel + "ChatContainer/FriendGrid/0/High").transform.localScale);
+			Assert.Equal("阿强", game.Label(Panel + "ChatContainer/FriendGrid/0/Name"));
+			Assert.Equal(0, Rows(game, Panel + "ChatContainer/MsgGrid"));
 			game.Type(Panel + "ChatContainer/Input", "你好", false);
 			game.Click(Panel + "ChatContainer/SendBtn");
 			Assert.Equal("你好", (string)peer.Push(16011, game)["msginfo"]["msgInfo"]);
 			game.Until(() => Rows(game, Panel + "ChatContainer/MsgGrid") == 1, what: "the sent line");
 			Assert.Equal("你好", RowLabel(game, Panel + "ChatContainer/MsgGrid", 0, "Text"));
 			Assert.Equal(LobbyTests.Role.m_strName, RowLabel(game, Panel + "ChatContainer/MsgGrid", 0, "Name"));
+			Assert.Equal("", game.Label(Panel + "ChatContainer/Input/Label"));
 
 			peer.Ask(16010, "{\"receiver_id\":" + MyId + ",\"msginfo\":\"收到\"}");
 			game.Until(() => Rows(game, Panel + "ChatContainer/MsgGrid") == 2, what: "the answer");
 			Assert.Equal("收到", RowLabel(game, Panel + "ChatContainer/MsgGrid", 1, "Text"));
 			Assert.Equal("阿强", RowLabel(game, Panel + "ChatContainer/MsgGrid", 1, "Name"));
 
+			ClickRowOf(game, Panel + "ChatContainer/FriendGrid", "小红", null);
+			Assert.Equal(1, Rows(game, Panel + "ChatContainer/MsgGrid"));
+			Assert.Equal("在吗", RowLabel(game, Panel + "ChatContainer/MsgGrid", 0, "Text"));
+
 			game.Click(Panel + "ChatContainer/CloseBtn");
+			game.Click(Panel + "CloseBtn");
+			game.Until(() => game.Find("FriendPanel(Clone)") == null, what: "the screen closed");
+			OpenFriendPanel(game);
+			Assert.Equal(2, Rows(game, Panel + "FriendList/Grid"));
 			game.Click(Panel + "ChatBtn");
-			game.Until(() => Rows(game, Panel + "ChatContainer/MsgGrid") == 2, what: "the history");
+			game.Until(() => Rows(game, Panel + "ChatContainer/MsgGrid") == 2, what: "the first conversation's history");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>Horn dialogs' limits: the lobby's takes 1 to 99 horns, the window's no more than the yuanbao held; a
+	/// purchase there needs the zuanshi.</summary>
+	[Fact]
+	public void HornDialogLimits()
+	{
+		using (var game = LobbyTests.Enter())
+		{
+			game.Click(Chat + "HornBtn");
+			for (int i = 0; i < 100; i++) game.Click(Chat + "BuyHorn/AddBtn");
+			Assert.Equal("99", game.Label(Chat + "BuyHorn/Num"));
+			Assert.Equal("9900", game.Label(Chat + "BuyHorn/Cost"));
+			game.Click(Chat + "BuyHorn/CloseBtn");
+			game.Click(Chat + "HornBtn");
+			Assert.Equal("1", game.Label(Chat + "BuyHorn/Num"));
+			game.Click(Chat + "BuyHorn/SubBtn");
+			Assert.Equal("1", game.Label(Chat + "BuyHorn/Num"));
+			game.Click(Chat + "BuyHorn/CloseBtn");
+
+			game.Click(Menu + "LeftUp/HeadIcon");
+			game.Type(Menu + "SettingPanel/Cdk", "QSDZZ666", false);
+			game.Click(Menu + "SettingPanel/CdkBtn");
+			game.Until(() => LobbyTests.Role.yuanbao == 1000, what: "the yuanbao");
+			game.Click(Menu + "SettingPanel/CloseBtn");
+			game.Until(() => game.Find("AwardPanel(Clone)") != null, what: "the gift");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Chat + "BigChatBtn");
+			game.Click(Big + "BuyHornBtn");
+			game.Click(Big + "BuyHorn/AddBtn");
+			game.Click(Big + "BuyHorn/AddBtn");
+			game.Click(Big + "BuyHorn/AddBtn");
+			game.Click(Big + "BuyHorn/SubBtn");
+			Assert.Equal("2", game.Label(Big + "BuyHorn/Num"));
+			Assert.Equal("200", game.Label(Big + "BuyHorn/Cost"));
+			game.Click(Big + "BuyHorn/OkBtn");
+			See(game, "钻石不足");
+			game.Click(Big + "CloseBtn");
+			LobbyTests.ClaimWelcomeMail(game);
+			game.Click(Chat + "BigChatBtn");
+			game.Click(Big + "BuyHornBtn");
+			game.Click(Big + "BuyHorn/AddBtn");
+			game.Click(Big + "BuyHorn/AddBtn");
+			game.Click(Big + "BuyHorn/OkBtn");
+			See(game, "喇叭购买成功");
+			Assert.Equal("2", game.Label(Big + "HornNum"));
+			game.Click(Big + "CloseBtn");
+			game.Click(Chat + "BigChatBtn");
+			Assert.Equal("X2", game.Label(Big + "HornNum"));
 			game.NoErrors();
 		}
 	}
@@ -493,6 +559,38 @@ public class SocialTests
 			game.Click(Fashion + "Info/Common/UnEquipBtn");
 			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") == null, what: "the wings taken off");
 			Assert.Null(Hero.Find("Fashion/1"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>E: worn fashion goes into battle: the wings on the hero, the pet following it.</summary>
+	[Fact]
+	public void FashionWornInBattle()
+	{
+		using (var game = LobbyTests.Enter())
+		{
+			game.Click(Menu + "DownBtn/Fashion");
+			game.Until(() => game.Find(Fashion + "List/Grid/1") != null, what: "the wings");
+			ClickItem(game, 1, "InfoBtn");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Find(Fashion + "Info/Common/EquipBtn") != null, what: "the wings bought");
+			game.Click(Fashion + "Info/Common/EquipBtn");
+			game.Until(() => game.Find(Fashion + "Info/Common/UnEquipBtn") != null, what: "the wings worn");
+			game.Click(Fashion + "Info/CloseBtn");
+			game.Click(Fashion + "Tabs/5");
+			game.Until(() => game.Find(Fashion + "List/Grid/3") != null, what: "the pets");
+			ClickItem(game, 3, "InfoBtn");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Find(Fashion + "Info/Common/EquipBtn") != null, what: "the pet bought");
+			game.Click(Fashion + "Info/Common/EquipBtn");
+			game.Until(() => game.Find(Fashion + "Info/Common/UnEquipBtn") != null, what: "the pet worn");
+
+			game.Start();
+			Fight.Enter(game);
+			Assert.NotNull(Fight.Hero.transform.Find("Fashion/1"));
+			PetFollow pet = Object.FindObjectsOfType<PetFollow>().Single();
+			Assert.Equal("3", pet.name);
+			Assert.Same(Fight.Hero.transform, pet.Target);
 			game.NoErrors();
 		}
 	}
