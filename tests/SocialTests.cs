@@ -49,7 +49,7 @@ public class SocialTests
 	}
 
 	/// <summary>A: friends: a request comes in, is approved on the request tab (both sides get the new friend), the
-	/// friend's profile opens from the row, and deleting the friend removes the row and tells the other side.</summary>
+	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the row and tells the other side.</summary>
 	[Fact]
 	public void FriendRequestApprovedViewedAndDeleted()
 	{
@@ -68,7 +68,10 @@ public class SocialTests
 			Assert.Equal(peer.Id.ToString(), game.Label(Panel + "InfoContainer/Id"));
 			Assert.Equal("阿强", game.Label(Panel + "InfoContainer/Name"));
 			Assert.NotNull(game.Find(Panel + "InfoContainer/Hero1"));
-			game.Click(Panel + "InfoContainer/CloseBtn");
+			game.Click(Panel + "InfoContainer/ChatBtn");
+			game.Until(() => game.Label(Panel + "ChatContainer/FriendGrid/0/Name") == "阿强", what: "the chat from the profile");
+			Assert.Null(game.Find(Panel + "InfoContainer"));
+			game.Click(Panel + "ChatContainer/CloseBtn");
 
 			LobbyTests.ClickRow(game, Panel + "FriendList/Grid", 0, "DeleteBtn");
 			Assert.Equal(MyId, (long)(int)peer.Push(16008, game)["friend_id"]);
@@ -444,8 +447,8 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>Team rules: a full team takes no more invitations, and one refusing with the toggle on takes none
-	/// again.</summary>
+	/// <summary>Team rules: a full team takes no more invitations, one refusing with the toggle on takes none
+	/// again, and one who leads a team of their own drops an invitation when accepting it.</summary>
 	[Fact]
 	public void TeamFullRefuseAllAndAlreadyInTeam()
 	{
@@ -467,11 +470,28 @@ public class SocialTests
 			ClickRowOf(game, Team + "Tuijian/Grid", "队员5", "InviteBtn");
 			See(game, "队伍已满");
 			foreach (SocialPeer p in peers) p.Dispose();
+			game.NoErrors();
 		}
 		using (var game = LobbyTests.Enter())
 		using (var a = new SocialPeer(game.Port, "队长甲"))
 		using (var b = new SocialPeer(game.Port, "队长乙"))
 		{
+			string teamB = "{\"team_id\":" + (int)b.Ask(16500, "{}")["team_id"];
+			b.Ask(16501, teamB + ",\"invited_id\":" + MyId + "}");
+			game.Until(() => game.Find("TeamInvitePanel(Clone)") != null, what: "the other invitation");
+			game.Click(Menu + "RoomContainer/Paiwei");
+			game.Click(Menu + "RankingPrePanel/StartGameBtn");
+			game.Until(() => Slot(game, 1) != null, what: "an own team");
+			game.Click("TeamInvitePanel(Clone)/YesBtn");
+			game.Until(() => game.Find("TeamInvitePanel(Clone)") == null, what: "the invitation dropped");
+			game.Wait(1f);
+			Assert.Equal(LobbyTests.Role.m_strName, Slot(game, 1));
+			Assert.Null(Slot(game, 2));
+			Assert.False(b.Got(16505));
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Until(() => UIMainMenu.Instance.m_teamUI.teamId == 0, what: "the own team left");
+			game.Wait(1f);
+
 			string teamA = "{\"team_id\":" + (int)a.Ask(16500, "{}")["team_id"];
 			a.Ask(16501, teamA + ",\"invited_id\":" + MyId + "}");
 			game.Until(() => game.Find("TeamInvitePanel(Clone)") != null, what: "the invitation");
@@ -480,6 +500,7 @@ public class SocialTests
 			a.Push(16504, game);
 			game.Until(() => game.Find("TeamInvitePanel(Clone)") == null, what: "the panel closed");
 			Assert.Equal("对方拒绝接受组队邀请", (string)a.Call(16501, teamA + ",\"invited_id\":" + MyId + "}")["errstr"]);
+			game.NoErrors();
 		}
 	}
 
