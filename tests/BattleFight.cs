@@ -19,12 +19,18 @@ public static class Fight
 	public static GameObject Player(ulong uid) { return GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapPlayer[uid]; }
 	public static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
-	/// <summary>Logs in and starts a match in the game type's first room from the lobby (1 classic, 3 competition);
+	/// <summary>Logs in, closes the first entry's pop-ups and starts a match in the game type's first room from the lobby (1 classic, 3 competition);
 	/// a peer joins the same room and, if `ready`, stands `ahead` units north of the hero. Returns once the match
 	/// has begun (or, with `begin` false, once the battle scene is up).</summary>
 	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float ahead = 6f)
 	{
 		game.Login();
+		foreach (string popup in new[] { "UIshouchong(Clone)", "ZhuanpanPanel(Clone)", "SevenDayPanel(Clone)" })
+		{
+			game.Until(() => game.Find(popup) != null, what: popup);
+			game.Wait(1f);
+			game.Click(popup + "/CloseBtn");
+		}
 		game.Click("UIMainMenu(Clone)/RoomContainer/" + (type == 3 ? "jingjimoshi" : type == 2 ? "jinbichang" : "jingdianmoshi"));
 		game.Until(() => game.Find("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn") != null, what: "the rooms");
 		game.Click("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
@@ -32,12 +38,12 @@ public static class Fight
 		game.Until(() => Hero != null && UIFight.HasInstance, 30, "the battle scene");
 		if (peer != null)
 		{
-			Assert.Equal(RoomId, (int)peer.Push(10011, game)["room_id"]);
+			peer.Join(game);
 			if (ready) peer.Ready(Hero.transform.position + new Vector3(0, 0, ahead));
 		}
 		if (!begin) return;
 		game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
-		if (peer != null) peer.Hp(1000);
+		if (peer != null) peer.Begin(game);
 	}
 
 	/// <summary>Holds the joystick at PATH pushed `finger` pixels for the frames, calling `each` every frame.</summary>
@@ -85,14 +91,34 @@ public static class Fight
 
 	// ---- the second player ----
 
+	static long[] s_PeerRobots = new long[0];
+
+	/// <summary>The peer takes the match found: the game's room, with the robots its client plays.</summary>
+	public static void Join(this SocialPeer peer, Game game)
+	{
+		JsonData found = peer.Push(10011, game), robots = found["robot_list"];
+		Assert.Equal(RoomId, (int)found["room_id"]);
+		s_PeerRobots = Enumerable.Range(0, robots.Count).Select(i => long.Parse(robots[i]["uid"].ToString())).ToArray();
+	}
+
+	/// <summary>The peer and its robots (standing in a row 10 units east) are on the map.</summary>
 	public static void Ready(this SocialPeer peer, Vector3 at)
 	{
-		peer.Ask(10012, "{\"user_id\":" + peer.Id + ",\"room_id\":" + RoomId + ",\"position\":" + Pos(at) + "}");
+		for (int i = -1; i < s_PeerRobots.Length; i++)
+			peer.Ask(10012, "{\"user_id\":" + (i < 0 ? peer.Id : s_PeerRobots[i]) + ",\"room_id\":" + RoomId + ",\"position\":" + Pos(i < 0 ? at : at + new Vector3(10, 0, 2 * i)) + "}");
+	}
+
+	/// <summary>Once the server has started the match, the peer reports its own and its robots' HP.</summary>
+	public static void Begin(this SocialPeer peer, Game game)
+	{
+		peer.Push(10016, game);
+		peer.Hp(1000);
 	}
 
 	public static void Hp(this SocialPeer peer, int hp)
 	{
-		peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + RoomId + ",\"player_hp_list\":[{\"user_id\":" + peer.Id + ",\"user_hp\":" + hp + "}]}");
+		string list = string.Join(",", new[] { peer.Id }.Concat(s_PeerRobots).Select(id => "{\"user_id\":" + id + ",\"user_hp\":" + hp + "}").ToArray());
+		peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + RoomId + ",\"player_hp_list\":[" + list + "]}");
 	}
 
 	/// <summary>The peer's client reports one recorded step: where it stands, where it walks and shoots.</summary>

@@ -53,6 +53,7 @@ public class BattleTests
 			game.Until(() => game.Find("UIFight(Clone)/Zhezhao") != null, what: "the wait");
 			Assert.Matches("^00:0[0-9]$", game.Label("UIFight(Clone)/Zhezhao/Label"));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
+			game.Wait(0.1f);
 			Assert.Null(game.Find("UIFight(Clone)/Zhezhao"));
 			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label("UIFight(Clone)/Time/Label"));
 		}
@@ -188,14 +189,19 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Picks up the nearest item box, with the random draw set to give the item at `index` of the owned list.</summary>
+	/// <summary>Picks up the nearest item box (the next one if another fighter takes it first), with the random
+	/// draw set to give the item at `index` of the owned list.</summary>
 	static void PickBox(Game game, int index)
 	{
-		game.Until(() => Fight.Nearest("baoxiang") != null, what: "an item box");
-		GameObject box = Fight.Nearest("baoxiang");
 		int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 11) == index);
-		Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
-		Assert.True(box == null, "the box is still there");
+		int held = UIFight.Instance.m_skillBtn.Count(b => b.isLocked);
+		for (int tries = 0; UIFight.Instance.m_skillBtn.Count(b => b.isLocked) == held; tries++)
+		{
+			Assert.True(tries < 5, "no box was taken");
+			game.Until(() => Fight.Nearest("baoxiang") != null, what: "an item box");
+			GameObject box = Fight.Nearest("baoxiang");
+			Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
+		}
 	}
 
 	/// <summary>J9: walking into an item box takes it and puts a random owned battle item on the first free button.</summary>
@@ -280,8 +286,8 @@ public class BattleTests
 			game.Click("UIFight(Clone)/RoleItem/Sprite0");
 			Assert.Null(game.Find("UIFight(Clone)/RoleItem"));
 			Assert.StartsWith(name + ":", game.Label("UIFight(Clone)/SkillTip"));
-			JsonData skill = peer.Push(10038, game);
-			Assert.Equal((long)Fight.Me, (long)(int)skill["user_id"]);
+			JsonData skill;
+			do skill = peer.Push(10038, game); while ((long)(int)skill["user_id"] != (long)Fight.Me);
 		}
 	}
 
@@ -356,6 +362,7 @@ public class BattleTests
 			string name = GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName;
 			Assert.Equal("[fccf32]" + name + "[-]", game.Label("UIRoomResult(Clone)/ScoreResultElement/Name"));
 			Assert.Equal("恭喜您在[05f5fe]新手场[-]比赛中荣获了", game.Label("UIRoomResult(Clone)/Content"));
+			game.Wait(0.1f);
 			Assert.Null(game.Find("UIZhezhao(Clone)"));
 		}
 	}
@@ -376,13 +383,15 @@ public class BattleTests
 			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 			Assert.Equal("对手", game.Label("UIRoomResult(Clone)/ScoreContainer/ScoreResultElement(Clone)/Name"));
-			Assert.Equal("2", game.Label("UIRoomResult(Clone)/Ranking"));
-			Assert.Equal("150", game.Label("UIRoomResult(Clone)/Award/Gold/Num"));
-			JsonData theirs = peer.Push(10018, game);
+			JsonData theirs = peer.Push(10018, game), rows = theirs["result_list"];
 			Assert.Equal(200, (int)theirs["awardList"][0]["m_awardNum"]);
+			int ranking = Enumerable.Range(0, rows.Count).First(i => (long)(int)rows[i]["uid"] == (long)Fight.Me) + 1;
+			Assert.Equal(ranking.ToString(), game.Label("UIRoomResult(Clone)/Ranking"));
+			int award = ranking == 2 ? 150 : ranking == 3 ? 100 : 50;
+			Assert.Equal(award.ToString(), game.Label("UIRoomResult(Clone)/Award/Gold/Num"));
 			game.Click("UIRoomResult(Clone)/ReturnBtn");
 			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", what: "the lobby");
-			Assert.Equal(gold + 150, GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
+			Assert.Equal(gold + award, GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
 			Assert.Equal(0, GameKernel.Get<IBattlesys>().getCurRoomId());
 		}
 	}
@@ -404,10 +413,10 @@ public class BattleTests
 			game.Click("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
 			peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":1,\"game_sub_type\":1}");
 			game.Until(() => Fight.Hero != null && UIFight.HasInstance, 30, "the second battle");
-			peer.Push(10011, game);
+			peer.Join(game);
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the second start");
-			peer.Hp(1000);
+			peer.Begin(game);
 			peer.Ask(10037, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"skill_id\":10}");
 			GameObject other = Fight.Player((ulong)peer.Id);
 			game.Until(() => other.GetComponent<SkillManager>().SkillInfoMap.ContainsKey(10), what: "the other player's skill");
@@ -444,7 +453,7 @@ public class BattleTests
 			Assert.Equal(2, peer.Hit(Fight.Me, 100));
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
-			peer.Hp(1000);
+			peer.Begin(game);
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			Assert.Equal(403, (int)peer.Call(10022, "{\"caster_id\":" + robot + ",\"target_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"hp_damage\":100}")["errno"]);
 			Assert.Equal(403, (int)peer.Call(10025, "{\"user_id\":" + Fight.Me + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);

@@ -208,7 +208,8 @@ namespace GameServer
 		}
 
 		/// <summary>Opens a room for the humans (each in campIds' camp, ranking rooms only), fills it with robots
-		/// (owned by the first human; in a ranking room 5 a camp) and tells each human its room, map and robots.</summary>
+		/// (shared out among the humans' clients in turn, so that with others in the room a client has at most 5
+		/// and keeps reporting its moves, which Recorder stops with more than 6; in a ranking room 5 a camp) and tells each human its room, map and robots.</summary>
 		public static Room Open(List<Account> humans, int gameType, int subType, bool ranking, List<int> campIds = null)
 		{
 			var room = new Room { id = ++s_NextRoom, gameType = gameType, subType = subType, ranking = ranking, scene = s_NextRoom % 2 == 1 ? 1 : 2 };
@@ -227,7 +228,7 @@ namespace GameServer
 			{
 				int camp = ranking ? (room.fighters.Count(f => f.campId == 1) < Size / 2 ? 1 : 2) : 0;
 				long id = Server.NextPlayerId();
-				room.fighters.Add(new Fighter { id = id, owner = humans[0], robot = true, name = "player" + id, role = 1 + n % 3, aiId = 1 + n % 3, campId = camp });
+				room.fighters.Add(new Fighter { id = id, owner = humans[(n - humans.Count) % humans.Count], robot = true, name = "player" + id, role = 1 + n % 3, aiId = 1 + n % 3, campId = camp });
 			}
 			foreach (Account a in humans)
 			{
