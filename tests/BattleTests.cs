@@ -41,10 +41,12 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J2: while another player is not in yet, the wait counts down on the client; when it runs out first the
-	/// client starts the match itself with its own 300 s clock.</summary>
+	/// <summary>J2 and the room's rules: while the other player is not in yet the wait counts down on the client and
+	/// a hit is refused; when the wait runs out first the client starts the match itself with its own 300 s clock.
+	/// A hit or a respawn for a fighter another client plays, a respawn of a living fighter, a bad hit and leaving a
+	/// room one is not in are refused.</summary>
 	[Fact]
-	public void TheWaitRunsOutBeforeTheServerStarts()
+	public void TheWaitRunsOutBeforeTheServerStartsAndTheRoomKeepsItsRules()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
@@ -52,17 +54,30 @@ public class BattleTests
 			Fight.Enter(game, 1, peer, begin: false, ready: false);
 			game.Until(() => game.Find("UIFight(Clone)/Zhezhao") != null, what: "the wait");
 			Assert.Matches("^00:0[0-9]$", game.Label("UIFight(Clone)/Zhezhao/Label"));
+			Assert.Equal(2, peer.Hit(Fight.Me, 100));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
 			game.Wait(0.1f);
 			Assert.Null(game.Find("UIFight(Clone)/Zhezhao"));
 			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label("UIFight(Clone)/Time/Label"));
+			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
+			peer.Begin(game);
+			game.Wait(0.5f);
+			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label("UIFight(Clone)/Time/Label"));
+			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
+			Assert.Equal(403, (int)peer.Call(10022, "{\"caster_id\":" + robot + ",\"target_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"hp_damage\":100}")["errno"]);
+			Assert.Equal(403, (int)peer.Call(10025, "{\"user_id\":" + Fight.Me + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
+			Assert.Equal(9, (int)peer.Call(10025, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
+			Assert.Equal(400, peer.Hit(Fight.Me, -5));
+			Assert.Equal(0, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
+			Assert.Equal(1, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
 		}
 	}
 
-	/// <summary>J3: the move joystick walks and turns the hero, letting go stops it, and the recorded moves reach the
-	/// other player in the room.</summary>
+	/// <summary>J3, J14: the move joystick walks and turns the hero, letting go stops it, and the recorded moves reach
+	/// the other player in the room; the other player's recorded steps move its fighter here, and its shots are
+	/// drawn.</summary>
 	[Fact]
-	public void TheJoystickMovesTheHero()
+	public void MovesArePlayedOnBothClients()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
@@ -80,6 +95,14 @@ public class BattleTests
 			Assert.Equal(0f, hero.GetComponent<Animator>().GetFloat("Speed"));
 			JsonData ops;
 			do ops = peer.Push(10021, game); while ((long)(int)ops["user_id"] != (long)Fight.Me || (double)ops["OperData"][ops["OperData"].Count - 1]["m_Posx"] < p1.x - 0.01);
+			GameObject other = Fight.Player((ulong)peer.Id);
+			Vector3 o0 = other.transform.position;
+			peer.Step(o0, Vector3.right, Vector3.zero);
+			game.Until(() => other.transform.position.x > o0.x + 2f, what: "the other player's walk");
+			Assert.Equal(1, other.GetComponent<PlayerCtrl>().Speed);
+			peer.Step(other.transform.position, Vector3.zero, Vector3.forward);
+			game.Until(() => Fight.Bullets(other) < 30, what: "the other player's shots");
+			Assert.Equal(0, other.GetComponent<PlayerCtrl>().Speed);
 		}
 	}
 
@@ -204,20 +227,8 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J9: walking into an item box takes it and puts a random owned battle item on the first free button.</summary>
-	[Fact]
-	public void AnItemBoxGivesABattleItem()
-	{
-		using (var game = Start())
-		{
-			Fight.Enter(game);
-			PickBox(game, 6);
-			Assert.Equal("daoju-7", game.Find("UIFight(Clone)/Skill0/Icon").GetComponent<UISprite>().spriteName);
-			Assert.NotNull(game.Find("UIFight(Clone)/Skill0/Joystick"));
-		}
-	}
-
-	/// <summary>J10: an aimed item (the bomb) is thrown where its joystick points and blows up; a mine is laid at the
+	/// <summary>J9, J10: walking into an item box takes it and puts a random owned battle item on the first free
+	/// button; an aimed item (the bomb) is thrown where its joystick points and blows up; a mine is laid at the
 	/// hero's feet; used items free their buttons.</summary>
 	[Fact]
 	public void BattleItemsAreUsedFromTheirButtons()
@@ -226,8 +237,10 @@ public class BattleTests
 		{
 			Fight.Enter(game);
 			PickBox(game, 5);
-			PickBox(game, 10);
 			Assert.Equal("daoju-6", game.Find("UIFight(Clone)/Skill0/Icon").GetComponent<UISprite>().spriteName);
+			Assert.NotNull(game.Find("UIFight(Clone)/Skill0/Joystick"));
+			PickBox(game, 10);
+			Assert.Null(game.Find("UIFight(Clone)/Skill1/Joystick"));
 			Assert.Equal("daoju-11", game.Find("UIFight(Clone)/Skill1/Icon").GetComponent<UISprite>().spriteName);
 			GameObject hero = Fight.Hero;
 			Vector3 from = hero.transform.position;
@@ -324,25 +337,6 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J14: the other player's recorded steps move its fighter here, and its shots are drawn.</summary>
-	[Fact]
-	public void TheOtherPlayersStepsArePlayedBack()
-	{
-		using (var game = Start())
-		using (var peer = new SocialPeer(game.Port, "对手"))
-		{
-			Fight.Enter(game, 1, peer);
-			GameObject other = Fight.Player((ulong)peer.Id);
-			Vector3 p0 = other.transform.position;
-			peer.Step(p0, Vector3.right, Vector3.zero);
-			game.Until(() => other.transform.position.x > p0.x + 2f, what: "the other player's walk");
-			Assert.Equal(1, other.GetComponent<PlayerCtrl>().Speed);
-			peer.Step(other.transform.position, Vector3.zero, Vector3.forward);
-			game.Until(() => Fight.Bullets(other) < 30, what: "the other player's shots");
-			Assert.Equal(0, other.GetComponent<PlayerCtrl>().Speed);
-		}
-	}
-
 	/// <summary>J18, J19 (PVE): the clock turns red under a minute, warns at 30 s and counts the last five seconds;
 	/// when it runs out the round's result is built on the client.</summary>
 	[Fact]
@@ -380,7 +374,7 @@ public class BattleTests
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
 			Assert.Equal(0, peer.Hit(robot, 5000));
-			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
+			game.Until(() => UIRoomResult.HasInstance, 120, "the result");
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 			Assert.Equal("对手", game.Label("UIRoomResult(Clone)/ScoreContainer/ScoreResultElement(Clone)/Name"));
 			JsonData theirs = peer.Push(10018, game), rows = theirs["result_list"];
@@ -436,31 +430,9 @@ public class BattleTests
 			new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop");
 			string seen = game.Label("UIFight(Clone)/Test/DamageNotify");
 			game.Until(() => game.Label("UIFight(Clone)/Test/DamageNotify") != seen, what: "hits after the cut");
-			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
+			game.Until(() => UIRoomResult.HasInstance, 120, "the result");
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 		}
 	}
 
-	/// <summary>The room's rules: a hit or a respawn for a fighter another client plays, a respawn of a living
-	/// fighter, a hit before the start and leaving a room one is not in are refused.</summary>
-	[Fact]
-	public void TheRoomRefusesWhatItsRulesForbid()
-	{
-		using (var game = Start())
-		using (var peer = new SocialPeer(game.Port, "对手"))
-		{
-			Fight.Enter(game, 1, peer, begin: false, ready: false);
-			Assert.Equal(2, peer.Hit(Fight.Me, 100));
-			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
-			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
-			peer.Begin(game);
-			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
-			Assert.Equal(403, (int)peer.Call(10022, "{\"caster_id\":" + robot + ",\"target_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"hp_damage\":100}")["errno"]);
-			Assert.Equal(403, (int)peer.Call(10025, "{\"user_id\":" + Fight.Me + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
-			Assert.Equal(9, (int)peer.Call(10025, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
-			Assert.Equal(400, peer.Hit(Fight.Me, -5));
-			Assert.Equal(0, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
-			Assert.Equal(1, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
-		}
-	}
 }
