@@ -72,6 +72,21 @@ public static class Fight
 		game.Input(() => UICamera.Release());
 	}
 
+	/// <summary>Holds the attack joystick aimed at the target (which may change) for at most `frames` frames, until
+	/// the condition holds.</summary>
+	public static void ShootAt(Game game, Func<GameObject> target, Func<bool> until, int frames)
+	{
+		Vector2 finger = Vector2.zero;
+		game.Input(() => UICamera.Press(game.Find("UIFight(Clone)/AttackJoystick")));
+		for (int i = 0; i < frames && !until(); i++)
+		{
+			Vector2 want = AimAt(target().transform.position), delta = want - finger;
+			finger = want;
+			game.Input(() => UICamera.Drag(delta));
+		}
+		game.Input(() => UICamera.Release());
+	}
+
 	/// <summary>The direction to push the attack joystick for shots to fly toward the target: a shot moves along its
 	/// forward turned once more by its own rotation (Translate in Self space), so it flies at twice the hero's yaw.</summary>
 	public static Vector2 AimAt(Vector3 target)

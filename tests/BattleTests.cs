@@ -151,30 +151,32 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J6 (PVE), J15: alone, the hits on a robot are counted on the client (nothing goes to the server),
-	/// and the robots hunt the hero.</summary>
+	/// <summary>J6, J7, J8, J16 (PVE), J15: alone, the hits on a robot are counted on the client (nothing goes to the
+	/// server), the robots hunt the hero, a robot shot dead counts on the local scoreboard and comes back five
+	/// seconds later at full HP.</summary>
 	[Fact]
 	public void AloneTheFightIsLocal()
 	{
 		using (var game = Start())
 		{
 			Fight.Enter(game);
-			GameObject robot = GameObject.FindGameObjectsWithTag("RobotPlayer").OrderBy(r => Vector3.Distance(r.transform.position, Fight.Hero.transform.position)).First();
-			int max = Fight.Hp(robot);
+			GameObject hero = Fight.Hero, robot = GameObject.FindGameObjectsWithTag("RobotPlayer").OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
+			int max = Fight.Hp(robot), heroMax = Fight.Hp(hero);
 			Fight.WalkTo(game, () => robot.transform.position, 5f);
-			Vector2 finger = Vector2.zero;
-			game.Input(() => UICamera.Press(game.Find("UIFight(Clone)/AttackJoystick")));
-			for (int i = 0; i < 300 && Fight.Hp(robot) == max; i++)
-			{
-				Vector2 want = Fight.AimAt(robot.transform.position), delta = want - finger;
-				finger = want;
-				game.Input(() => UICamera.Drag(delta));
-			}
-			game.Input(() => UICamera.Release());
+			Fight.ShootAt(game, () => robot, () => Fight.Hp(robot) < max, 300);
 			Assert.True(Fight.Hp(robot) < max, "the robot was not hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
-			game.Until(() => Fight.Hp(Fight.Hero) < 1000, 30, "a robot's hit");
+			game.Until(() => Fight.Hp(hero) < heroMax, 30, "a robot's hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageNotify"));
+			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
+				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
+			Fight.ShootAt(game, nearest, () => game.Label("UIFight(Clone)/Paihangbang/Kill") == "1", 6000);
+			Assert.Equal("10", game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
+			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
+			Assert.Equal(0, Fight.Hp(dead));
+			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
+			game.Wait(1f);
+			Assert.Equal(dead.GetComponent<PlayerAttribute>().GetFinalMaxHp(), Fight.Hp(dead));
 		}
 	}
 
