@@ -421,18 +421,26 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J22: a cut link comes back by itself and the room goes on: the hits keep coming from the server and
-	/// the result arrives.</summary>
+	/// <summary>J22: a cut link comes back by itself and the room goes on: the hits keep coming from the server; when
+	/// the link is down as the match ends, the client asks for the result once it is back.</summary>
 	[Fact]
 	public void TheRoomSurvivesACutLink()
 	{
 		using (var game = Start(12))
 		{
+			global::Debug.enable = true;
 			Fight.Enter(game, 3);
-			new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop");
+			var web = new System.Net.WebClient();
+			web.DownloadString("http://127.0.0.1:" + game.Port + "/drop");
 			string seen = game.Label("UIFight(Clone)/Test/DamageNotify");
 			game.Until(() => game.Label("UIFight(Clone)/Test/DamageNotify") != seen, what: "hits after the cut");
+			game.Until(() => game.Label("UIFight(Clone)/Time/Label") == "00:03", 120, "the last seconds");
+			web.DownloadString("http://127.0.0.1:" + game.Port + "/drop?seconds=6");
+			game.Until(() => UIZhezhao.HasInstance, 120, "the end of the clock");
+			Assert.False(UIRoomResult.HasInstance);
 			game.Until(() => UIRoomResult.HasInstance, 120, "the result");
+			global::Debug.enable = false;
+			Assert.Contains("Error: 收到重连回报", Engine.Log);
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 		}
 	}

@@ -5,7 +5,7 @@
 //
 // --port 0 picks a free port. --version is the lowest client version let in (the login's "version" compared
 // part by part; a lower one gets errno 1 with --download-url in errstr); by default any version is let in.
-// GET /drop cuts every game link for a second. One line "listening 127.0.0.1:<port>" goes to stdout once the port is open; gaps and errors go to stderr, and
+// GET /drop[?seconds=N] cuts every game link and takes none for N seconds (1 by default). One line "listening 127.0.0.1:<port>" goes to stdout once the port is open; gaps and errors go to stderr, and
 // with --verbose every request too.
 //
 // Adding request handlers (one file per area, none of the existing files touched):
@@ -70,11 +70,11 @@ namespace GameServer
 			http.Log.Output = (data, file) => Console.Error.WriteLine(data.Message);
 			http.OnGet += (sender, e) =>
 			{
-				// GET /drop cuts every game link, as a network cut or a restart of the server would: for a second
-				// no link is taken, as a cut lasts (on loopback a client would be back before it could notice).
+				// GET /drop cuts every game link, as a network cut or a restart of the server would: for a while no
+				// link is taken, as a cut lasts (on loopback a client would be back before it could notice).
 				if (e.Request.Url.AbsolutePath == "/drop")
 				{
-					down = DateTime.Now.AddSeconds(1);
+					down = DateTime.Now.AddSeconds(double.Parse(e.Request.QueryString["seconds"] ?? "1", System.Globalization.CultureInfo.InvariantCulture));
 					foreach (IWebSocketSession s in http.WebSocketServices["/"].Sessions.Sessions) s.Context.WebSocket.Close();
 				}
 				// Response.Close(byte[], bool) of this package sends nothing, so the body is written to the stream.
