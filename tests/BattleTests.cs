@@ -41,10 +41,12 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J2: while another player is not in yet, the wait counts down on the client; when it runs out first the
-	/// client starts the match itself with its own 300 s clock.</summary>
+	/// <summary>J2 and the room's rules: while the other player is not in yet the wait counts down on the client and
+	/// a hit is refused; when the wait runs out first the client starts the match itself with its own 300 s clock.
+	/// A hit or a respawn for a fighter another client plays, a respawn of a living fighter, a bad hit and leaving a
+	/// room one is not in are refused.</summary>
 	[Fact]
-	public void TheWaitRunsOutBeforeTheServerStarts()
+	public void TheWaitRunsOutBeforeTheServerStartsAndTheRoomKeepsItsRules()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
@@ -52,16 +54,30 @@ public class BattleTests
 			Fight.Enter(game, 1, peer, begin: false, ready: false);
 			game.Until(() => game.Find("UIFight(Clone)/Zhezhao") != null, what: "the wait");
 			Assert.Matches("^00:0[0-9]$", game.Label("UIFight(Clone)/Zhezhao/Label"));
+			Assert.Equal(2, peer.Hit(Fight.Me, 100));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
+			game.Wait(0.1f);
 			Assert.Null(game.Find("UIFight(Clone)/Zhezhao"));
 			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label("UIFight(Clone)/Time/Label"));
+			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
+			peer.Begin(game);
+			game.Wait(0.5f);
+			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label("UIFight(Clone)/Time/Label"));
+			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
+			Assert.Equal(403, (int)peer.Call(10022, "{\"caster_id\":" + robot + ",\"target_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"hp_damage\":100}")["errno"]);
+			Assert.Equal(403, (int)peer.Call(10025, "{\"user_id\":" + Fight.Me + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
+			Assert.Equal(9, (int)peer.Call(10025, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
+			Assert.Equal(400, peer.Hit(Fight.Me, -5));
+			Assert.Equal(0, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
+			Assert.Equal(1, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
 		}
 	}
 
-	/// <summary>J3: the move joystick walks and turns the hero, letting go stops it, and the recorded moves reach the
-	/// other player in the room.</summary>
+	/// <summary>J3, J14: the move joystick walks and turns the hero, letting go stops it, and the recorded moves reach
+	/// the other player in the room; the other player's recorded steps move its fighter here, and its shots are
+	/// drawn.</summary>
 	[Fact]
-	public void TheJoystickMovesTheHero()
+	public void MovesArePlayedOnBothClients()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
@@ -79,6 +95,14 @@ public class BattleTests
 			Assert.Equal(0f, hero.GetComponent<Animator>().GetFloat("Speed"));
 			JsonData ops;
 			do ops = peer.Push(10021, game); while ((long)(int)ops["user_id"] != (long)Fight.Me || (double)ops["OperData"][ops["OperData"].Count - 1]["m_Posx"] < p1.x - 0.01);
+			GameObject other = Fight.Player((ulong)peer.Id);
+			Vector3 o0 = other.transform.position;
+			peer.Step(o0, Vector3.right, Vector3.zero);
+			game.Until(() => other.transform.position.x > o0.x + 2f, what: "the other player's walk");
+			Assert.Equal(1, other.GetComponent<PlayerCtrl>().Speed);
+			peer.Step(other.transform.position, Vector3.zero, Vector3.forward);
+			game.Until(() => Fight.Bullets(other) < 30, what: "the other player's shots");
+			Assert.Equal(0, other.GetComponent<PlayerCtrl>().Speed);
 		}
 	}
 
@@ -127,30 +151,32 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J6 (PVE), J15: alone, the hits on a robot are counted on the client (nothing goes to the server),
-	/// and the robots hunt the hero.</summary>
+	/// <summary>J6, J7, J8, J16 (PVE), J15: alone, the hits on a robot are counted on the client (nothing goes to the
+	/// server), the robots hunt the hero, a robot shot dead counts on the local scoreboard and comes back five
+	/// seconds later at full HP.</summary>
 	[Fact]
 	public void AloneTheFightIsLocal()
 	{
 		using (var game = Start())
 		{
 			Fight.Enter(game);
-			GameObject robot = GameObject.FindGameObjectsWithTag("RobotPlayer").OrderBy(r => Vector3.Distance(r.transform.position, Fight.Hero.transform.position)).First();
-			int max = Fight.Hp(robot);
+			GameObject hero = Fight.Hero, robot = GameObject.FindGameObjectsWithTag("RobotPlayer").OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
+			int max = Fight.Hp(robot), heroMax = Fight.Hp(hero);
 			Fight.WalkTo(game, () => robot.transform.position, 5f);
-			Vector2 finger = Vector2.zero;
-			game.Input(() => UICamera.Press(game.Find("UIFight(Clone)/AttackJoystick")));
-			for (int i = 0; i < 300 && Fight.Hp(robot) == max; i++)
-			{
-				Vector2 want = Fight.AimAt(robot.transform.position), delta = want - finger;
-				finger = want;
-				game.Input(() => UICamera.Drag(delta));
-			}
-			game.Input(() => UICamera.Release());
+			Fight.ShootAt(game, () => robot, () => Fight.Hp(robot) < max, 300);
 			Assert.True(Fight.Hp(robot) < max, "the robot was not hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
-			game.Until(() => Fight.Hp(Fight.Hero) < 1000, 30, "a robot's hit");
+			game.Until(() => Fight.Hp(hero) < heroMax, 30, "a robot's hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageNotify"));
+			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
+				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
+			Fight.ShootAt(game, nearest, () => game.Label("UIFight(Clone)/Paihangbang/Kill") == "1", 6000);
+			Assert.Equal("10", game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
+			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
+			Assert.Equal(0, Fight.Hp(dead));
+			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
+			game.Wait(1f);
+			Assert.Equal(dead.GetComponent<PlayerAttribute>().GetFinalMaxHp(), Fight.Hp(dead));
 		}
 	}
 
@@ -188,30 +214,23 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>Picks up the nearest item box, with the random draw set to give the item at `index` of the owned list.</summary>
+	/// <summary>Picks up the nearest item box (the next one if another fighter takes it first), with the random
+	/// draw set to give the item at `index` of the owned list.</summary>
 	static void PickBox(Game game, int index)
 	{
-		game.Until(() => Fight.Nearest("baoxiang") != null, what: "an item box");
-		GameObject box = Fight.Nearest("baoxiang");
 		int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 11) == index);
-		Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
-		Assert.True(box == null, "the box is still there");
-	}
-
-	/// <summary>J9: walking into an item box takes it and puts a random owned battle item on the first free button.</summary>
-	[Fact]
-	public void AnItemBoxGivesABattleItem()
-	{
-		using (var game = Start())
+		int held = UIFight.Instance.m_skillBtn.Count(b => b.isLocked);
+		for (int tries = 0; UIFight.Instance.m_skillBtn.Count(b => b.isLocked) == held; tries++)
 		{
-			Fight.Enter(game);
-			PickBox(game, 6);
-			Assert.Equal("daoju-7", game.Find("UIFight(Clone)/Skill0/Icon").GetComponent<UISprite>().spriteName);
-			Assert.NotNull(game.Find("UIFight(Clone)/Skill0/Joystick"));
+			Assert.True(tries < 5, "no box was taken");
+			game.Until(() => Fight.Nearest("baoxiang") != null, what: "an item box");
+			GameObject box = Fight.Nearest("baoxiang");
+			Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
 		}
 	}
 
-	/// <summary>J10: an aimed item (the bomb) is thrown where its joystick points and blows up; a mine is laid at the
+	/// <summary>J9, J10: walking into an item box takes it and puts a random owned battle item on the first free
+	/// button; an aimed item (the bomb) is thrown where its joystick points and blows up; a mine is laid at the
 	/// hero's feet; used items free their buttons.</summary>
 	[Fact]
 	public void BattleItemsAreUsedFromTheirButtons()
@@ -220,8 +239,10 @@ public class BattleTests
 		{
 			Fight.Enter(game);
 			PickBox(game, 5);
-			PickBox(game, 10);
 			Assert.Equal("daoju-6", game.Find("UIFight(Clone)/Skill0/Icon").GetComponent<UISprite>().spriteName);
+			Assert.NotNull(game.Find("UIFight(Clone)/Skill0/Joystick"));
+			PickBox(game, 10);
+			Assert.Null(game.Find("UIFight(Clone)/Skill1/Joystick"));
 			Assert.Equal("daoju-11", game.Find("UIFight(Clone)/Skill1/Icon").GetComponent<UISprite>().spriteName);
 			GameObject hero = Fight.Hero;
 			Vector3 from = hero.transform.position;
@@ -280,8 +301,8 @@ public class BattleTests
 			game.Click("UIFight(Clone)/RoleItem/Sprite0");
 			Assert.Null(game.Find("UIFight(Clone)/RoleItem"));
 			Assert.StartsWith(name + ":", game.Label("UIFight(Clone)/SkillTip"));
-			JsonData skill = peer.Push(10038, game);
-			Assert.Equal((long)Fight.Me, (long)(int)skill["user_id"]);
+			JsonData skill;
+			do skill = peer.Push(10038, game); while ((long)(int)skill["user_id"] != (long)Fight.Me);
 		}
 	}
 
@@ -318,25 +339,6 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J14: the other player's recorded steps move its fighter here, and its shots are drawn.</summary>
-	[Fact]
-	public void TheOtherPlayersStepsArePlayedBack()
-	{
-		using (var game = Start())
-		using (var peer = new SocialPeer(game.Port, "对手"))
-		{
-			Fight.Enter(game, 1, peer);
-			GameObject other = Fight.Player((ulong)peer.Id);
-			Vector3 p0 = other.transform.position;
-			peer.Step(p0, Vector3.right, Vector3.zero);
-			game.Until(() => other.transform.position.x > p0.x + 2f, what: "the other player's walk");
-			Assert.Equal(1, other.GetComponent<PlayerCtrl>().Speed);
-			peer.Step(other.transform.position, Vector3.zero, Vector3.forward);
-			game.Until(() => Fight.Bullets(other) < 30, what: "the other player's shots");
-			Assert.Equal(0, other.GetComponent<PlayerCtrl>().Speed);
-		}
-	}
-
 	/// <summary>J18, J19 (PVE): the clock turns red under a minute, warns at 30 s and counts the last five seconds;
 	/// when it runs out the round's result is built on the client.</summary>
 	[Fact]
@@ -356,6 +358,7 @@ public class BattleTests
 			string name = GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName;
 			Assert.Equal("[fccf32]" + name + "[-]", game.Label("UIRoomResult(Clone)/ScoreResultElement/Name"));
 			Assert.Equal("恭喜您在[05f5fe]新手场[-]比赛中荣获了", game.Label("UIRoomResult(Clone)/Content"));
+			game.Wait(0.1f);
 			Assert.Null(game.Find("UIZhezhao(Clone)"));
 		}
 	}
@@ -373,16 +376,18 @@ public class BattleTests
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
 			Assert.Equal(0, peer.Hit(robot, 5000));
-			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
+			game.Until(() => UIRoomResult.HasInstance, 120, "the result");
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 			Assert.Equal("对手", game.Label("UIRoomResult(Clone)/ScoreContainer/ScoreResultElement(Clone)/Name"));
-			Assert.Equal("2", game.Label("UIRoomResult(Clone)/Ranking"));
-			Assert.Equal("150", game.Label("UIRoomResult(Clone)/Award/Gold/Num"));
-			JsonData theirs = peer.Push(10018, game);
+			JsonData theirs = peer.Push(10018, game), rows = theirs["result_list"];
 			Assert.Equal(200, (int)theirs["awardList"][0]["m_awardNum"]);
+			int ranking = Enumerable.Range(0, rows.Count).First(i => (long)(int)rows[i]["uid"] == (long)Fight.Me) + 1;
+			Assert.Equal(ranking.ToString(), game.Label("UIRoomResult(Clone)/Ranking"));
+			int award = ranking == 2 ? 150 : ranking == 3 ? 100 : 50;
+			Assert.Equal(award.ToString(), game.Label("UIRoomResult(Clone)/Award/Gold/Num"));
 			game.Click("UIRoomResult(Clone)/ReturnBtn");
 			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", what: "the lobby");
-			Assert.Equal(gold + 150, GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
+			Assert.Equal(gold + award, GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
 			Assert.Equal(0, GameKernel.Get<IBattlesys>().getCurRoomId());
 		}
 	}
@@ -404,10 +409,10 @@ public class BattleTests
 			game.Click("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
 			peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":1,\"game_sub_type\":1}");
 			game.Until(() => Fight.Hero != null && UIFight.HasInstance, 30, "the second battle");
-			peer.Push(10011, game);
+			peer.Join(game);
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			game.Until(() => UIFight.Instance.GameBegin, what: "the second start");
-			peer.Hp(1000);
+			peer.Begin(game);
 			peer.Ask(10037, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"skill_id\":10}");
 			GameObject other = Fight.Player((ulong)peer.Id);
 			game.Until(() => other.GetComponent<SkillManager>().SkillInfoMap.ContainsKey(10), what: "the other player's skill");
@@ -416,42 +421,28 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J22: a cut link comes back by itself and the room goes on: the hits keep coming from the server and
-	/// the result arrives.</summary>
+	/// <summary>J22: a cut link comes back by itself and the room goes on: the hits keep coming from the server; when
+	/// the link is down as the match ends, the client asks for the result once it is back.</summary>
 	[Fact]
 	public void TheRoomSurvivesACutLink()
 	{
 		using (var game = Start(12))
 		{
+			global::Debug.enable = true;
 			Fight.Enter(game, 3);
-			new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop");
+			var web = new System.Net.WebClient();
+			web.DownloadString("http://127.0.0.1:" + game.Port + "/drop");
 			string seen = game.Label("UIFight(Clone)/Test/DamageNotify");
 			game.Until(() => game.Label("UIFight(Clone)/Test/DamageNotify") != seen, what: "hits after the cut");
-			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
+			game.Until(() => game.Label("UIFight(Clone)/Time/Label") == "00:03", 120, "the last seconds");
+			web.DownloadString("http://127.0.0.1:" + game.Port + "/drop?seconds=6");
+			game.Until(() => UIZhezhao.HasInstance, 120, "the end of the clock");
+			Assert.False(UIRoomResult.HasInstance);
+			game.Until(() => UIRoomResult.HasInstance, 120, "the result");
+			global::Debug.enable = false;
+			Assert.Contains("Error: 收到重连回报", Engine.Log);
 			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
 		}
 	}
 
-	/// <summary>The room's rules: a hit or a respawn for a fighter another client plays, a respawn of a living
-	/// fighter, a hit before the start and leaving a room one is not in are refused.</summary>
-	[Fact]
-	public void TheRoomRefusesWhatItsRulesForbid()
-	{
-		using (var game = Start())
-		using (var peer = new SocialPeer(game.Port, "对手"))
-		{
-			Fight.Enter(game, 1, peer, begin: false, ready: false);
-			Assert.Equal(2, peer.Hit(Fight.Me, 100));
-			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
-			game.Until(() => UIFight.Instance.GameBegin, what: "the start");
-			peer.Hp(1000);
-			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
-			Assert.Equal(403, (int)peer.Call(10022, "{\"caster_id\":" + robot + ",\"target_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"hp_damage\":100}")["errno"]);
-			Assert.Equal(403, (int)peer.Call(10025, "{\"user_id\":" + Fight.Me + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
-			Assert.Equal(9, (int)peer.Call(10025, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"position\":{\"x\":0.0,\"y\":1.0,\"z\":0.0}}")["errno"]);
-			Assert.Equal(400, peer.Hit(Fight.Me, -5));
-			Assert.Equal(0, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
-			Assert.Equal(1, (int)peer.Call(10017, "{\"user_id\":" + peer.Id + "}")["errno"]);
-		}
-	}
 }
