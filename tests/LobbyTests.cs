@@ -336,7 +336,7 @@ public class LobbyTests
 			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
 			try { new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"); }
 			catch (System.Net.WebException) { } // the cut answers 404, with no body
-			game.Until(() => game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")), 100, "the room asked again");
+			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")); }, 100, "the room asked again");
 			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
 			game.NoErrors();
 		}

@@ -101,7 +101,7 @@ public class LoginTests
 		using (var game = new Game("--verbose"))
 		{
 			game.Login();
-			Assert.Equal("dropped", new WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"));
+			new WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop");
 			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request 10002 ") && l.EndsWith("errno 0")); }, what: "the reconnect");
 			game.Click("UIMainMenu(Clone)/DownBtn/Mail");
 			game.Until(() => game.Find("UIMainMenu(Clone)/MailContainer/Yes/Grid/MailElement(Clone)") != null, what: "the mail list");

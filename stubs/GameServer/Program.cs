@@ -5,7 +5,7 @@
 //
 // --port 0 picks a free port. --version is the lowest client version let in (the login's "version" compared
 // part by part; a lower one gets errno 1 with --download-url in errstr); by default any version is let in.
-// GET /drop cuts every game link. One line "listening 127.0.0.1:<port>" goes to stdout once the port is open; gaps and errors go to stderr, and
+// GET /drop[?seconds=N] cuts every game link and takes none for N seconds (1 by default). One line "listening 127.0.0.1:<port>" goes to stdout once the port is open; gaps and errors go to stderr, and
 // with --verbose every request too.
 //
 // Adding request handlers (one file per area, none of the existing files touched):
@@ -65,24 +65,27 @@ namespace GameServer
 			Server.Port = port;
 			Server.RegisterHandlers();
 			var http = new HttpServer(IPAddress.Loopback, port);
+			DateTime down = DateTime.MinValue;
 			http.Log.Level = LogLevel.Error;
 			http.Log.Output = (data, file) => Console.Error.WriteLine(data.Message);
 			http.OnGet += (sender, e) =>
 			{
-				// GET /drop cuts every game link, as a network cut or a restart of the server would.
+				// GET /drop cuts every game link, as a network cut or a restart of the server would: for a while no
+				// link is taken, as a cut lasts (on loopback a client would be back before it could notice).
 				if (e.Request.Url.AbsolutePath == "/drop")
 				{
+					down = DateTime.Now.AddSeconds(double.Parse(e.Request.QueryString["seconds"] ?? "1", System.Globalization.CultureInfo.InvariantCulture));
 					foreach (IWebSocketSession s in http.WebSocketServices["/"].Sessions.Sessions) s.Context.WebSocket.Close();
 				}
 				// Response.Close(byte[], bool) of this package sends nothing, so the body is written to the stream.
-				byte[] body = System.Text.Encoding.UTF8.GetBytes(e.Request.Url.AbsolutePath == "/iplist.php" ? "127.0.0.1:" + port : e.Request.Url.AbsolutePath == "/drop" ? "dropped" : "");
-				e.Response.StatusCode = body.Length > 0 ? 200 : 404;
+				byte[] body = System.Text.Encoding.UTF8.GetBytes(e.Request.Url.AbsolutePath == "/iplist.php" ? "127.0.0.1:" + port : "");
+				e.Response.StatusCode = body.Length > 0 || e.Request.Url.AbsolutePath == "/drop" ? 200 : 404;
 				e.Response.ContentType = "text/plain; charset=utf-8";
 				e.Response.ContentLength64 = body.Length;
 				e.Response.OutputStream.Write(body, 0, body.Length);
 				e.Response.Close();
 			};
-			http.AddWebSocketService<Session>("/");
+			http.AddWebSocketService<Session>("/", s => s.OriginValidator = origin => DateTime.Now >= down);
 			try
 			{
 				http.Start();
