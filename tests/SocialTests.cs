@@ -21,6 +21,12 @@ public class SocialTests
 		return game.Find(grid).transform.GetChild(row).Find(child).GetComponent<UILabel>().text;
 	}
 
+	static bool HasRow(Game game, string grid, string name)
+	{
+		GameObject go = game.Find(grid);
+		return go != null && go.transform.Cast<Transform>().Any(r => r.Find("Name").GetComponent<UILabel>().text == name);
+	}
+
 	/// <summary>Touches the child of the grid's row whose Name label reads the name (the row itself for a null child).</summary>
 	static void ClickRowOf(Game game, string grid, string name, string child)
 	{
@@ -44,12 +50,13 @@ public class SocialTests
 		game.Until(() => Rows(game, Panel + "ApproveContainer/Grid") == 1 && RowLabel(game, Panel + "ApproveContainer/Grid", 0, "Name") == peer.Name, what: "the request");
 		LobbyTests.ClickRow(game, Panel + "ApproveContainer/Grid", 0, "YesBtn");
 		peer.Push(16007, game);
-		game.Until(() => game.Screen.Contains("\"" + peer.Name + "\"") && Rows(game, Panel + "FriendList/Grid") > 0, what: "the new friend");
+		game.Until(() => HasRow(game, Panel + "FriendList/Grid", peer.Name), what: "the new friend");
 		game.Click(Panel + "ApproveContainer/CloseBtn");
 	}
 
 	/// <summary>A: friends: a request comes in, is approved on the request tab (both sides get the new friend), the
-	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the row and tells the other side.</summary>
+	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the
+	/// row and tells the other side.</summary>
 	[Fact]
 	public void FriendRequestApprovedViewedAndDeleted()
 	{

@@ -485,13 +485,12 @@ namespace SocketIO
 		}
 
 		/// <summary>
-		/// Used by the JsonData SendMsgToserver, which has already advanced packetId. The Ack is
-		/// listed before sending, since HandleMessage drops a reply whose Ack is not listed yet.
+		/// Used by the JsonData SendMsgToserver, which has already advanced packetId.
 		/// </summary>
 		public void Emit(JsonData data, Action<JsonData> action)
 		{
-			this.ackList.Add(new Ack(this.packetId, action));
 			this.EmitMessage(this.packetId, data);
+			this.ackList.Add(new Ack(this.packetId, action));
 		}
 
 		public void Emit(string ev, JSONObject data)
@@ -747,8 +746,9 @@ namespace SocketIO
 		}
 
 		/// <summary>
-		/// An ACK is queued only if a waiting Ack has its id; an unmatched ACK falls through and is
-		/// dropped because it is not an EVENT. EVENT packets are parsed here, on the socket thread.
+		/// Every ACK is queued and matched to its Ack by InvokeAck on the main thread, where Emit adds
+		/// to ackList (a reply can come back before its Ack is added). EVENT packets are parsed here,
+		/// on the socket thread.
 		/// </summary>
 		private void HandleMessage(Packet packet)
 		{
@@ -758,18 +758,12 @@ namespace SocketIO
 			}
 			if (packet.socketPacketType == SocketPacketType.ACK)
 			{
-				for (int i = 0; i < this.ackList.Count; i++)
+				object obj = this.ackQueueLock;
+				lock (obj)
 				{
-					if (this.ackList[i].packetId == packet.id)
-					{
-						object obj = this.ackQueueLock;
-						lock (obj)
-						{
-							this.ackQueue.Enqueue(packet);
-						}
-						return;
-					}
+					this.ackQueue.Enqueue(packet);
 				}
+				return;
 			}
 			if (packet.socketPacketType == SocketPacketType.EVENT)
 			{
