@@ -522,9 +522,9 @@ public class SocialTests
 		Assert.True(game.Input(() => UICamera.Click(go)), "no touch at fashion row " + id);
 	}
 
-	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role, an item's details,
-	/// bought for 30 days, equipped (worn again after a new login), unequipped; a pet bought for ever; a footprint for
-	/// 7 days; and an item dearer than the gold left is refused.</summary>
+	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role (a touch previews
+	/// another), an item's details, bought for 30 days, equipped (worn again after a new login), unequipped; a pet
+	/// bought for ever; a footprint for 7 days; and an item dearer than the gold left is refused.</summary>
 	[Fact]
 	public void FashionBrowseBuyEquipAndWear()
 	{
@@ -535,6 +535,10 @@ public class SocialTests
 			Assert.Equal("大天使之翼", game.Label(Fashion + "List/Grid/1/Name"));
 			Assert.Equal("500", game.Label(Fashion + "List/Grid/1/Price/Label"));
 			Assert.NotNull(Hero.Find("Fashion/1"));
+			ClickItem(game, 5, null);
+			Assert.True(Hero.Find("Fashion/5") != null && Hero.Find("Fashion/1") == null, "the other wings previewed");
+			ClickItem(game, 1, null);
+			Assert.True(Hero.Find("Fashion/1") != null && Hero.Find("Fashion/5") == null, "the first wings previewed again");
 
 			ClickItem(game, 1, "InfoBtn");
 			Assert.Equal("时装类型：翅膀", game.Label(Fashion + "Info/Type"));
