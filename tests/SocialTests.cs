@@ -167,6 +167,7 @@ public class SocialTests
 				See(game, "对方的好友数量已达上限");
 			}
 			foreach (SocialPeer o in others.Skip(1)) o.Dispose();
+			game.NoErrors();
 		}
 	}
 
