@@ -21,6 +21,12 @@ public class SocialTests
 		return game.Find(grid).transform.GetChild(row).Find(child).GetComponent<UILabel>().text;
 	}
 
+	static bool HasRow(Game game, string grid, string name)
+	{
+		GameObject go = game.Find(grid);
+		return go != null && go.transform.Cast<Transform>().Any(r => r.Find("Name").GetComponent<UILabel>().text == name);
+	}
+
 	/// <summary>Touches the child of the grid's row whose Name label reads the name (the row itself for a null child).</summary>
 	static void ClickRowOf(Game game, string grid, string name, string child)
 	{
@@ -44,12 +50,13 @@ public class SocialTests
 		game.Until(() => Rows(game, Panel + "ApproveContainer/Grid") == 1 && RowLabel(game, Panel + "ApproveContainer/Grid", 0, "Name") == peer.Name, what: "the request");
 		LobbyTests.ClickRow(game, Panel + "ApproveContainer/Grid", 0, "YesBtn");
 		peer.Push(16007, game);
-		game.Until(() => game.Screen.Contains("\"" + peer.Name + "\"") && Rows(game, Panel + "FriendList/Grid") > 0, what: "the new friend");
+		game.Until(() => HasRow(game, Panel + "FriendList/Grid", peer.Name), what: "the new friend");
 		game.Click(Panel + "ApproveContainer/CloseBtn");
 	}
 
 	/// <summary>A: friends: a request comes in, is approved on the request tab (both sides get the new friend), the
-	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the row and tells the other side.</summary>
+	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the
+	/// row and tells the other side.</summary>
 	[Fact]
 	public void FriendRequestApprovedViewedAndDeleted()
 	{
@@ -160,6 +167,7 @@ public class SocialTests
 				See(game, "对方的好友数量已达上限");
 			}
 			foreach (SocialPeer o in others.Skip(1)) o.Dispose();
+			game.NoErrors();
 		}
 	}
 
@@ -515,9 +523,9 @@ public class SocialTests
 		Assert.True(game.Input(() => UICamera.Click(go)), "no touch at fashion row " + id);
 	}
 
-	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role, an item's details,
-	/// bought for 30 days, equipped (worn again after a new login), unequipped; a pet bought for ever; a footprint for
-	/// 7 days; and an item dearer than the gold left is refused.</summary>
+	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role (a touch previews
+	/// another), an item's details, bought for 30 days, equipped (worn again after a new login), unequipped; a pet
+	/// bought for ever; a footprint for 7 days; and an item dearer than the gold left is refused.</summary>
 	[Fact]
 	public void FashionBrowseBuyEquipAndWear()
 	{
@@ -528,6 +536,10 @@ public class SocialTests
 			Assert.Equal("大天使之翼", game.Label(Fashion + "List/Grid/1/Name"));
 			Assert.Equal("500", game.Label(Fashion + "List/Grid/1/Price/Label"));
 			Assert.NotNull(Hero.Find("Fashion/1"));
+			ClickItem(game, 5, null);
+			Assert.True(Hero.Find("Fashion/5") != null && Hero.Find("Fashion/1") == null, "the other wings previewed");
+			ClickItem(game, 1, null);
+			Assert.True(Hero.Find("Fashion/1") != null && Hero.Find("Fashion/5") == null, "the first wings previewed again");
 
 			ClickItem(game, 1, "InfoBtn");
 			Assert.Equal("时装类型：翅膀", game.Label(Fashion + "Info/Type"));
