@@ -123,10 +123,9 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>Friend rules: adding oneself and a friend twice are refused, a refused request leaves no friend,
-	/// and a full friend list takes no more.</summary>
+	/// <summary>Friend rules: adding oneself and a friend twice are refused, and a refused request leaves no friend.</summary>
 	[Fact]
-	public void FriendRulesSelfTwiceRefusedAndFull()
+	public void FriendRulesSelfTwiceAndRefused()
 	{
 		using (var game = LobbyTests.Enter())
 		using (var peer = new SocialPeer(game.Port, "阿强"))
@@ -153,20 +152,6 @@ public class SocialTests
 			game.Click(Panel + "SerchContainer/Result/AddBtn");
 			See(game, "对方已经是您的好友");
 
-			var others = Enumerable.Range(0, 21).Select(i => new SocialPeer(game.Port, "路人" + i)).ToList();
-			using (var full = others[0])
-			{
-				foreach (SocialPeer o in others.Skip(1))
-				{
-					o.Ask(16001, "{\"friend_id_list\":[" + full.Id + "]}");
-					full.Ask(16014, "{\"target_id\":" + o.Id + ",\"operation_type\":0}");
-				}
-				game.Type(Panel + "SerchContainer/Input", full.Id.ToString());
-				game.Until(() => game.Label(Panel + "SerchContainer/Result/Name") == "路人0", what: "the full player found");
-				game.Click(Panel + "SerchContainer/Result/AddBtn");
-				See(game, "对方的好友数量已达上限");
-			}
-			foreach (SocialPeer o in others.Skip(1)) o.Dispose();
 			game.NoErrors();
 		}
 	}

@@ -1,7 +1,6 @@
 // Social area, friends and private chat (16001-16014), read by src/FriendSystem.cs, FriendAddElement,
 // FriendInfoContainer, RecommendFriendContainer, SerchFriendContainer, ChatContainer and ChatUI. A friend request
 // waits in the other account's list until it is approved (both sides become friends and both get 16007) or refused.
-// A friend list holds up to MaxFriends players.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,8 +46,6 @@ namespace GameServer
 
 	public static class SocialFriends
 	{
-		public const int MaxFriends = 20;
-
 		/// <summary>The logged-in account; refuses a request before login.</summary>
 		public static Account Me(Session s)
 		{
@@ -140,8 +137,6 @@ namespace GameServer
 				if (!Server.Players.TryGetValue(Server.Long(one, "id"), out a)) why = "该玩家不存在";
 				else if (a == me) why = "不能添加自己为好友";
 				else if (me.friendIds.Contains(a.id)) why = "对方已经是您的好友";
-				else if (me.friendIds.Count >= MaxFriends) why = "您的好友数量已达上限";
-				else if (a.friendIds.Count >= MaxFriends) why = "对方的好友数量已达上限";
 				else
 				{
 					if (!a.applyIds.Contains(me.id))
@@ -173,8 +168,6 @@ namespace GameServer
 			if (!me.applyIds.Contains(id)) throw new Refusal(1, "没有该玩家的好友申请");
 			Account a = Player(id);
 			bool add = op == 0 && !me.friendIds.Contains(id);
-			if (add && me.friendIds.Count >= MaxFriends) throw new Refusal(1, "您的好友数量已达上限");
-			if (add && a.friendIds.Count >= MaxFriends) throw new Refusal(1, "对方的好友数量已达上限");
 			me.applyIds.Remove(id);
 			if (add)
 			{
