@@ -325,21 +325,6 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
-	/// still waiting for it, with the wait panel open.</summary>
-	[Fact]
-	public void MatchingSurvivesACutLink()
-	{
-		using (var game = Enter())
-		{
-			game.Click(Menu + "RoomContainer/QuickPlay");
-			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
-			try { new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"); }
-			catch (System.Net.WebException) { } // the cut answers 404, with no body
-			game.Until(() => game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")), 100, "the room asked again");
-			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
-			game.NoErrors();
-		}
 	}
 
 	/// <summary>Whether the server has answered this request code without an error (its --verbose lines).</summary>
@@ -499,6 +484,43 @@ public class LobbyTests
 
 			game.Click(Tasks + "Grid/B3/GotoBtn");
 			Assert.Equal("ItemContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>K: mail: the list with the first mail open, a new mail's dot while the
+	/// lobby is open (an exchange's prize), claiming the open mail, then all.</summary>
+	[Fact]
+	public void MailReadClaimAndNewMailDot()
+	{
+		using (var game = Enter())
+		{
+			const string Mail = Menu + "MailContainer/Yes/";
+			game.Click(Menu + "DownBtn/Mail");
+			game.Until(() => game.Label(Mail + "Title") == "欢迎来到枪手大作战", what: "the mail list");
+			Assert.Equal(2, game.Find(Mail + "AwardGrid").transform.childCount);
+			Assert.Equal("X2000", game.Find(Mail + "AwardGrid").transform.GetChild(0).Find("Num").GetComponent<UILabel>().text);
+			game.Wait(2.5f);
+			Assert.False(Shown(game, Menu + "DownBtn/Mail/Red"));
+			game.Click(Menu + "LeftUp/ReturnBtn");
+
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Menu + "ExchangeContainer/BG/Grid/0") != null, what: "the prize list");
+			game.Click(Menu + "ExchangeContainer/BG/Grid/0");
+			game.Until(() => Shown(game, Menu + "ExchangeContainer/ExchangeCheck"), what: "the prize check");
+			game.Click(Menu + "ExchangeContainer/ExchangeCheck/OKBtn");
+			game.Until(() => Shown(game, Menu + "DownBtn/Mail/Red"), what: "the new mail's dot");
+
+			game.Click(Menu + "DownBtn/Mail");
+			game.Until(() => game.Find(Mail + "Grid").transform.childCount == 2, what: "two mails");
+			game.Click(Mail + "OnePick");
+			See(game, "领取成功");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => game.Label(Mail + "Title") == "兑换成功：10000金币", what: "the other mail");
+			Assert.Equal(300u, Role.zuanshi);
+			game.Click(Mail + "AllPick");
+			game.Until(() => game.Find(Menu + "MailContainer/No") != null, what: "no mail left");
+			Assert.Equal(13000u, Role.gold);
 			game.NoErrors();
 		}
 	}

@@ -471,8 +471,8 @@ namespace SocketIO
 		/// </summary>
 		public void Emit(string ev, Action<JSONObject> action)
 		{
-			this.EmitMessage(this.packetId, ev);
 			this.ackList.Add(new Ack(this.packetId, action));
+			this.EmitMessage(this.packetId, ev);
 		}
 
 		/// <summary>
@@ -480,8 +480,8 @@ namespace SocketIO
 		/// </summary>
 		public void Emit(string ev, Action<JsonData> action)
 		{
-			this.EmitMessageForString(this.packetId, ev);
 			this.ackList.Add(new Ack(this.packetId, action));
+			this.EmitMessageForString(this.packetId, ev);
 		}
 
 		/// <summary>
@@ -489,8 +489,8 @@ namespace SocketIO
 		/// </summary>
 		public void Emit(JsonData data, Action<JsonData> action)
 		{
-			this.EmitMessage(this.packetId, data);
 			this.ackList.Add(new Ack(this.packetId, action));
+			this.EmitMessage(this.packetId, data);
 		}
 
 		public void Emit(string ev, JSONObject data)

@@ -202,7 +202,8 @@ namespace GameServer
 			{
 				Server.After(2, () =>
 				{
-					s_Waiting.Remove(key);
+					List<Account> now;
+					if (s_Waiting.TryGetValue(key, out now) && now == queue) s_Waiting.Remove(key);
 					if (queue.Count > 0) Open(queue.Take(Size).ToList(), type, sub, false).price = (int)room["m_room_price"];
 				});
 			}

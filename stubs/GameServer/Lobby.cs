@@ -437,6 +437,8 @@ namespace GameServer
 			KeyValuePair<string, List<Account>> queue = Waiting().FirstOrDefault(q => q.Value.Contains(a));
 			if (queue.Value == null) throw new Refusal(1, "不在匹配中");
 			queue.Value.Remove(a);
+			// An empty queue goes, so that a new wait for the room starts its own count to the room's opening.
+			if (queue.Value.Count == 0) Waiting().Remove(queue.Key);
 			string[] room = queue.Key.Split('/');
 			MatchCounts(queue.Value, int.Parse(room[0]), int.Parse(room[1]));
 			return Server.Ok();
