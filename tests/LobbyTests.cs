@@ -325,8 +325,6 @@ public class LobbyTests
 		}
 	}
 
-	}
-
 	/// <summary>Whether the server has answered this request code without an error (its --verbose lines).</summary>
 	internal static bool Answered(Game game, int code)
 	{
