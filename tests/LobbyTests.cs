@@ -522,4 +522,86 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>L: settings: the music switch kept in PlayerPrefs, a CDK code (once), giving gold (a bad id is caught
+	/// before sending; giving to oneself is refused).</summary>
+	[Fact]
+	public void SettingsMusicCdkAndGive()
+	{
+		using (var game = Enter())
+		{
+			const string Set = Menu + "SettingPanel/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			Assert.True(Shown(game, Menu + "SettingPanel"));
+			Assert.Equal(Role.m_strName, game.Label(Set + "Name"));
+			game.Click(Set + "Bgm");
+			Assert.Equal("Off", PlayerPrefs.GetString("BGM"));
+			Assert.Equal("guan", game.Find(Set + "Bgm/Label").GetComponent<UISprite>().spriteName);
+			game.Click(Set + "Bgm");
+			Assert.Equal("On", PlayerPrefs.GetString("BGM"));
+
+			game.Type(Set + "Cdk", "XINSHOU88", false);
+			game.Click(Set + "CdkBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X100", what: "the code's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Set + "CdkBtn");
+			See(game, "该兑换码已使用");
+
+			game.Click(Set + "Give");
+			game.Type(Set + "GivePanel/Id", "abc", false);
+			game.Type(Set + "GivePanel/Money", "100", false);
+			game.Click(Set + "GivePanel/OkBtn");
+			See(game, "输入有误");
+			game.Type(Set + "GivePanel/Id", Role.UID.ToString(), false);
+			game.Click(Set + "GivePanel/OkBtn");
+			See(game, "不能赠送给自己");
+			Assert.Equal(1000u, Role.gold);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>L: profile: renaming (an empty name refused, the first change free), a head icon equipped and one
+	/// bought with zuanshi, WeChat bound through the device's sign-in answer.</summary>
+	[Fact]
+	public void ProfileNameHeadIconAndWeChat()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Set = Menu + "SettingPanel/", Head = Set + "ChangeHeadIconPanel/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			game.Click(Set + "ChangeName");
+			game.Until(() => game.Label(Set + "ChangeNamePanel/Rule") == "当前拥有免费改名的机会", what: "the rename rule");
+			game.Click(Set + "ChangeNamePanel/OkBtn");
+			See(game, "输入错误，请重新输入");
+			game.Type(Set + "ChangeNamePanel/Input", "神枪手", false);
+			game.Click(Set + "ChangeNamePanel/OkBtn");
+			See(game, "更名成功");
+			game.Until(() => game.Label(Menu + "LeftUp/Name") == "神枪手", what: "the new name");
+
+			game.Click(Set + "HeadIcon");
+			game.Until(() => game.Find(Head + "Grid").transform.childCount == 4, what: "the head icons");
+			Touch(game, game.Find(Head + "Grid").transform.GetChild(1).gameObject);
+			Assert.Equal("萌妹", game.Label(Head + "Name"));
+			game.Click(Head + "EquipBtn");
+			game.Until(() => game.Find(Menu + "LeftUp/HeadIcon").GetComponent<UISprite>().spriteName == "touxiang_2", what: "the new head");
+			game.Wait(1f);
+			GameObject bought = game.Find(Head + "Grid").transform.Cast<Transform>().Select(t => t.gameObject).First(g => g.GetComponent<HeadIconElement>().m_cfgInfo.ID == 3);
+			Touch(game, bought);
+			game.Click(Head + "TiaozhuanBtn");
+			Assert.Equal("是否消费100钻石购买该头像", game.Label("ChoosePanel(Clone)/Content"));
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "购买成功！");
+			game.Until(() => Role.zuanshi == 200, what: "the icon paid");
+			game.Click(Head + "CloseBtn");
+			game.Click(Set + "CloseBtn");
+
+			game.Click(Menu + "LeftUp/WxBind");
+			Assert.False(Role.IfBindWx);
+			game.Send("SocketIO", "OnWXcallBack", "{\"nickname\":\"小王\",\"openid\":\"wx-openid-1\"}");
+			game.Until(() => Role.IfBindWx && game.Find(Menu + "LeftUp/WxBind") == null, what: "the WeChat bind");
+			game.Click(Menu + "LeftUp/Share");
+			game.NoErrors();
+		}
+	}
 }
