@@ -604,4 +604,52 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>N: fruit machine: bets in yuanbao on all four fruits, the lamp run to the win, big or small with the
+	/// dice (doubled or lost), cashing out; cashing out nothing is refused at once.</summary>
+	[Fact]
+	public void FruitMachineBetStartBigSmallCashOut()
+	{
+		using (var game = Enter())
+		{
+			const string Fruit = Menu + "shuiguoiji/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			game.Type(Menu + "SettingPanel/Cdk", "QSDZZ666", false);
+			game.Click(Menu + "SettingPanel/CdkBtn");
+			game.Until(() => Role.yuanbao == 1000 && game.Find("AwardPanel(Clone)/CloseBtn") != null, what: "yuanbao from the code");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Menu + "SettingPanel/CloseBtn");
+
+			game.Click(Menu + "DownBtn/Shuiguoji");
+			Assert.Equal("shuiguoiji", UIMainMenu.Instance.m_UIStack.Peek().name);
+			for (int bet = 1; bet <= 4; bet++)
+			{
+				game.Click(Fruit + "Bets/" + bet);
+				game.Until(() => game.Label(Fruit + "Bets/" + bet + "/Value") == "10", what: "bet " + bet);
+			}
+			game.Until(() => Role.yuanbao == 960, what: "the bets paid");
+			game.Click(Fruit + "StartBtn");
+			game.Until(() => game.Label(Fruit + "Award") != "0" && game.Find(Fruit + "Zhezhao") == null, 60, "the lamp's stop");
+			int win = int.Parse(game.Label(Fruit + "Award"));
+			Assert.True(win == 20 || win == 100, "win " + win);
+			game.Click(Fruit + "Bidaxiao/da");
+			game.Until(() => game.Screen.Contains("\"压中翻倍！\"") || game.Screen.Contains("\"押错清零\""), 30, "the dice");
+			if (game.Label(Fruit + "Award") == "0")
+			{
+				game.Click(Fruit + "StartBtn");
+				See(game, "请先押注");
+			}
+			else
+			{
+				Assert.Equal((2 * win).ToString(), game.Label(Fruit + "Award"));
+				game.Click(Fruit + "TuibiBtn");
+				See(game, "退币成功");
+				game.Until(() => Role.yuanbao == 960 + 2 * win, what: "the win cashed out");
+			}
+			Assert.Equal("0", game.Label(Fruit + "Award"));
+			game.Click(Fruit + "Bidaxiao/xiao");
+			See(game, "当前奖励元宝为0,请先进行水果机游戏再来比大小");
+			game.NoErrors();
+		}
+	}
 }
