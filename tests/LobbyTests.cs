@@ -652,4 +652,24 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>F: the lobby's entries to other areas open them: the tower's info (three free tries a day), the ranking
+	/// panel on the stack, the social screen.</summary>
+	[Fact]
+	public void EntriesOpenTowerRankingAndSocial()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "RoomContainer/Tower");
+			game.Until(() => game.Find(Menu + "TowerReadyPanel/FreeNum") != null && game.Label(Menu + "TowerReadyPanel/FreeNum") != "", what: "the tower's info");
+			Assert.Contains("3", game.Label(Menu + "TowerReadyPanel/FreeNum"));
+			Assert.Contains("50000", game.Label(Menu + "TowerReadyPanel/GoldMax"));
+			game.Click(Menu + "RoomContainer/Paiwei");
+			Assert.Equal("RankingPrePanel", UIMainMenu.Instance.m_UIStack.Peek().name);
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "Activity/Shejiao");
+			game.Until(() => game.Find("FriendPanel(Clone)") != null, what: "the social screen");
+			game.NoErrors();
+		}
+	}
 }
