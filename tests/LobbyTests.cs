@@ -312,8 +312,7 @@ public class LobbyTests
 			game.Click(Menu + "Activity/Jingdian");
 			game.Until(() => game.Find(Old + "StartMatchBtn") != null && !UIMainMenu.HasInstance, what: "the classic screen");
 			game.Click(Old + "StartMatchBtn");
-			game.Until(() => game.Label(Old + "MatchedNum") == "1", what: "the waiting count");
-			Assert.NotNull(game.Find(Old + "QuitMatchBtn"));
+			game.Until(() => game.Label(Old + "MatchedNum") == "1" && game.Find(Old + "QuitMatchBtn") != null, what: "the waiting count");
 			Assert.Null(game.Find(Old + "StartMatchBtn"));
 			game.Click(Old + "QuitMatchBtn");
 			game.Click("ChoosePanel(Clone)/OkBtn");
