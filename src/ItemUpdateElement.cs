@@ -1,8 +1,8 @@
 /*
  * One row of the battle item list in UIMainMenu: name, level, icon, this and next level's text and the
- * price, with the unlock button while locked and the max mark at the top level. The upgrade button stays:
- * UIMainMenu.UpdateItem itself answers a locked item ("尚未解锁") and one at its top level ("满级"). Its buttons pass the row's root object to UIMainMenu.UnlockItem or
- * UpdateItem, which find the item by that object.
+ * price, with the unlock button while locked and the max mark at the top level. The upgrade button stays,
+ * as UIMainMenu.UpdateItem itself answers a locked item ("尚未解锁") and one at its top level ("满级"). Its
+ * buttons pass the row's root object to UIMainMenu.UnlockItem or UpdateItem, which find the item by that object.
  */
 using UnityEngine;
 

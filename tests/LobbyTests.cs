@@ -353,9 +353,10 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons and mailed;
+	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
+	/// told on every lobby's ticker;
 	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
-	/// the balance.</summary>
+	/// the balance, the money push updating the labels.</summary>
 	[Fact]
 	public void PrizeAndCurrencyExchange()
 	{
@@ -374,6 +375,8 @@ public class LobbyTests
 			game.Click(Ex + "ExchangeCheck/OKBtn");
 			See(game, "恭喜兑换成功 请在邮箱收取兑换码");
 			game.Until(() => Role.diamond == 50, what: "the coupons paid");
+			game.Until(() => game.Label(Menu + "Notice/Label") == "恭喜" + Role.m_strName + "成功兑换10000金币", what: "the ticker");
+			game.Until(() => game.Find(Menu + "Notice") == null, what: "the ticker's end");
 			game.Click(Ex + "BG/Grid/0");
 			game.Until(() => game.Label(Ex + "ExchangeCheck/SelfRemain") == "本日可兑换：4/5", what: "the day's limit counted");
 			game.Click(Ex + "ExchangeCheck/CloseBtn");
@@ -394,6 +397,7 @@ public class LobbyTests
 			game.Click(Menu + "Duihuan/OkBtn");
 			See(game, "兑换成功");
 			game.Until(() => Role.zuanshi == 0 && Role.gold == gold + 3000, what: "the exchange on the balances");
+			game.Until(() => game.Label(Menu + "RightUp/Gold") == (gold + 3000).ToString() && game.Label(Menu + "RightUp/Zuanshi") == "0", what: "the balance labels");
 			game.NoErrors();
 		}
 	}
