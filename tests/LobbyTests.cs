@@ -675,4 +675,49 @@ public class LobbyTests
 			game.NoErrors();
 		}
 	}
+
+	/// <summary>M: follow tasks: a new player first sees the helper pages; the accounts to follow page by page; sharing
+	/// asks for a WeChat bind first, then shares the ticked ones, which become follow tasks whose first-day award is
+	/// claimed.</summary>
+	[Fact]
+	public void FollowTasksShareAndClaim()
+	{
+		using (var game = Enter())
+		{
+			const string Ad = "AdPanel(Clone)/";
+			game.Click(Menu + "Activity/Guanggao");
+			game.Until(() => game.Find(Ad + "Xiaozhushou/Pics/0") != null, what: "the helper pages");
+			game.Click(Ad + "Xiaozhushou/Right");
+			Assert.NotNull(game.Find(Ad + "Xiaozhushou/Dots/1"));
+			Assert.Null(game.Find(Ad + "Xiaozhushou/Dots/0"));
+			game.Click(Ad + "Xiaozhushou/Close");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 4, what: "the first page");
+			Assert.Equal("当前已关注：[4efe00]0个[-]", game.Label(Ad + "Concerned"));
+			Assert.Equal("5", game.Label(Ad + "Award/1/Label"));
+			Assert.Null(game.Find(Ad + "LastPage"));
+			game.Click(Ad + "NextPage");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 2, what: "the second page");
+			Assert.NotNull(game.Find(Ad + "LastPage"));
+			Assert.Null(game.Find(Ad + "NextPage"));
+
+			game.Click(Ad + "ShareBtn");
+			Assert.Equal("请先绑定微信，再继续完成任务获得钻石奖励", game.Label("ChoosePanel(Clone)/Content"));
+			game.Click("ChoosePanel(Clone)/CancelBtn");
+			game.Send("SocketIO", "OnWXcallBack", "{\"nickname\":\"小王\",\"openid\":\"wx-openid-2\"}");
+			game.Until(() => Role.IfBindWx, what: "the WeChat bind");
+			game.Click(Ad + "ShareBtn");
+			game.Until(() => game.Find("AdPanel(Clone)") == null, what: "the share");
+
+			game.Click(Menu + "Activity/Guanggao");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 4, what: "the panel again");
+			game.Click(Ad + "TaskToggle");
+			game.Until(() => game.Find(Ad + "TaskList/Grid").transform.childCount == 2 && game.Find(Ad + "GotAwardBtn") != null, what: "the follow tasks");
+			Assert.Equal("已连续关注[00ff00]1[-]天", game.Label(Ad + "Schedule"));
+			long zuanshi = Role.zuanshi;
+			game.Click(Ad + "GotAwardBtn");
+			game.Until(() => game.Find(Ad + "Award/Received1") != null && game.Find(Ad + "Jinxingzhong") != null, what: "the first day's award");
+			game.Until(() => Role.zuanshi == zuanshi + 5, what: "the award on the balance");
+			game.NoErrors();
+		}
+	}
 }
