@@ -301,6 +301,29 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>E: quick competition takes the competition's room; the room list's count of that room follows the
+	/// waiting players (NOTIFY_MATCH_NUM), and so does the wait panel's.</summary>
+	[Fact]
+	public void QuickCompetitionCountsTheRoom()
+	{
+		using (var game = Enter())
+		{
+			const string Rooms = Menu + "MatchContainer/RoomPanel/RoomGrid/";
+			game.Click(Menu + "RoomContainer/jingjimoshi");
+			game.Until(() => game.Label(Rooms + "0/Desc") == "百万夺宝赛", what: "the competition room");
+			Assert.Equal("0", game.Label(Rooms + "0/PersonNum"));
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "RoomContainer/QuickCompetition");
+			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "百万夺宝赛", what: "the wait panel");
+			game.Until(() => UIMainMenu.Instance.roomGrid.transform.GetChild(0).Find("PersonNum").GetComponent<UILabel>().text == "1", what: "the room's count");
+			Assert.Equal("1", game.Label(Menu + "WaitPanel/PersonNum"));
+			game.Click(Menu + "WaitPanel/QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => UIMainMenu.Instance.roomGrid.transform.GetChild(0).Find("PersonNum").GetComponent<UILabel>().text == "0", what: "the count after quitting");
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>E: the old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
 	/// refund tip, and goes back to the lobby.</summary>
 	[Fact]
