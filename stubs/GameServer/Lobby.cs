@@ -1,6 +1,6 @@
 // Lobby area: what src/UIMainMenu.cs and its panels ask as the lobby opens and as the player uses it: relief gold,
-// red points, roles, talents, battle items, rooms, mail, tasks, profile and settings (11001-11008, 10014, 10036,
-// 10050, 12111-12116, 12405, 13001-13006, 14001-14004, 15001). Prices and levels are the tables'
+// red points, roles, talents, battle items, rooms and the wait panels' counts, mail, tasks, profile and settings
+// (11001-11008, 10014, 10015, 10036, 10050, 10052, 12111-12116, 12405, 13001-13006, 14001-14004, 15001). Prices and levels are the tables'
 // (data/bindata/tables.txt): a role's Price in zuanshi, role level-ups and talents (SkillInfo.NeedCoin) and items
 // (BuffInfo/EquipInfo Price of the level bought) in gold. Shop, activities and the mini games are in LobbyShop.cs.
 // Other areas mark their daily tasks done with Lobby.TaskDone (task 1: a classic match, 5: a ranking match).
