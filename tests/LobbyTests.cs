@@ -213,13 +213,15 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>D: battle items: the list, an upgrade, an unlock; an item not unlocked and one at its top level are
-	/// answered on the spot, without a request.</summary>
+	/// <summary>D: battle items: the list, an unlock, upgrades up to the top level; an item not unlocked and one at
+	/// its top level are answered on the spot, without a request; an upgrade the player can't pay for opens the shop
+	/// offer.</summary>
 	[Fact]
 	public void BattleItemsUnlockUpgradeAndRefusals()
 	{
 		using (var game = Enter())
 		{
+			ClaimWelcomeMail(game);
 			const string Items = Menu + "ItemContainer/Grid";
 			game.Click(Menu + "DownBtn/Item");
 			Assert.Equal(9, game.Find(Items).transform.childCount);
@@ -235,19 +237,30 @@ public class LobbyTests
 			ClickRow(game, Items, 8, "UnlockBtn");
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			See(game, "解锁成功");
-			Assert.Equal(700u, Role.gold);
+			Assert.Equal(2700u, Role.gold);
 			Assert.False(last.Find("UnlockBtn").gameObject.activeSelf);
 			Assert.Equal("600", last.Find("Price").GetComponent<UILabel>().text);
 
 			ClickRow(game, Items, 0, "UpdateBtn");
 			See(game, "升级成功");
 			Assert.Equal("Lv.2", first.Find("Level").GetComponent<UILabel>().text);
-			Assert.Equal(200u, Role.gold);
 			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top level reached");
+			Assert.Equal("Lv.3", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.True(first.Find("Max").gameObject.activeSelf);
+			Assert.Equal(1200u, Role.gold);
+			game.Click("FixedTip(Clone)/CloseBtn");
+			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level answer");
+			game.Click("FixedTip(Clone)/CloseBtn");
+			Assert.Equal(1200u, Role.gold);
+
+			ClickRow(game, Items, 8, "UpdateBtn");
+			See(game, "升级成功");
+			ClickRow(game, Items, 8, "UpdateBtn");
 			SeeShopOffer(game);
-			Role.mBattleItemList[1] = 3;
-			ClickRow(game, Items, 0, "UpdateBtn");
-			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level tip");
+			Assert.Equal("Lv.2", last.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal(600u, Role.gold);
 			game.NoErrors();
 		}
 	}
