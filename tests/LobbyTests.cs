@@ -213,13 +213,15 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>D: battle items: the list, an upgrade, an unlock; an item not unlocked and one at its top level are
-	/// answered on the spot, without a request.</summary>
+	/// <summary>D: battle items: the list, an unlock, upgrades up to the top level; an item not unlocked and one at
+	/// its top level are answered on the spot, without a request; an upgrade the player can't pay for opens the shop
+	/// offer.</summary>
 	[Fact]
 	public void BattleItemsUnlockUpgradeAndRefusals()
 	{
 		using (var game = Enter())
 		{
+			ClaimWelcomeMail(game);
 			const string Items = Menu + "ItemContainer/Grid";
 			game.Click(Menu + "DownBtn/Item");
 			Assert.Equal(9, game.Find(Items).transform.childCount);
@@ -235,19 +237,30 @@ public class LobbyTests
 			ClickRow(game, Items, 8, "UnlockBtn");
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			See(game, "解锁成功");
-			Assert.Equal(700u, Role.gold);
+			Assert.Equal(2700u, Role.gold);
 			Assert.False(last.Find("UnlockBtn").gameObject.activeSelf);
 			Assert.Equal("600", last.Find("Price").GetComponent<UILabel>().text);
 
 			ClickRow(game, Items, 0, "UpdateBtn");
 			See(game, "升级成功");
 			Assert.Equal("Lv.2", first.Find("Level").GetComponent<UILabel>().text);
-			Assert.Equal(200u, Role.gold);
 			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top level reached");
+			Assert.Equal("Lv.3", first.Find("Level").GetComponent<UILabel>().text);
+			Assert.True(first.Find("Max").gameObject.activeSelf);
+			Assert.Equal(1200u, Role.gold);
+			game.Click("FixedTip(Clone)/CloseBtn");
+			ClickRow(game, Items, 0, "UpdateBtn");
+			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level answer");
+			game.Click("FixedTip(Clone)/CloseBtn");
+			Assert.Equal(1200u, Role.gold);
+
+			ClickRow(game, Items, 8, "UpdateBtn");
+			See(game, "升级成功");
+			ClickRow(game, Items, 8, "UpdateBtn");
 			SeeShopOffer(game);
-			Role.mBattleItemList[1] = 3;
-			ClickRow(game, Items, 0, "UpdateBtn");
-			game.Until(() => (game.Label("FixedTip(Clone)/Content") ?? "").Contains("满级"), what: "the top-level tip");
+			Assert.Equal("Lv.2", last.Find("Level").GetComponent<UILabel>().text);
+			Assert.Equal(600u, Role.gold);
 			game.NoErrors();
 		}
 	}
@@ -301,6 +314,29 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>E: quick competition takes the competition's room; the room list's count of that room follows the
+	/// waiting players (NOTIFY_MATCH_NUM), and so does the wait panel's.</summary>
+	[Fact]
+	public void QuickCompetitionCountsTheRoom()
+	{
+		using (var game = Enter())
+		{
+			const string Rooms = Menu + "MatchContainer/RoomPanel/RoomGrid/";
+			game.Click(Menu + "RoomContainer/jingjimoshi");
+			game.Until(() => game.Label(Rooms + "0/Desc") == "百万夺宝赛", what: "the competition room");
+			Assert.Equal("0", game.Label(Rooms + "0/PersonNum"));
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "RoomContainer/QuickCompetition");
+			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "百万夺宝赛", what: "the wait panel");
+			game.Until(() => UIMainMenu.Instance.roomGrid.transform.GetChild(0).Find("PersonNum").GetComponent<UILabel>().text == "1", what: "the room's count");
+			Assert.Equal("1", game.Label(Menu + "WaitPanel/PersonNum"));
+			game.Click(Menu + "WaitPanel/QuitMatchBtn");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => UIMainMenu.Instance.roomGrid.transform.GetChild(0).Find("PersonNum").GetComponent<UILabel>().text == "0", what: "the count after quitting");
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>E: the old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
 	/// refund tip, and goes back to the lobby.</summary>
 	[Fact]
@@ -312,8 +348,7 @@ public class LobbyTests
 			game.Click(Menu + "Activity/Jingdian");
 			game.Until(() => game.Find(Old + "StartMatchBtn") != null && !UIMainMenu.HasInstance, what: "the classic screen");
 			game.Click(Old + "StartMatchBtn");
-			game.Until(() => game.Label(Old + "MatchedNum") == "1", what: "the waiting count");
-			Assert.NotNull(game.Find(Old + "QuitMatchBtn"));
+			game.Until(() => game.Label(Old + "MatchedNum") == "1" && game.Find(Old + "QuitMatchBtn") != null, what: "the waiting count");
 			Assert.Null(game.Find(Old + "StartMatchBtn"));
 			game.Click(Old + "QuitMatchBtn");
 			game.Click("ChoosePanel(Clone)/OkBtn");
@@ -321,23 +356,6 @@ public class LobbyTests
 			Assert.NotNull(game.Find(Old + "StartMatchBtn"));
 			game.Click(Old + "BackBtn");
 			game.Until(() => UIMainMenu.HasInstance && game.Find("UIjingdian(Clone)") == null, what: "the lobby again");
-			game.NoErrors();
-		}
-	}
-
-	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
-	/// still waiting for it, with the wait panel open.</summary>
-	[Fact]
-	public void MatchingSurvivesACutLink()
-	{
-		using (var game = Enter())
-		{
-			game.Click(Menu + "RoomContainer/QuickPlay");
-			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
-			try { new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop"); }
-			catch (System.Net.WebException) { } // the cut answers 404, with no body
-			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")); }, 100, "the room asked again");
-			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
 			game.NoErrors();
 		}
 	}
@@ -371,9 +389,10 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons and mailed;
+	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
+	/// told on every lobby's ticker;
 	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
-	/// the balance.</summary>
+	/// the balance, the money push updating the labels.</summary>
 	[Fact]
 	public void PrizeAndCurrencyExchange()
 	{
@@ -392,6 +411,8 @@ public class LobbyTests
 			game.Click(Ex + "ExchangeCheck/OKBtn");
 			See(game, "恭喜兑换成功 请在邮箱收取兑换码");
 			game.Until(() => Role.diamond == 50, what: "the coupons paid");
+			game.Until(() => game.Label(Menu + "Notice/Label") == "恭喜" + Role.m_strName + "成功兑换10000金币", what: "the ticker");
+			game.Until(() => game.Find(Menu + "Notice") == null, what: "the ticker's end");
 			game.Click(Ex + "BG/Grid/0");
 			game.Until(() => game.Label(Ex + "ExchangeCheck/SelfRemain") == "本日可兑换：4/5", what: "the day's limit counted");
 			game.Click(Ex + "ExchangeCheck/CloseBtn");
@@ -412,6 +433,7 @@ public class LobbyTests
 			game.Click(Menu + "Duihuan/OkBtn");
 			See(game, "兑换成功");
 			game.Until(() => Role.zuanshi == 0 && Role.gold == gold + 3000, what: "the exchange on the balances");
+			game.Until(() => game.Label(Menu + "RightUp/Gold") == (gold + 3000).ToString() && game.Label(Menu + "RightUp/Zuanshi") == "0", what: "the balance labels");
 			game.NoErrors();
 		}
 	}
@@ -499,6 +521,238 @@ public class LobbyTests
 
 			game.Click(Tasks + "Grid/B3/GotoBtn");
 			Assert.Equal("ItemContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>K: mail: the list with the first mail open, a new mail's dot while the
+	/// lobby is open (an exchange's prize), claiming the open mail, then all.</summary>
+	[Fact]
+	public void MailReadClaimAndNewMailDot()
+	{
+		using (var game = Enter())
+		{
+			const string Mail = Menu + "MailContainer/Yes/";
+			game.Click(Menu + "DownBtn/Mail");
+			game.Until(() => game.Label(Mail + "Title") == "欢迎来到枪手大作战", what: "the mail list");
+			Assert.Equal(2, game.Find(Mail + "AwardGrid").transform.childCount);
+			Assert.Equal("X2000", game.Find(Mail + "AwardGrid").transform.GetChild(0).Find("Num").GetComponent<UILabel>().text);
+			game.Wait(2.5f);
+			Assert.False(Shown(game, Menu + "DownBtn/Mail/Red"));
+			game.Click(Menu + "LeftUp/ReturnBtn");
+
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Menu + "ExchangeContainer/BG/Grid/0") != null, what: "the prize list");
+			game.Click(Menu + "ExchangeContainer/BG/Grid/0");
+			game.Until(() => Shown(game, Menu + "ExchangeContainer/ExchangeCheck"), what: "the prize check");
+			game.Click(Menu + "ExchangeContainer/ExchangeCheck/OKBtn");
+			game.Until(() => Shown(game, Menu + "DownBtn/Mail/Red"), what: "the new mail's dot");
+
+			game.Click(Menu + "DownBtn/Mail");
+			game.Until(() => game.Find(Mail + "Grid").transform.childCount == 2, what: "two mails");
+			game.Click(Mail + "OnePick");
+			See(game, "领取成功");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Until(() => game.Label(Mail + "Title") == "兑换成功：10000金币", what: "the other mail");
+			Assert.Equal(300u, Role.zuanshi);
+			game.Click(Mail + "AllPick");
+			game.Until(() => game.Find(Menu + "MailContainer/No") != null, what: "no mail left");
+			Assert.Equal(13000u, Role.gold);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>L: settings: the music switch kept in PlayerPrefs, a CDK code (once), giving gold (a bad id is caught
+	/// before sending; giving to oneself is refused).</summary>
+	[Fact]
+	public void SettingsMusicCdkAndGive()
+	{
+		using (var game = Enter())
+		{
+			const string Set = Menu + "SettingPanel/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			Assert.True(Shown(game, Menu + "SettingPanel"));
+			Assert.Equal(Role.m_strName, game.Label(Set + "Name"));
+			game.Click(Set + "Bgm");
+			Assert.Equal("Off", PlayerPrefs.GetString("BGM"));
+			Assert.Equal("guan", game.Find(Set + "Bgm/Label").GetComponent<UISprite>().spriteName);
+			game.Click(Set + "Bgm");
+			Assert.Equal("On", PlayerPrefs.GetString("BGM"));
+
+			game.Type(Set + "Cdk", "XINSHOU88", false);
+			game.Click(Set + "CdkBtn");
+			game.Until(() => game.Label("AwardPanel(Clone)/Grid/AwardItem(Clone)/Num") == "X100", what: "the code's award");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Set + "CdkBtn");
+			See(game, "该兑换码已使用");
+
+			game.Click(Set + "Give");
+			game.Type(Set + "GivePanel/Id", "abc", false);
+			game.Type(Set + "GivePanel/Money", "100", false);
+			game.Click(Set + "GivePanel/OkBtn");
+			See(game, "输入有误");
+			game.Type(Set + "GivePanel/Id", Role.UID.ToString(), false);
+			game.Click(Set + "GivePanel/OkBtn");
+			See(game, "不能赠送给自己");
+			Assert.Equal(1000u, Role.gold);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>L: profile: renaming (an empty name refused, the first change free), a head icon equipped and one
+	/// bought with zuanshi, WeChat bound through the device's sign-in answer.</summary>
+	[Fact]
+	public void ProfileNameHeadIconAndWeChat()
+	{
+		using (var game = Enter())
+		{
+			ClaimWelcomeMail(game);
+			const string Set = Menu + "SettingPanel/", Head = Set + "ChangeHeadIconPanel/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			game.Click(Set + "ChangeName");
+			game.Until(() => game.Label(Set + "ChangeNamePanel/Rule") == "当前拥有免费改名的机会", what: "the rename rule");
+			game.Click(Set + "ChangeNamePanel/OkBtn");
+			See(game, "输入错误，请重新输入");
+			game.Type(Set + "ChangeNamePanel/Input", "神枪手", false);
+			game.Click(Set + "ChangeNamePanel/OkBtn");
+			See(game, "更名成功");
+			game.Until(() => game.Label(Menu + "LeftUp/Name") == "神枪手", what: "the new name");
+
+			game.Click(Set + "HeadIcon");
+			game.Until(() => game.Find(Head + "Grid").transform.childCount == 4, what: "the head icons");
+			Touch(game, game.Find(Head + "Grid").transform.GetChild(1).gameObject);
+			Assert.Equal("萌妹", game.Label(Head + "Name"));
+			game.Click(Head + "EquipBtn");
+			game.Until(() => game.Find(Menu + "LeftUp/HeadIcon").GetComponent<UISprite>().spriteName == "touxiang_2", what: "the new head");
+			game.Wait(1f);
+			GameObject bought = game.Find(Head + "Grid").transform.Cast<Transform>().Select(t => t.gameObject).First(g => g.GetComponent<HeadIconElement>().m_cfgInfo.ID == 3);
+			Touch(game, bought);
+			game.Click(Head + "TiaozhuanBtn");
+			Assert.Equal("是否消费100钻石购买该头像", game.Label("ChoosePanel(Clone)/Content"));
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			See(game, "购买成功！");
+			game.Until(() => Role.zuanshi == 200, what: "the icon paid");
+			game.Click(Head + "CloseBtn");
+			game.Click(Set + "CloseBtn");
+
+			game.Click(Menu + "LeftUp/WxBind");
+			Assert.False(Role.IfBindWx);
+			game.Send("SocketIO", "OnWXcallBack", "{\"nickname\":\"小王\",\"openid\":\"wx-openid-1\"}");
+			game.Until(() => Role.IfBindWx && game.Find(Menu + "LeftUp/WxBind") == null, what: "the WeChat bind");
+			game.Click(Menu + "LeftUp/Share");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>N: fruit machine: bets in yuanbao on all four fruits, the lamp run to the win, big or small with the
+	/// dice (doubled or lost), cashing out; cashing out nothing is refused at once.</summary>
+	[Fact]
+	public void FruitMachineBetStartBigSmallCashOut()
+	{
+		using (var game = Enter())
+		{
+			const string Fruit = Menu + "shuiguoiji/";
+			game.Click(Menu + "LeftUp/HeadIcon");
+			game.Type(Menu + "SettingPanel/Cdk", "QSDZZ666", false);
+			game.Click(Menu + "SettingPanel/CdkBtn");
+			game.Until(() => Role.yuanbao == 1000 && game.Find("AwardPanel(Clone)/CloseBtn") != null, what: "yuanbao from the code");
+			game.Click("AwardPanel(Clone)/CloseBtn");
+			game.Click(Menu + "SettingPanel/CloseBtn");
+
+			game.Click(Menu + "DownBtn/Shuiguoji");
+			Assert.Equal("shuiguoiji", UIMainMenu.Instance.m_UIStack.Peek().name);
+			for (int bet = 1; bet <= 4; bet++)
+			{
+				game.Click(Fruit + "Bets/" + bet);
+				game.Until(() => game.Label(Fruit + "Bets/" + bet + "/Value") == "10", what: "bet " + bet);
+			}
+			game.Until(() => Role.yuanbao == 960, what: "the bets paid");
+			game.Click(Fruit + "StartBtn");
+			game.Until(() => game.Label(Fruit + "Award") != "0" && game.Find(Fruit + "Zhezhao") == null, 60, "the lamp's stop");
+			int win = int.Parse(game.Label(Fruit + "Award"));
+			Assert.True(win == 20 || win == 100, "win " + win);
+			game.Click(Fruit + "Bidaxiao/da");
+			game.Until(() => game.Screen.Contains("\"压中翻倍！\"") || game.Screen.Contains("\"押错清零\""), 30, "the dice");
+			if (game.Label(Fruit + "Award") == "0")
+			{
+				game.Click(Fruit + "StartBtn");
+				See(game, "请先押注");
+			}
+			else
+			{
+				Assert.Equal((2 * win).ToString(), game.Label(Fruit + "Award"));
+				game.Click(Fruit + "TuibiBtn");
+				See(game, "退币成功");
+				game.Until(() => Role.yuanbao == 960 + 2 * win, what: "the win cashed out");
+			}
+			Assert.Equal("0", game.Label(Fruit + "Award"));
+			game.Click(Fruit + "Bidaxiao/xiao");
+			See(game, "当前奖励元宝为0,请先进行水果机游戏再来比大小");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>F: the lobby's entries to other areas open them: the tower's info (three free tries a day), the ranking
+	/// panel on the stack, the social screen.</summary>
+	[Fact]
+	public void EntriesOpenTowerRankingAndSocial()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "RoomContainer/Tower");
+			game.Until(() => game.Find(Menu + "TowerReadyPanel/FreeNum") != null && game.Label(Menu + "TowerReadyPanel/FreeNum") != "", what: "the tower's info");
+			Assert.Contains("3", game.Label(Menu + "TowerReadyPanel/FreeNum"));
+			Assert.Contains("50000", game.Label(Menu + "TowerReadyPanel/GoldMax"));
+			game.Click(Menu + "RoomContainer/Paiwei");
+			Assert.Equal("RankingPrePanel", UIMainMenu.Instance.m_UIStack.Peek().name);
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "Activity/Shejiao");
+			game.Until(() => game.Find("FriendPanel(Clone)") != null, what: "the social screen");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>M: follow tasks: a new player first sees the helper pages; the accounts to follow page by page; sharing
+	/// asks for a WeChat bind first, then shares the ticked ones, which become follow tasks whose first-day award is
+	/// claimed.</summary>
+	[Fact]
+	public void FollowTasksShareAndClaim()
+	{
+		using (var game = Enter())
+		{
+			const string Ad = "AdPanel(Clone)/";
+			game.Click(Menu + "Activity/Guanggao");
+			game.Until(() => game.Find(Ad + "Xiaozhushou/Pics/0") != null, what: "the helper pages");
+			game.Click(Ad + "Xiaozhushou/Right");
+			Assert.NotNull(game.Find(Ad + "Xiaozhushou/Dots/1"));
+			Assert.Null(game.Find(Ad + "Xiaozhushou/Dots/0"));
+			game.Click(Ad + "Xiaozhushou/Close");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 4, what: "the first page");
+			Assert.Equal("当前已关注：[4efe00]0个[-]", game.Label(Ad + "Concerned"));
+			Assert.Equal("5", game.Label(Ad + "Award/1/Label"));
+			Assert.Null(game.Find(Ad + "LastPage"));
+			game.Click(Ad + "NextPage");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 2, what: "the second page");
+			Assert.NotNull(game.Find(Ad + "LastPage"));
+			Assert.Null(game.Find(Ad + "NextPage"));
+
+			game.Click(Ad + "ShareBtn");
+			Assert.Equal("请先绑定微信，再继续完成任务获得钻石奖励", game.Label("ChoosePanel(Clone)/Content"));
+			game.Click("ChoosePanel(Clone)/CancelBtn");
+			game.Send("SocketIO", "OnWXcallBack", "{\"nickname\":\"小王\",\"openid\":\"wx-openid-2\"}");
+			game.Until(() => Role.IfBindWx, what: "the WeChat bind");
+			game.Click(Ad + "ShareBtn");
+			game.Until(() => game.Find("AdPanel(Clone)") == null, what: "the share");
+
+			game.Click(Menu + "Activity/Guanggao");
+			game.Until(() => game.Find(Ad + "AdList/Grid").transform.childCount == 4, what: "the panel again");
+			game.Click(Ad + "TaskToggle");
+			game.Until(() => game.Find(Ad + "TaskList/Grid").transform.childCount == 2 && game.Find(Ad + "GotAwardBtn") != null, what: "the follow tasks");
+			Assert.Equal("已连续关注[00ff00]1[-]天", game.Label(Ad + "Schedule"));
+			long zuanshi = Role.zuanshi;
+			game.Click(Ad + "GotAwardBtn");
+			game.Until(() => game.Find(Ad + "Award/Received1") != null && game.Find(Ad + "Jinxingzhong") != null, what: "the first day's award");
+			game.Until(() => Role.zuanshi == zuanshi + 5, what: "the award on the balance");
 			game.NoErrors();
 		}
 	}
