@@ -307,7 +307,7 @@ public class BattleTests
 	}
 
 	/// <summary>J13: a buff item speeds the hero up and shows in the buff row; hits that stun stop it, hits that
-	/// confuse turn its joystick around.</summary>
+	/// confuse turn its joystick around, hits that blind cover its screen for a while.</summary>
 	[Fact]
 	public void BuffsAndDebuffsChangeTheHero()
 	{
@@ -328,14 +328,16 @@ public class BattleTests
 			Fight.Hold(game, "UIFight(Clone)/MoveJoystick", new Vector2(100, 0), 0.5f);
 			Assert.True(hero.transform.position.x < p0.x - 1f);
 			game.Until(() => !hero.GetComponent<PlayerCtrl>().IfConfuse, what: "the confusion's end");
+			Assert.Equal(0, peer.Hit(Fight.Me, 10, "if_blind"));
+			game.Until(() => LobbyTests.Shown(game, "UIFight(Clone)/Blind"), what: "the blinding");
+			game.Until(() => !LobbyTests.Shown(game, "UIFight(Clone)/Blind"), what: "the blinding's end");
 			PickBox(game, 0);
 			game.Click("UIFight(Clone)/Skill0");
 			Assert.Equal("疾风药剂", game.Label("UIFight(Clone)/BuffTip"));
 			Assert.Equal(0.2f, (float)hero.GetComponent<PlayerAttribute>().GetAttributeValue(ROLE_ATTR_TYPE.BUFF_MOVE_SPEED_ADD), 3);
 			Assert.Contains("BuffElement(Clone) [daoju-1]", game.Screen);
 			JsonData buff;
-			do buff = peer.Push(10032, game); while ((int)buff["buff_id"] != 1);
-			Assert.Equal((long)Fight.Me, (long)(int)buff["user_id"]);
+			do buff = peer.Push(10032, game); while ((int)buff["buff_id"] != 1 || (long)(int)buff["user_id"] != (long)Fight.Me);
 		}
 	}
 
