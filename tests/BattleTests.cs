@@ -171,7 +171,7 @@ public class BattleTests
 			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
 			Fight.ShootAt(game, nearest, () => game.Label("UIFight(Clone)/Paihangbang/Kill") == "1", 6000);
-			Assert.Equal("10", game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
+			Assert.Equal((10 + 2 * int.Parse(game.Label("UIFight(Clone)/Paihangbang/Help"))).ToString(), game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
 			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
 			Assert.Equal(0, Fight.Hp(dead));
 			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
