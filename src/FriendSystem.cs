@@ -713,7 +713,7 @@ public class FriendSystem : Iinitializeable, iUpdateable, IFriendSys
         if (UIComponent<UIMainMenu>.HasInstance)
         {
             // The zhezhao overlay is shown by setting its scale to one, and it stays up until the
-            // ranking-begin push hides it. The reply itself does nothing, because entry is driven
+            // ranking-begin push hides it. The reply only closes the waiting screen, because entry is driven
             // by that push.
             UIComponent<UIMainMenu>.Instance.zhezhao.transform.localScale = Vector3.one;
         }
@@ -722,6 +722,8 @@ public class FriendSystem : Iinitializeable, iUpdateable, IFriendSys
             if ((int)obj["errno"] == (int)EnmCommonErrorType.SUCCESS)
             {
                 //进入排位 由服务器推送
+                if (UIComponent<WaitingUI>.HasInstance)
+                    UISystem.Instance.DestroyTheUIByName("WaitingUI");
             }
             else
             {

@@ -485,12 +485,13 @@ namespace SocketIO
 		}
 
 		/// <summary>
-		/// Used by the JsonData SendMsgToserver, which has already advanced packetId.
+		/// Used by the JsonData SendMsgToserver, which has already advanced packetId. The Ack is
+		/// listed before sending, since HandleMessage drops a reply whose Ack is not listed yet.
 		/// </summary>
 		public void Emit(JsonData data, Action<JsonData> action)
 		{
-			this.EmitMessage(this.packetId, data);
 			this.ackList.Add(new Ack(this.packetId, action));
+			this.EmitMessage(this.packetId, data);
 		}
 
 		public void Emit(string ev, JSONObject data)

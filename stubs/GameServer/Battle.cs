@@ -648,6 +648,7 @@ namespace GameServer
 
 		static void Done(Room room, Account a)
 		{
+			if (room.ranking) Ranking.Done(room, a);
 			if (room.ranking) Lobby.TaskDone(a, 5);
 			else if (room.gameType == 1) Lobby.TaskDone(a, 1);
 		}

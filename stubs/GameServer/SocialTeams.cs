@@ -208,6 +208,7 @@ namespace GameServer
 			Account me = SocialFriends.Me(s);
 			Team t = Mine(me, data);
 			if (t.Leader != me) throw new Refusal(1, "只有队长可以开始游戏");
+			Ranking.Match(t);
 			foreach (Account a in t.members) Server.Push(a, Codes.NOTIFY_START_RANKING_MATCH, new JsonData());
 			return Server.Ok();
 		}
