@@ -56,6 +56,7 @@ namespace EVBEZA
         private int maxLoopNum;
         private int soliderNum;
         private int BossNum;
+        private bool TowerEnded;
 
 		#endregion
 
@@ -1697,6 +1698,7 @@ namespace EVBEZA
             }
             CurGold = 0;
             CurTurn = 1;
+            TowerEnded = false;
         }
 
         public void CreateTowerMonster(int id)
@@ -1881,6 +1883,10 @@ namespace EVBEZA
             dieGo.GetComponent<TipsOfDamage>().ClearAllTips();
 
             GameObject.Destroy(dieGo);
+            // After the end (the base lost or the last wave gone) a monster still dying or getting
+            // through changes nothing, so the end is sent once.
+            if (TowerEnded)
+                return;
             CurTowerMonsterNum--;
             if (CurTowerMonsterNum <= 0 && !IfCreateMons)
             {
@@ -1940,6 +1946,7 @@ namespace EVBEZA
 
         public void OnTowerEnd(bool Result)
         {
+            TowerEnded = true;
             JsonData msg = new JsonData();
             msg["user_id"] = GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
    
