@@ -102,8 +102,11 @@ public class RankingTests
 			Assert.Equal(Vector3.zero, game.Find("WaitPanel/QuitMatchBtn").transform.localScale);
 			game.Until(() => game.Find("UIFight(Clone)/RankingContainer") != null, 30, "the ranking room");
 			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
-			game.Wait(3);
-			System.IO.File.WriteAllText("/tmp/modes/r.txt", game.Screen);
+			game.Wait(0.5f);
+			string[] bars = game.Screen.Split('\n');
+			Assert.Equal(4, bars.Count(l => l.Contains("camp \"[0000ff]蓝队[-]\"")));
+			Assert.Equal(5, bars.Count(l => l.Contains("camp \"[ff0000]红队[-]\"")));
+			Assert.Equal(4, bars.Count(l => l.Contains("HP [you-1]")));
 			Assert.Contains(Application.loadedLevelName, new[] { "Battle_1", "Battle_2" });
 			Assert.Equal(1, GameKernel.Get<IBattlesys>().GetCampId());
 			Assert.NotNull(game.Find("UIFight(Clone)/RankingContainer"));
