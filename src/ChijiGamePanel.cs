@@ -379,7 +379,7 @@ public class ChijiGamePanel : MonoBehaviour
 			EquipInfo infes = GameKernel.Get<IResBindata>().GetEquipAttrCfgInfo(info.ItemRelatedId,1);
 			// AddDaoju returns the new item count, which picks the icon slot: a count of 2 fills
 			// chuzhan[1]. Counts above 3 get no icon.
-			int count = GameKernel.Get<IChijiSys>().AddDaoju(itemid);
+			int count = GameKernel.Get<IChijiSys>().AddDaoju(index);
 			if(count <= 3)
 			{
 				chuzhan[count-1].spriteName = StringUtility.UTF8BytesToString(ref infes.PicResourcePath);
@@ -390,7 +390,7 @@ public class ChijiGamePanel : MonoBehaviour
 		else
 		{
 			BuffInfo baffinfo = GameKernel.Get<IResBindata>().GetBuffCfgInfo(info.ItemRelatedId,1);
-			int count = GameKernel.Get<IChijiSys>().AddDaoju(itemid);
+			int count = GameKernel.Get<IChijiSys>().AddDaoju(index);
 			if(count <= 3)
 			{
 				chuzhan[count-1].spriteName = StringUtility.UTF8BytesToString(ref baffinfo.PicResourcePath);

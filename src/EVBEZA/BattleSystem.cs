@@ -2075,6 +2075,7 @@ namespace EVBEZA
             msg["room_id"] = curRoomId;
             msg["user_id"] = GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
             msg["killer_name"] = name;
+            int lastTime = UIComponent<UIFight>.Instance.LastTime;
 
             SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_CHIJI_BATTLE_AWARD, msg, (JsonData obj) =>
             {
@@ -2094,7 +2095,7 @@ namespace EVBEZA
                         ss.Value.SetActive(false);
                     }
 
-                    UIComponent<UIChijiResult>.Instance.InitReslutUI(awardInfo, UIComponent<UIFight>.Instance.LastTime);
+                    UIComponent<UIChijiResult>.Instance.InitReslutUI(awardInfo, lastTime);
                 }
                 else
                 {

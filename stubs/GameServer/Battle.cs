@@ -85,7 +85,7 @@ namespace GameServer
 	public class Room
 	{
 		public int id, gameType, subType, scene, price, boxesBuilt, boxesGone;
-		public bool ranking, pve, started, ended, paid;
+		public bool ranking, pve, started, ended, paid, chiji;
 		public readonly DateTime opened = DateTime.Now;
 		public readonly List<Fighter> fighters = new List<Fighter>();
 
@@ -309,7 +309,7 @@ namespace GameServer
 
 		static void Start(Room room)
 		{
-			if (room.started || room.ended) return;
+			if (room.started || room.ended || room.chiji) return;
 			room.started = true;
 			foreach (Account a in room.Humans.ToArray()) Lobby.Give(a, new List<Award> { new Award(1, -Math.Min(room.price, (int)a.gold)) });
 			double length = MatchSeconds;
@@ -471,6 +471,7 @@ namespace GameServer
 
 		static void Die(Room room, Fighter dead, Fighter killer)
 		{
+			if (room.chiji) { Chiji.Died(room, dead, killer); return; }
 			dead.dead = true;
 			dead.deaths++;
 			killer.kills++;
