@@ -360,6 +360,22 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
+	/// still waiting for it, with the wait panel open.</summary>
+	[Fact]
+	public void MatchingSurvivesACutLink()
+	{
+		using (var game = Enter())
+		{
+			game.Click(Menu + "RoomContainer/QuickPlay");
+			game.Until(() => game.Label(Menu + "WaitPanel/MatchName") == "新手场", what: "the wait panel");
+			new System.Net.WebClient().DownloadString("http://127.0.0.1:" + game.Port + "/drop");
+			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request 10036 {") && l.Contains("\"m_roomId\":1") && l.EndsWith("errno 0")); }, 100, "the room asked again");
+			Assert.Equal("新手场", game.Label(Menu + "WaitPanel/MatchName"));
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>Whether the server has answered this request code without an error (its --verbose lines).</summary>
 	internal static bool Answered(Game game, int code)
 	{
