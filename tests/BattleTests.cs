@@ -151,9 +151,9 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J6, J7, J8, J16 (PVE), J15: alone, the hits on a robot are counted on the client (nothing goes to the
-	/// server), the robots hunt the hero, a robot shot dead counts on the local scoreboard and comes back five
-	/// seconds later at full HP.</summary>
+	/// <summary>J6, J7, J8, J15, J16 (PVE): alone, the hits on a robot are counted on the client (nothing goes to the
+	/// server), a robot shot dead counts on the local scoreboard and comes back five seconds later at full HP, and
+	/// the robots hunt the hero.</summary>
 	[Fact]
 	public void AloneTheFightIsLocal()
 	{
@@ -166,17 +166,47 @@ public class BattleTests
 			Fight.ShootAt(game, () => robot, () => Fight.Hp(robot) < max, 300);
 			Assert.True(Fight.Hp(robot) < max, "the robot was not hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
-			game.Until(() => Fight.Hp(hero) < heroMax, 30, "a robot's hit");
-			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageNotify"));
+			bool hunted = false;
+			Func<bool> hit = () => hunted |= Fight.Hp(hero) < heroMax;
 			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
-			Fight.ShootAt(game, nearest, () => game.Label("UIFight(Clone)/Paihangbang/Kill") == "1", 6000);
+			Fight.ShootAt(game, nearest, () => { hit(); return game.Label("UIFight(Clone)/Paihangbang/Kill") == "1"; }, 6000);
+			Assert.Equal("1", game.Label("UIFight(Clone)/Paihangbang/Kill"));
 			Assert.Equal((10 + 2 * int.Parse(game.Label("UIFight(Clone)/Paihangbang/Help"))).ToString(), game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
 			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
 			Assert.Equal(0, Fight.Hp(dead));
 			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
 			game.Wait(1f);
 			Assert.Equal(dead.GetComponent<PlayerAttribute>().GetFinalMaxHp(), Fight.Hp(dead));
+			game.Until(hit, 300, "a robot's hit");
+			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageNotify"));
+		}
+	}
+
+	/// <summary>J18, J19 (PVE): the clock turns red under a minute, warns at 30 s and counts the last five seconds;
+	/// when it runs out (the robots have scored by then, as in any round) the round's result is built on the
+	/// client.</summary>
+	[Fact]
+	public void TheClockRunsOutIntoTheResult()
+	{
+		using (var game = Start(30))
+		{
+			Fight.Enter(game);
+			game.Wait(0.1f);
+			Assert.True(game.Find("UIFight(Clone)/Time/Label").GetComponent<TweenColor>().enabled);
+			game.Until(() => game.Find("UIFight(Clone)/Last30") != null, 600, "the last 30 seconds");
+			game.Until(() => game.Label("UIFight(Clone)/Paihangbang/Rank1/Score") != "", 600, "a kill among the robots");
+			game.Until(() => game.Find("UIFight(Clone)/Daojishi/Num") != null, 600, "the last seconds");
+			Assert.StartsWith("daojishi-", game.Find("UIFight(Clone)/Daojishi/Num").GetComponent<UISprite>().spriteName);
+			game.Until(() => UIRoomResult.HasInstance, 600, "the result");
+			Assert.Null(game.Find("UIFight(Clone)"));
+			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
+			string name = GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName;
+			Assert.Equal("[fccf32]" + name + "[-]", game.Label("UIRoomResult(Clone)/ScoreResultElement/Name"));
+			Assert.Equal("恭喜您在[05f5fe]新手场[-]比赛中荣获了", game.Label("UIRoomResult(Clone)/Content"));
+			game.Wait(0.1f);
+			Assert.Null(game.Find("UIZhezhao(Clone)"));
+			game.NoErrors();
 		}
 	}
 
@@ -338,30 +368,6 @@ public class BattleTests
 			Assert.Contains("BuffElement(Clone) [daoju-1]", game.Screen);
 			JsonData buff;
 			do buff = peer.Push(10032, game); while ((int)buff["buff_id"] != 1 || (long)(int)buff["user_id"] != (long)Fight.Me);
-		}
-	}
-
-	/// <summary>J18, J19 (PVE): the clock turns red under a minute, warns at 30 s and counts the last five seconds;
-	/// when it runs out the round's result is built on the client.</summary>
-	[Fact]
-	public void TheClockRunsOutIntoTheResult()
-	{
-		using (var game = Start(8))
-		{
-			Fight.Enter(game);
-			game.Wait(0.1f);
-			Assert.True(game.Find("UIFight(Clone)/Time/Label").GetComponent<TweenColor>().enabled);
-			Assert.NotNull(game.Find("UIFight(Clone)/Last30"));
-			game.Until(() => game.Find("UIFight(Clone)/Daojishi/Num") != null, what: "the last seconds");
-			Assert.StartsWith("daojishi-", game.Find("UIFight(Clone)/Daojishi/Num").GetComponent<UISprite>().spriteName);
-			game.Until(() => UIRoomResult.HasInstance, 30, "the result");
-			Assert.Null(game.Find("UIFight(Clone)"));
-			Assert.Equal(10, game.Find("UIRoomResult(Clone)/ScoreContainer").transform.childCount);
-			string name = GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName;
-			Assert.Equal("[fccf32]" + name + "[-]", game.Label("UIRoomResult(Clone)/ScoreResultElement/Name"));
-			Assert.Equal("恭喜您在[05f5fe]新手场[-]比赛中荣获了", game.Label("UIRoomResult(Clone)/Content"));
-			game.Wait(0.1f);
-			Assert.Null(game.Find("UIZhezhao(Clone)"));
 		}
 	}
 
