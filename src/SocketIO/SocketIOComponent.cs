@@ -397,14 +397,14 @@ namespace SocketIO
 						}
 					}
 					// Only the oldest entry is checked and at most one is removed per pass, which
-					// works because entries are appended in send order.
-					if (this.ackList.Count == 0)
+					// works because entries are appended in send order. The list is shared with the
+					// main thread and the socket's thread, so every use of it holds its lock.
+					lock (this.ackList)
 					{
-						continue;
-					}
-					if (DateTime.Now.Subtract(this.ackList[0].time).TotalSeconds >= (double)this.ackExpirationTime)
-					{
-						this.ackList.RemoveAt(0);
+						if (this.ackList.Count > 0 && DateTime.Now.Subtract(this.ackList[0].time).TotalSeconds >= (double)this.ackExpirationTime)
+						{
+							this.ackList.RemoveAt(0);
+						}
 					}
 				}
 			});
@@ -480,8 +480,8 @@ namespace SocketIO
 		/// </summary>
 		public void Emit(string ev, Action<JsonData> action)
 		{
+			lock (this.ackList) this.ackList.Add(new Ack(this.packetId, action));
 			this.EmitMessageForString(this.packetId, ev);
-			this.ackList.Add(new Ack(this.packetId, action));
 		}
 
 		/// <summary>
@@ -489,8 +489,9 @@ namespace SocketIO
 		/// </summary>
 		public void Emit(JsonData data, Action<JsonData> action)
 		{
+			// The Ack is kept before the send, so a reply that comes back at once finds it.
+			lock (this.ackList) this.ackList.Add(new Ack(this.packetId, action));
 			this.EmitMessage(this.packetId, data);
-			this.ackList.Add(new Ack(this.packetId, action));
 		}
 
 		public void Emit(string ev, JSONObject data)
@@ -757,6 +758,7 @@ namespace SocketIO
 			}
 			if (packet.socketPacketType == SocketPacketType.ACK)
 			{
+				lock (this.ackList)
 				for (int i = 0; i < this.ackList.Count; i++)
 				{
 					if (this.ackList[i].packetId == packet.id)
@@ -830,6 +832,7 @@ namespace SocketIO
 		/// </summary>
 		private void InvokeAck(Packet packet)
 		{
+			lock (this.ackList)
 			for (int i = 0; i < this.ackList.Count; i++)
 			{
 				if (this.ackList[i].packetId == packet.id)
