@@ -102,6 +102,8 @@ public class GameinstallApp :UnityGameInstaller
 		_game.AddBindingUI(EnmGameState.GS_LOAD_CHIJI,"UILoading");
         _game.AddBindingUI(EnmGameState.GS_TOWER,"UIFight");
         _game.AddBindingUI(EnmGameState.GS_TOWER,"UIThreeDManager");
+        _game.AddBindingUI(EnmGameState.GS_PRECHIJI,"UIFight");
+        _game.AddBindingUI(EnmGameState.GS_PRECHIJI,"UIThreeDManager");
     }
 
 

@@ -117,4 +117,189 @@ public class ChijiTests
 			game.NoErrors();
 		}
 	}
+
+	static EnmGameState State { get { return GameKernel.Get<IGameState>().GetCurGameState(); } }
+
+	/// <summary>From the open panel in the pre-game, into the pre-lobby by its button.</summary>
+	static void PreLobby(Game game)
+	{
+		game.Until(() => game.Find(Panel + "PreGameBtn") != null, what: "the pre-game");
+		game.Click(Panel + "PreGameBtn");
+		game.Until(() => State == EnmGameState.GS_PRECHIJI && game.Find("UIFight(Clone)/PreChijiContainer") != null && Fight.Hero != null, 60, "the pre-lobby");
+	}
+
+	static string Pos(Vector3 v) { return "{\"x\":" + v.x.ToString("0.0") + ",\"y\":" + v.y.ToString("0.0") + ",\"z\":" + v.z.ToString("0.0") + "}"; }
+
+	/// <summary>The peer goes into the pre-lobby and, when the game starts, into its room, reporting its HP.</summary>
+	static int PeerIn(Game game, SocialPeer peer)
+	{
+		int pre = (int)peer.Ask(15203, "{\"user_id\":" + peer.Id + "}")["room_id"];
+		peer.Ask(10012, "{\"user_id\":" + peer.Id + ",\"room_id\":" + pre + ",\"position\":" + Pos(new Vector3(6, 1, -6)) + "}");
+		game.Until(() => peer.Got(15205), 400, "the start");
+		int room = (int)peer.Push(15205, game)["room_id"];
+		peer.Ask(10012, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"position\":" + Pos(new Vector3(8, 1, -8)) + "}");
+		peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"player_hp_list\":[{\"user_id\":" + peer.Id + ",\"user_hp\":1000}]}");
+		return room;
+	}
+
+	/// <summary>The game (in the pre-game) and the peer go through the pre-lobby into a game; returns its room.</summary>
+	static int Battle(Game game, SocialPeer peer)
+	{
+		PreLobby(game);
+		int room = PeerIn(game, peer);
+		game.Until(() => State == EnmGameState.GS_CHIJI && UIFight.HasInstance && Fight.Hero != null && game.Find("UIFight(Clone)/ChijiContainer") != null, 60, "the game");
+		game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Cunhuo") == "2", what: "the battle info");
+		return room;
+	}
+
+	/// <summary>C5 (button), C6: in the pre-game the panel's button takes the player to the island's pre-lobby, with
+	/// the countdown to the start and no fog; alone there, no game starts, and 15 s after the start time the only
+	/// choice is to leave, back to the lobby.</summary>
+	[Fact]
+	public void ThePreLobbyWaitsAndAloneItIsLeft()
+	{
+		using (Game game = Enter(0, 20))
+		{
+			PreLobby(game);
+			Assert.Equal("Battle_5", Application.loadedLevelName);
+			Assert.Matches("^距离比赛正式开始还有:00:[01][0-9]$", game.Label("UIFight(Clone)/PreChijiContainer/Label"));
+			Assert.Null(game.Find("fx_smog"));
+			Assert.Null(game.Find("UIFight(Clone)/ChijiContainer"));
+			game.Until(() => game.Label("UIFight(Clone)/PreChijiContainer/Label") == "正在检测匹配人数并分配房间", 400, "the start time");
+			game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "目前匹配人数不足，请先退出等待下一轮大逃杀", 400, "the leave dialog");
+			Assert.False(UIFight.HasInstance);
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", 60, "the lobby");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C5 (push): a signed-up player in the lobby is asked when the pre-game opens; yes takes it to the
+	/// pre-lobby.</summary>
+	[Fact]
+	public void TheInvitationTakesASignedUpPlayerIn()
+	{
+		using (Game game = Enter(15, 60))
+		{
+			game.Until(() => game.Find(Panel + "BaomingBtn") != null, what: "the sign-up");
+			game.Click(Panel + "BaomingBtn");
+			game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "是否马上前往大逃杀预备厅？", 400, "the invitation");
+			game.Click("ChoosePanel(Clone)/OkBtn");
+			game.Until(() => State == EnmGameState.GS_PRECHIJI && game.Find("UIFight(Clone)/PreChijiContainer") != null, 60, "the pre-lobby");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C7, C8: with two players in the pre-lobby the game starts: the island with the fog, the clock, the
+	/// ring's countdown, two alive, and the items won on the wheel as the skill buttons (then used up).</summary>
+	[Fact]
+	public void TheGameStartsWithTheWheelItemsAsSkills()
+	{
+		using (Game game = Enter(0, 20))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			game.Until(() => game.Label(Panel + "MaxCoin") == "100000", what: "the chiji info");
+			Spin(game);
+			Spin(game);
+			string[] won = Icons(game);
+			Battle(game, peer);
+			Assert.NotNull(game.Find("fx_smog"));
+			Assert.Matches("^0[45]:[0-5][0-9]$", game.Label("UIFight(Clone)/ChijiContainer/Time/TimeLabel"));
+			game.Until(() => (game.Label("UIFight(Clone)/ChijiContainer/Status") ?? "").StartsWith("距离第一波毒雾扩散还有："), what: "the ring");
+			Assert.Null(game.Find("UIFight(Clone)/Time"));
+			Assert.Equal(won, Enumerable.Range(0, 2).Select(i => game.Find("UIFight(Clone)/Skill" + i + "/Icon").GetComponent<UISprite>().spriteName).ToArray());
+			Assert.Equal(0, (int)peer.Ask(15200, "{\"user_id\":" + peer.Id + "}")["item_list"].Count);
+			Assert.Empty(GameKernel.Get<IChijiSys>().GetChijidaojuList());
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C9, C11, C12, C13: the ring shrinks; outside it the hero loses a tenth of its HP a second under the
+	/// damage overlay until it dies; the others hear of it (killed by "毒雾"), the result shows the second place,
+	/// and its button goes back to the lobby.</summary>
+	[Fact]
+	public void TheRingKillsTheHeroOutsideIt()
+	{
+		using (Game game = Enter(0, 20))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			Battle(game, peer);
+			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Status") == "毒物扩散中", 120, "the first wave");
+			ForgControl fog = GameObject.Find("fx_smog").GetComponent<ForgControl>();
+			Fight.WalkTo(game, () => new Vector3(38, 0, 38), 1f, 30f);
+			game.Until(() => fog._scale < Vector3.Distance(Vector3.zero, Fight.Flat(Fight.Hero.transform.position)), 60, "the ring to pass the hero");
+			game.Until(() => game.Find("UIFight(Clone)/Duwu") != null, 5, "the damage overlay");
+			int max = Fight.Hero.GetComponent<PlayerAttribute>().GetFinalMaxHp();
+			game.Until(() => Fight.Hp(Fight.Hero) <= max * 8 / 10, 5, "the ring's damage");
+			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, 30, "the result");
+			JsonData death = peer.Push(15207, game);
+			Assert.Equal("毒雾", (string)death["killer_name"]);
+			Assert.Equal(1, (int)death["person_num"]);
+			Assert.Equal("鸡呢？鸡去哪了？", game.Label("UIChijiResult(Clone)/Result"));
+			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
+			Assert.Equal("击杀玩家:0", game.Label("UIChijiResult(Clone)/Kill"));
+			Assert.Equal("20", game.Label("UIChijiResult(Clone)/Gold"));
+			Assert.False(UIFight.HasInstance);
+			game.Click("UIChijiResult(Clone)/BackBtn");
+			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", 60, "the lobby");
+			Assert.Equal(1, (int)peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"killer_name\":\"\"}")["ranking"]);
+		}
+	}
+
+	/// <summary>C10, C12: the other player dies: the kill feed tells who killed whom, one is left, its object goes,
+	/// and the last one standing gets the first place ("吃鸡") with the gold for it.</summary>
+	[Fact]
+	public void TheLastOneStandingWins()
+	{
+		using (Game game = Enter(0, 20))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			int room = Battle(game, peer);
+			JsonData out2 = peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"毒雾\"}");
+			Assert.Equal(2, (int)out2["ranking"]);
+			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Tips") == "毒雾[fe2c2c]击杀[-]对手" || UIChijiResult.HasInstance, what: "the kill feed");
+			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
+			Assert.Equal("大吉大利，今晚吃鸡！", game.Label("UIChijiResult(Clone)/Result"));
+			Assert.Equal("个人排名:1", game.Label("UIChijiResult(Clone)/Ranking"));
+			Assert.Equal("20", game.Label("UIChijiResult(Clone)/Gold"));
+			Assert.Equal(7, (int)peer.Call(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"\"}")["errno"]);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>C11: a hit from the other player that takes all the HP ends the game for the hero: the result
+	/// names its place, and the killer gets the kill.</summary>
+	[Fact]
+	public void KilledByTheOtherPlayer()
+	{
+		using (Game game = Enter(0, 20))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			int room = Battle(game, peer);
+			game.Until(() => Fight.Hp(Fight.Hero) > 0 && peer.Call(10022, "{\"caster_id\":" + peer.Id + ",\"target_id\":" + Fight.Me + ",\"room_id\":" + room + ",\"hp_damage\":5000}")["errno"].ToString() == "0", what: "the hit");
+			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
+			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
+			Assert.Equal("对手", (string)peer.Push(15207, game)["killer_name"]);
+			JsonData won = peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"\"}");
+			Assert.Equal(1, (int)won["ranking"]);
+			Assert.Equal(1, (int)won["kill_num"]);
+			Assert.Equal(70, (int)won["gold_num"]);
+		}
+	}
+
+	/// <summary>C12 (time-out): when the clock runs out the game asks for the award itself and shows the result with
+	/// the time survived (both still alive: second place).</summary>
+	[Fact]
+	public void TheClockRunsOut()
+	{
+		using (Game game = Enter(0, 20, 8))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			Battle(game, peer);
+			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, 200, "the result");
+			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
+			Assert.Matches("^存活时间:00:0[89]$", game.Label("UIChijiResult(Clone)/Time"));
+			game.NoErrors();
+		}
+	}
 }
