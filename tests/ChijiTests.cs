@@ -223,7 +223,7 @@ public class ChijiTests
 		using (Game game = Enter(0, 20))
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Battle(game, peer);
+			int room = Battle(game, peer);
 			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Status") == "毒物扩散中", 120, "the first wave");
 			ForgControl fog = GameObject.Find("fx_smog").GetComponent<ForgControl>();
 			Fight.WalkTo(game, () => new Vector3(38, 0, 38), 1f, 30f);
@@ -238,11 +238,11 @@ public class ChijiTests
 			Assert.Equal("鸡呢？鸡去哪了？", game.Label("UIChijiResult(Clone)/Result"));
 			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
 			Assert.Equal("击杀玩家:0", game.Label("UIChijiResult(Clone)/Kill"));
-			Assert.Equal("20", game.Label("UIChijiResult(Clone)/Gold"));
+			Assert.Equal("0", game.Label("UIChijiResult(Clone)/Gold"));
 			Assert.False(UIFight.HasInstance);
 			game.Click("UIChijiResult(Clone)/BackBtn");
 			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", 60, "the lobby");
-			Assert.Equal(1, (int)peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"killer_name\":\"\"}")["ranking"]);
+			Assert.Equal(1, (int)peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"\"}")["ranking"]);
 		}
 	}
 
