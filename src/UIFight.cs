@@ -1070,7 +1070,7 @@ public class UIFight : UIComponent<UIFight>
                 break;
             case 2:
             case 9:
-                id=1;
+                id=4;
                 break;
             case 3:
                 id=11;
