@@ -23,7 +23,7 @@ public class ChijiTests
 		return game;
 	}
 
-	static string Tip(Game game) { return game.Label("Tips(Clone)/Tip/Label") ?? ""; }
+	static string Tip(Game game) { return game.Label("Tips(Clone)/Tip(Clone)/Label") ?? ""; }
 
 	static string[] Icons(Game game)
 	{
@@ -57,7 +57,8 @@ public class ChijiTests
 	}
 
 	/// <summary>C2, C3: signing up swaps the button for the cancel one, which the server keeps over a new start;
-	/// cancelling swaps it back. Twice is refused either way, and so is a sign-up once the pre-game is open.</summary>
+	/// cancelling swaps it back. Twice is refused either way, and so is a sign-up once the pre-game is open, and the
+	/// pre-lobby before it.</summary>
 	[Fact]
 	public void SignUpAndCancel()
 	{
@@ -82,6 +83,7 @@ public class ChijiTests
 			Assert.Equal(0, (int)peer.Call(15201, me)["errno"]);
 			Assert.Equal(2, (int)peer.Call(15201, me)["errno"]);
 			Assert.True((bool)peer.Ask(15200, me)["if_in_chiji_queue"]);
+			Assert.Equal(4, (int)peer.Call(15203, me)["errno"]);
 		}
 		using (Game game = Enter(0, 60))
 		using (var peer = new SocialPeer(game.Port, "对手"))
@@ -257,6 +259,7 @@ public class ChijiTests
 			int room = Battle(game, peer);
 			JsonData out2 = peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"毒雾\"}");
 			Assert.Equal(2, (int)out2["ranking"]);
+			Assert.Equal(1, (int)peer.Call(15206, "{\"room_id\":" + (room + 1) + "}")["errno"]);
 			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Tips") == "毒雾[fe2c2c]击杀[-]对手" || UIChijiResult.HasInstance, what: "the kill feed");
 			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
 			Assert.Equal("大吉大利，今晚吃鸡！", game.Label("UIChijiResult(Clone)/Result"));
