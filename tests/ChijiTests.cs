@@ -279,7 +279,7 @@ public class ChijiTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			int room = Battle(game, peer);
-			game.Until(() => Fight.Hp(Fight.Hero) > 0 && peer.Call(10022, "{\"caster_id\":" + peer.Id + ",\"target_id\":" + Fight.Me + ",\"room_id\":" + room + ",\"hp_damage\":5000}")["errno"].ToString() == "0", what: "the hit");
+			game.Until(() => peer.Hit(Fight.Me, 5000) == 0, what: "the hit");
 			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
 			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
 			Assert.Equal("对手", (string)peer.Push(15207, game)["killer_name"]);
@@ -303,6 +303,40 @@ public class ChijiTests
 			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
 			Assert.Matches("^存活时间:00:0[89]$", game.Label("UIChijiResult(Clone)/Time"));
 			game.NoErrors();
+		}
+	}
+
+	/// <summary>C11 (revive): with the wing fashion worn, the first deadly hit brings the hero back at full HP (the
+	/// others hear of no death); the next one ends its game.</summary>
+	[Fact]
+	public void TheWingRevivesOnce()
+	{
+		const string Fashion = "UIMainMenu(Clone)/FashionListContainer/";
+		using (Game game = Enter(0, 30))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			game.Click("UIMainMenu(Clone)/DownBtn/Fashion");
+			game.Until(() => game.Find(Fashion + "List/Grid/1/InfoBtn") != null, what: "the wings");
+			game.Click(Fashion + "List/Grid/1/InfoBtn");
+			game.Click(Fashion + "Info/Common/Toggle30");
+			game.Click(Fashion + "Info/Common/BuyBtn");
+			game.Until(() => game.Find(Fashion + "Info/Common/EquipBtn") != null && game.Label(Fashion + "Info/Common/Time") == "30天", what: "the wings bought");
+			game.Click(Fashion + "Info/Common/EquipBtn");
+			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") != null, what: "the wings worn");
+			game.Click(Fashion + "Info/CloseBtn");
+			game.Click("UIMainMenu(Clone)/RoomContainer/Chiji");
+			int room = Battle(game, peer);
+			int max = Fight.Hero.GetComponent<PlayerAttribute>().GetFinalMaxHp();
+			game.Until(() => peer.Hit(Fight.Me, 5000) == 0, what: "the hit");
+			game.Until(() => game.Screen.Contains("\"大天使之翼发动特效：满血复活！\""), what: "the revive");
+			Assert.Equal(max, Fight.Hp(Fight.Hero));
+			Assert.False(UIChijiResult.HasInstance);
+			Assert.False(peer.Got(15207));
+			game.Wait(1.5f);
+			Assert.Equal(0, peer.Hit(Fight.Me, 5000));
+			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
+			Assert.Equal("个人排名:2", game.Label("UIChijiResult(Clone)/Ranking"));
+			Assert.Equal((long)Fight.Me, (long)(int)peer.Push(15207, game)["dead_id"]);
 		}
 	}
 }
