@@ -248,8 +248,9 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C10, C12: the other player dies: the kill feed tells who killed whom, one is left, its object goes,
-	/// and the last one standing gets the first place ("吃鸡") with the gold for it.</summary>
+	/// <summary>C10, C12: the hero shoots the other player dead: the kill feed tells who killed whom, the hero's kills
+	/// count it, one is left, and the last one standing gets the first place ("吃鸡") with the gold for it and the
+	/// kill. The dead player's claim names its place, once.</summary>
 	[Fact]
 	public void TheLastOneStandingWins()
 	{
@@ -257,15 +258,44 @@ public class ChijiTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			int room = Battle(game, peer);
-			JsonData out2 = peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"毒雾\"}");
-			Assert.Equal(2, (int)out2["ranking"]);
-			Assert.Equal(1, (int)peer.Call(15206, "{\"room_id\":" + (room + 1) + "}")["errno"]);
-			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Tips") == "毒雾[fe2c2c]击杀[-]对手" || UIChijiResult.HasInstance, what: "the kill feed");
+			GameObject other = Fight.Player((ulong)peer.Id);
+			Fight.WalkTo(game, () => other.transform.position, 4f);
+			Fight.ShootAt(game, () => other, () => peer.Got(15207), 3000);
+			JsonData death = peer.Push(15207, game);
+			Assert.Equal(GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName, (string)death["killer_name"]);
+			Assert.Equal("对手", (string)death["dead_name"]);
+			Assert.Equal(1, (int)death["person_num"]);
 			game.Until(() => UIChijiResult.HasInstance && game.Find("UIChijiResult(Clone)/Result") != null, what: "the result");
+			Assert.True(other == null, "the dead player's object is gone");
 			Assert.Equal("大吉大利，今晚吃鸡！", game.Label("UIChijiResult(Clone)/Result"));
 			Assert.Equal("个人排名:1", game.Label("UIChijiResult(Clone)/Ranking"));
-			Assert.Equal("20", game.Label("UIChijiResult(Clone)/Gold"));
+			Assert.Equal("击杀玩家:1", game.Label("UIChijiResult(Clone)/Kill"));
+			Assert.Equal("70", game.Label("UIChijiResult(Clone)/Gold"));
+			Assert.Equal(2, (int)peer.Ask(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"\"}")["ranking"]);
 			Assert.Equal(7, (int)peer.Call(15208, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room + ",\"killer_name\":\"\"}")["errno"]);
+			Assert.Equal(1, (int)peer.Call(15206, "{\"room_id\":" + (room + 1) + "}")["errno"]);
+		}
+	}
+
+	/// <summary>C10: the kill feed shows each death in turn (the fade of one line brings the next) and the alive
+	/// count falls; a death the hero did not cause leaves its kills at 0.</summary>
+	[Fact]
+	public void TheKillFeedShowsEachDeath()
+	{
+		using (Game game = Enter(0, 20))
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		using (var third = new SocialPeer(game.Port, "路人"))
+		{
+			PreLobby(game);
+			third.Ask(15203, "{\"user_id\":" + third.Id + "}");
+			int room = PeerIn(game, peer);
+			game.Until(() => State == EnmGameState.GS_CHIJI && game.Label("UIFight(Clone)/ChijiContainer/Cunhuo") == "3", 60, "the game of three");
+			third.Ask(15208, "{\"user_id\":" + third.Id + ",\"room_id\":" + room + ",\"killer_name\":\"毒雾\"}");
+			game.Until(() => game.Label("UIFight(Clone)/ChijiContainer/Tips") == "毒雾[fe2c2c]击杀[-]路人", what: "the kill feed");
+			Assert.Equal("2人", game.Label("UIFight(Clone)/ChijiContainer/Cunhuo"));
+			Assert.Equal("0", game.Label("UIFight(Clone)/ChijiContainer/Kill"));
+			game.Until(() => game.Find("UIFight(Clone)/ChijiContainer/Tips") == null, what: "the line to fade");
+			Assert.False(UIChijiResult.HasInstance);
 			game.NoErrors();
 		}
 	}
