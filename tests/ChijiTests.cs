@@ -177,7 +177,8 @@ public class ChijiTests
 	}
 
 	/// <summary>C5 (push): a signed-up player in the lobby is asked when the pre-game opens; yes takes it to the
-	/// pre-lobby.</summary>
+	/// pre-lobby, which counts down to the start (once the panel, at the end of its countdown, has the pre-game's time; the
+	/// invitation itself does not give it).</summary>
 	[Fact]
 	public void TheInvitationTakesASignedUpPlayerIn()
 	{
@@ -186,8 +187,10 @@ public class ChijiTests
 			game.Until(() => game.Find(Panel + "BaomingBtn") != null, what: "the sign-up");
 			game.Click(Panel + "BaomingBtn");
 			game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "是否马上前往大逃杀预备厅？", 400, "the invitation");
+			game.Until(() => game.Find(Panel + "PreGameBtn") != null, 100, "the panel's pre-game");
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			game.Until(() => State == EnmGameState.GS_PRECHIJI && game.Find("UIFight(Clone)/PreChijiContainer") != null, 60, "the pre-lobby");
+			game.Until(() => (game.Label("UIFight(Clone)/PreChijiContainer/Label") ?? "").StartsWith("距离比赛正式开始还有:00:"), what: "the countdown");
 			game.NoErrors();
 		}
 	}
