@@ -36,10 +36,16 @@ public sealed class Game : IDisposable
 
 	public readonly System.Collections.Generic.List<string> ServerErrors = new System.Collections.Generic.List<string>();
 
+	static readonly System.Collections.Generic.Queue<Action> s_LoomQueue = (System.Collections.Generic.Queue<Action>)typeof(Loom)
+		.GetField("s_Queue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
 	/// <summary>Starts the game again from its first scene, as a new start of the app on the same device.</summary>
 	public void Start()
 	{
 		Engine.Reset();
+		// The last game's socket threads stop within their next poll; what they queued meanwhile is dropped.
+		Thread.Sleep(200);
+		lock (s_LoomQueue) s_LoomQueue.Clear();
 		UICamera.Reset();
 		PlayerPrefs.Forget();
 		Engine.SetText("IpListUrl", "http://127.0.0.1:" + Port + "/iplist.php");
