@@ -120,6 +120,7 @@ public sealed class Game : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		foreach (string clock in new[] { "MATCH_SECONDS", "CHIJI_SIGNUP_SECONDS", "CHIJI_PRE_SECONDS" }) Environment.SetEnvironmentVariable(clock, null);
 		try { server.Kill(); } catch (InvalidOperationException) { }
 		server.Dispose();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }

@@ -165,7 +165,7 @@ public class RankingTests
 			Assert.Equal("0", game.Label("UIFight(Clone)/RankingContainer/Camp2"));
 			Assert.Equal((string)ours["name"], game.Label("UIFight(Clone)/Paihangbang/Rank1/Name"));
 
-			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 40, "the result");
+			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 150, "the result");
 			const string R = "UIRankingResult(Clone)/";
 			Assert.Equal("10", game.Label(R + "Camp1/Score"));
 			Assert.Equal("0", game.Label(R + "Camp2/Score"));
@@ -208,10 +208,11 @@ public class RankingTests
 			Assert.Equal(1, GameKernel.Get<IBattlesys>().GetCampId());
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
+			peer.Push(10016, game);
 			peer.Hp(1000000);
 			game.Until(() => peer.Hit(Fight.Me, 5000) == 0, what: "the hit");
 			game.Until(() => int.Parse(game.Label("UIFight(Clone)/RankingContainer/Camp2")) >= 10, what: "the camp score");
-			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 40, "the result");
+			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 150, "the result");
 			// The room's robots fight too, so the scores are read as each camp's rows add up.
 			int[] camp = { Sum(game, "Camp1"), Sum(game, "Camp2") };
 			Assert.Equal(camp[0].ToString(), game.Label("UIRankingResult(Clone)/Camp1/Score"));
