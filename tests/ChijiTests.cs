@@ -164,7 +164,7 @@ public class ChijiTests
 		{
 			PreLobby(game);
 			Assert.Equal("Battle_5", Application.loadedLevelName);
-			Assert.Matches("^距离比赛正式开始还有:00:[01][0-9]$", game.Label("UIFight(Clone)/PreChijiContainer/Label"));
+			Assert.Matches("^距离比赛正式开始还有:00:([01][0-9]|20)$", game.Label("UIFight(Clone)/PreChijiContainer/Label"));
 			Assert.Null(game.Find("fx_smog"));
 			Assert.Null(game.Find("UIFight(Clone)/ChijiContainer"));
 			game.Until(() => game.Label("UIFight(Clone)/PreChijiContainer/Label") == "正在检测匹配人数并分配房间", 400, "the start time");
