@@ -19,9 +19,9 @@ public static class Fight
 	public static GameObject Player(ulong uid) { return GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapPlayer[uid]; }
 	public static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
-	/// <summary>Logs in, closes the first entry's pop-ups and starts a match in the game type's first room from the lobby (1 classic, 3 competition);
-	/// a peer joins the same room and, if `ready`, stands `ahead` units north of the hero. Returns once the match
-	/// has begun (or, with `begin` false, once the battle scene is up).</summary>
+	/// <summary>Logs in, closes the first entry's pop-ups (once read) and starts a match in the game type's first room
+	/// from the lobby (1 classic, 3 competition); a peer joins the same room and, if `ready`, stands `ahead` units
+	/// north of the hero. Returns once the match has begun (or, with `begin` false, once the battle scene is up).</summary>
 	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float ahead = 6f)
 	{
 		game.Login();

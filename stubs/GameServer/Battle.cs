@@ -209,7 +209,8 @@ namespace GameServer
 
 		/// <summary>Opens a room for the humans (each in campIds' camp, ranking rooms only), fills it with robots
 		/// (shared out among the humans' clients in turn, so that with others in the room a client has at most 5
-		/// and keeps reporting its moves, which Recorder stops with more than 6; in a ranking room 5 a camp) and tells each human its room, map and robots.</summary>
+		/// and keeps reporting its moves, which Recorder stops with more than 6; in a ranking room 5 a camp) and
+		/// tells each human its room, map and robots.</summary>
 		public static Room Open(List<Account> humans, int gameType, int subType, bool ranking, List<int> campIds = null)
 		{
 			var room = new Room { id = ++s_NextRoom, gameType = gameType, subType = subType, ranking = ranking, scene = s_NextRoom % 2 == 1 ? 1 : 2 };
