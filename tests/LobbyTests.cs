@@ -19,16 +19,20 @@ public class LobbyTests
 
 	internal static bool Shown(Game game, string path) { GameObject go = game.Find(path); return go != null && go.transform.localScale.x > 0; }
 
-	/// <summary>Logs in and closes the activity pop-ups the first lobby entry queues.</summary>
+	/// <summary>Logs in and closes the activity pop-ups the first lobby entry queues, each once its content has come
+	/// (a pop-up closed before its info reply has nothing left to fill).</summary>
 	internal static Game Enter(string serverArgs = "")
 	{
 		var game = new Game(serverArgs);
 		game.Login();
 		game.Until(() => game.Find("UIshouchong(Clone)") != null, what: "the first pop-up");
+		game.Wait(1f);
 		game.Click("UIshouchong(Clone)/CloseBtn");
 		game.Until(() => game.Find("ZhuanpanPanel(Clone)") != null, what: "the wheel pop-up");
+		game.Wait(1f);
 		game.Click("ZhuanpanPanel(Clone)/CloseBtn");
 		game.Until(() => game.Find("SevenDayPanel(Clone)") != null, what: "the seven-day pop-up");
+		game.Wait(1f);
 		game.Click("SevenDayPanel(Clone)/CloseBtn");
 		return game;
 	}
