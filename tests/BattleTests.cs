@@ -189,13 +189,13 @@ public class BattleTests
 	[Fact]
 	public void TheClockRunsOutIntoTheResult()
 	{
-		using (var game = Start(30))
+		using (var game = Start(45))
 		{
 			Fight.Enter(game);
 			game.Wait(0.1f);
 			Assert.True(game.Find("UIFight(Clone)/Time/Label").GetComponent<TweenColor>().enabled);
 			game.Until(() => game.Find("UIFight(Clone)/Last30") != null, 600, "the last 30 seconds");
-			game.Until(() => game.Label("UIFight(Clone)/Paihangbang/Rank1/Score") != "", 600, "a kill among the robots");
+			game.Until(() => (game.Label("UIFight(Clone)/Paihangbang/Rank1/Score") ?? "") != "", 600, "a kill among the robots");
 			game.Until(() => game.Find("UIFight(Clone)/Daojishi/Num") != null, 600, "the last seconds");
 			Assert.StartsWith("daojishi-", game.Find("UIFight(Clone)/Daojishi/Num").GetComponent<UISprite>().spriteName);
 			game.Until(() => UIRoomResult.HasInstance, 600, "the result");
