@@ -250,6 +250,9 @@ public class BattleTests
 	{
 		int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 11) == index);
 		int held = UIFight.Instance.m_skillBtn.Count(b => b.isLocked);
+		// The robots draw random numbers too, so they wait while the seeded box is taken.
+		GameObject[] robots = GameObject.FindGameObjectsWithTag("RobotPlayer");
+		foreach (GameObject r in robots) r.SetActive(false);
 		for (int tries = 0; UIFight.Instance.m_skillBtn.Count(b => b.isLocked) == held; tries++)
 		{
 			Assert.True(tries < 5, "no box was taken");
@@ -257,6 +260,7 @@ public class BattleTests
 			GameObject box = Fight.Nearest("baoxiang");
 			Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
 		}
+		foreach (GameObject r in robots) r.SetActive(true);
 	}
 
 	/// <summary>J9, J10: walking into an item box takes it and puts a random owned battle item on the first free
