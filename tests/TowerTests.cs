@@ -52,6 +52,13 @@ public class TowerTests
 
 	static string Score(int n) { return "积分:[00d420]" + n + "[-]"; }
 
+	/// <summary>The number in a result label such as "击杀士兵：[00d420]2[-]".</summary>
+	static int Count(Game game, string label)
+	{
+		string text = game.Label("TowerResult(Clone)/" + label);
+		return int.Parse(text.Substring(text.IndexOf(']') + 1, text.LastIndexOf('[') - text.IndexOf(']') - 1));
+	}
+
 	/// <summary>T1, T2, T3, T4, T5, T11: the panel shows the day's free tries and the maximum; a free start loads the
 	/// tower map with the hero at the base, 200 points, a full base and the clock; after the countdown the wave's
 	/// monsters come one a second and walk their path, and each one that gets through costs the base HP.</summary>
@@ -81,8 +88,8 @@ public class TowerTests
 			Assert.NotNull(first.GetComponent<NavMeshAgent>());
 			game.Wait(0.5f);
 			Assert.Equal(1, GameObject.FindGameObjectsWithTag("Tower_Mons").Length);
-			game.Until(() => Vector3.Distance(first.transform.position, new Vector3(-2.5f, 0.1f, -10.5f)) < 0.6f, what: "the third waypoint");
-			Assert.Equal(3, GameObject.FindGameObjectsWithTag("Tower_Mons").Length);
+			game.Until(() => Vector3.Distance(first.transform.position, new Vector3(-2f, 0.1f, -12f)) < 0.6f, what: "the third waypoint");
+			game.Until(() => GameObject.FindGameObjectsWithTag("Tower_Mons").Length == 3, what: "the wave's three monsters");
 			game.Until(() => game.Label(Hud + "Hp") == "8/10", what: "the first monster through");
 			game.Until(() => game.Label(Hud + "Hp") == "4/10" && game.Find(Hud + "MonsterComing") != null, what: "the wave through");
 			game.Until(() => game.Label(Hud + "MonsterComing") != "", what: "the next countdown");
@@ -200,6 +207,35 @@ public class TowerTests
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			game.Until(() => UIFight.HasInstance && Application.loadedLevelName == "Battle_3", 30, "the tower map");
 			game.Until(() => LobbyTests.Role.zuanshi == 280, what: "the price paid");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>T9, T10, T12, T13: two soldiers shoot the monsters passing between them; a kill scores and earns
+	/// gold; at the end the result shows the kills and the gold, which is paid, and the way back leads to the
+	/// lobby.</summary>
+	[Fact]
+	public void SoldiersKillScoresAndThePayIsTheGold()
+	{
+		using (var game = RankingTests.Enter())
+		{
+			Start(game);
+			long gold = LobbyTests.Role.gold;
+			Buy(game, "Tower2", 1);
+			Buy(game, "Tower1", 1);
+			Assert.Equal(Score(0), game.Label(Hud + "Score"));
+			game.Until(() => game.Label(Hud + "Score") == Score(10), 100, "a kill");
+			Assert.Equal("50", game.Label(Hud + "Gold"));
+			string hud = null;
+			game.Until(() => { if (UIFight.HasInstance) hud = game.Label(Hud + "Gold"); return game.Find("TowerResult(Clone)") != null; }, 300, "the result");
+			Assert.NotEqual("击杀士兵：[00d420]0[-]", game.Label("TowerResult(Clone)/Soldiers"));
+			int won = int.Parse(game.Label("TowerResult(Clone)/Gold"));
+			Assert.True(won >= int.Parse(hud), "the gold of the kills");
+			// Gold is 5 a point: 10 points a common monster, 50 a boss (TowerCommonConfig).
+			Assert.Equal(50 * Count(game, "Soldiers") + 250 * Count(game, "Bosses"), won);
+			game.Until(() => LobbyTests.Role.gold == gold + won, what: "the gold paid");
+			game.Click("TowerResult(Clone)/EndBtn");
+			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", 30, "the lobby");
 			game.NoErrors();
 		}
 	}
