@@ -159,16 +159,18 @@ public class RankingTests
 			Assert.Equal(2, GameKernel.Get<IBattlesys>().GetCampId());
 			var robots = room["robot_list"];
 			var ours = Enumerable.Range(0, robots.Count).Select(i => robots[i]).First(r => (int)r["campId"] == 2);
-			var theirs = Enumerable.Range(0, robots.Count).Select(i => robots[i]).First(r => (int)r["campId"] == 1);
-			Assert.Equal(0, (int)peer.Call(10022, "{\"caster_id\":" + ours["uid"] + ",\"target_id\":" + theirs["uid"] + ",\"room_id\":" + room["room_id"] + ",\"hp_damage\":1000}")["errno"]);
-			game.Until(() => game.Label("UIFight(Clone)/RankingContainer/Camp1") == "10", what: "the camp score");
-			Assert.Equal("0", game.Label("UIFight(Clone)/RankingContainer/Camp2"));
-			Assert.Equal((string)ours["name"], game.Label("UIFight(Clone)/Paihangbang/Rank1/Name"));
+			// The room's robots fight too, so camp 2 takes two kills ahead and the scores are read from the rows.
+			foreach (var theirs in Enumerable.Range(0, robots.Count).Select(i => robots[i]).Where(r => (int)r["campId"] == 1).Take(2))
+				Assert.Equal(0, (int)peer.Call(10022, "{\"caster_id\":" + ours["uid"] + ",\"target_id\":" + theirs["uid"] + ",\"room_id\":" + room["room_id"] + ",\"hp_damage\":1000}")["errno"]);
+			game.Until(() => int.Parse(game.Label("UIFight(Clone)/RankingContainer/Camp1")) >= 20, what: "the camp score");
+			Assert.Contains("\"" + (string)ours["name"] + "\"", game.Screen);
 
 			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 150, "the result");
 			const string R = "UIRankingResult(Clone)/";
-			Assert.Equal("10", game.Label(R + "Camp1/Score"));
-			Assert.Equal("0", game.Label(R + "Camp2/Score"));
+			int[] camp = { Sum(game, "Camp1"), Sum(game, "Camp2") };
+			Assert.Equal(camp[0].ToString(), game.Label(R + "Camp1/Score"));
+			Assert.Equal(camp[1].ToString(), game.Label(R + "Camp2/Score"));
+			Assert.True(camp[0] > camp[1], "camp 2 won");
 			Assert.Contains("Result [shengli]", game.Screen);
 			Assert.Null(game.Find("UIFight(Clone)"));
 			Assert.Equal(LobbyTests.Role.m_strName, game.Label(R + "Camp1/R0/RankingResultElement/Name"));
