@@ -149,7 +149,7 @@ public class CommonDamageTrigger : MonoBehaviour {
 
         // The result is truncated to int and is first multiplied by CritScale when the roll counts
         // as critical.
-        if (Random.Range(0.0f, 1.0f) > NextCrit && Longjuan == false)
+        if (Random.Range(0.0f, 1.0f) < NextCrit && Longjuan == false)
         {
             damageInfo.isCrit = true;
             damageInfo.DamageHp = (int)(NextInjury * CritScale);  //暴击

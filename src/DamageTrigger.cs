@@ -90,7 +90,7 @@ public class DamageTrigger : MonoBehaviour
         }
 
         // Equipment for which CheckNeedCrit is false can never crit.
-        if (CheckNeedCrit() == true && Random.Range(0.0f, 1.0f) > NextCrit)
+        if (CheckNeedCrit() == true && Random.Range(0.0f, 1.0f) < NextCrit)
         {
             damageInfo.isCrit = true;
             damageInfo.DamageHp = (int)(NextInjury * CritScale);  //暴击

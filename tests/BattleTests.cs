@@ -300,6 +300,8 @@ public class BattleTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			Fight.Enter(game, 1, peer);
+			// The robots would shoot the hero on the way, so they wait.
+			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 			Assert.Equal(0, peer.Hit(Fight.Me, 500));
 			game.Until(() => Fight.Hp(Fight.Hero) == 500, what: "the hit");
 			game.Until(() => Fight.Nearest("yiliaoxiang") != null, 30, "a medkit");
