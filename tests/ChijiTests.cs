@@ -263,7 +263,13 @@ public class ChijiTests
 			int room = Battle(game, peer);
 			GameObject other = Fight.Player((ulong)peer.Id);
 			Fight.WalkTo(game, () => other.transform.position, 4f);
-			Fight.ShootAt(game, () => other, () => peer.Got(15207), 3000);
+			for (int round = 0; round < 5 && !peer.Got(15207); round++)
+			{
+				Fight.ShootAt(game, () => other, () => peer.Got(15207) || Fight.Bullets(Fight.Hero) == 0, 3000);
+				if (peer.Got(15207)) break;
+				game.Click("UIFight(Clone)/BulletBtn");
+				game.Until(() => game.Find("UIFight(Clone)/ChangeBulletTime") == null, what: "the reload");
+			}
 			JsonData death = peer.Push(15207, game);
 			Assert.Equal(GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName, (string)death["killer_name"]);
 			Assert.Equal("对手", (string)death["dead_name"]);
