@@ -155,11 +155,7 @@ namespace GameServer
 			return v >= int.Parse(p[0]) && v <= int.Parse(p[p.Length - 1]);
 		}
 
-		static Account Me(Session session)
-		{
-			if (session.Account == null) throw new Refusal(401, "not logged in");
-			return session.Account;
-		}
+		static Account Me(Session session) { return SocialFriends.Me(session); }
 
 		static Room MyRoom(Session session, JsonData data, bool running = true)
 		{
