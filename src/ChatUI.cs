@@ -156,6 +156,7 @@ public class ChatUI : UIComponent<ChatUI>
                     hornNum--;
                     hornNumLabel.text = hornNum.ToString();
                     smallchat.hornNum = hornNum;
+                    smallchat.hornNumLabel.text = hornNum.ToString();
                 }
             }
             else
@@ -292,6 +293,7 @@ public class ChatUI : UIComponent<ChatUI>
                 hornNum = hornNum + curDuihuanYuanbao;
                 hornNumLabel.text = hornNum.ToString();
                 smallchat.hornNum = hornNum;
+                smallchat.hornNumLabel.text = hornNum.ToString();
             }
             else
             {

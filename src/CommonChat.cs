@@ -45,7 +45,7 @@ public class CommonChat : MonoBehaviour {
 	public GameObject GoBuyHoen;
 	public UILabel hornBuyNumLabel;
 	public UILabel hornBuyCoinLabel;
-	private int hornBuyNum;
+	private int hornBuyNum = 1;
 
 	public CSCommonMsg DefaltMsg1;
 

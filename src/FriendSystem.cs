@@ -662,6 +662,8 @@ public class FriendSystem : Iinitializeable, iUpdateable, IFriendSys
         jsonData["team_id"] = teamId;
         SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_LEAVE_TEAM, jsonData, (JsonData obj) =>
         {
+            if (UIComponent<WaitingUI>.HasInstance)
+                UISystem.Instance.DestroyTheUIByName("WaitingUI");
             if ((int)obj["errno"] == (int)EnmCommonErrorType.SUCCESS)
             {
             }

@@ -304,22 +304,21 @@ public class SocialTests
 			game.Click(Big + "CloseBtn");
 
 			game.Click(Chat + "HornBtn");
-			game.Click(Chat + "BuyHorn/AddBtn");
-			game.Click(Chat + "BuyHorn/AddBtn");
-			Assert.Equal("200", game.Label(Chat + "BuyHorn/Cost"));
+			Assert.Equal("100", game.Label(Chat + "BuyHorn/Cost"));
 			game.Click(Chat + "BuyHorn/BuyBtn");
 			See(game, "钻石不足");
 			LobbyTests.ClaimWelcomeMail(game);
 			game.Click(Chat + "BuyHorn/BuyBtn");
-			game.Until(() => game.Label(Chat + "HornNum") == "2", what: "two horns");
-			game.Until(() => LobbyTests.Role.zuanshi == 100, what: "the zuanshi paid");
+			game.Until(() => game.Label(Chat + "HornNum") == "1", what: "one horn");
+			game.Until(() => LobbyTests.Role.zuanshi == 200, what: "the zuanshi paid");
 
 			game.Click(Chat + "BigChatBtn");
-			game.Until(() => game.Label(Big + "HornNum") == "X2", what: "the horns in the window");
+			game.Until(() => game.Label(Big + "HornNum") == "X1", what: "the horns in the window");
 			game.Type(Big + "Input", "喇叭喊话", false);
 			game.Click(Big + "HornBtn");
 			game.Until(() => game.Label(Chat + "Top/Msg") == "喇叭喊话" && game.Label(Big + "TopMsg/Msg") == "喇叭喊话", what: "the pinned line");
-			Assert.Equal("1", game.Label(Big + "HornNum"));
+			Assert.Equal("0", game.Label(Big + "HornNum"));
+			Assert.Equal("0", game.Label(Chat + "HornNum"));
 			Assert.True((bool)peer.Push(13009, game)["if_top"]);
 			game.Wait(15.5f);
 			Assert.Equal(Welcome, game.Label(Chat + "Top/Msg"));
@@ -401,6 +400,26 @@ public class SocialTests
 			game.Click(Menu + "LeftUp/ReturnBtn");
 			game.Until(() => UIMainMenu.Instance.m_teamUI.teamId == 0 && game.Find(Team) == null, what: "the team left");
 			Assert.Equal("您不在该队伍中", (string)peer.Call(16501, team + ",\"invited_id\":" + MyId + "}")["errstr"]);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>D: leaving a team of two: the wait screen goes with the reply and the leader hears of it.</summary>
+	[Fact]
+	public void TeamLeftClosesTheWait()
+	{
+		using (var game = LobbyTests.Enter())
+		using (var peer = new SocialPeer(game.Port, "队长甲"))
+		{
+			string team = "{\"team_id\":" + (int)peer.Ask(16500, "{}")["team_id"];
+			peer.Ask(16501, team + ",\"invited_id\":" + MyId + "}");
+			game.Until(() => game.Find("TeamInvitePanel(Clone)") != null, what: "the invitation");
+			game.Click("TeamInvitePanel(Clone)/YesBtn");
+			game.Until(() => Slot(game, 2) != null, what: "the joined team");
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			Assert.Equal(MyId, (long)(int)peer.Push(16506, game)["user_id"]);
+			game.Until(() => !UIComponent<WaitingUI>.HasInstance, what: "the wait screen gone");
+			OpenFriendPanel(game);
 			game.NoErrors();
 		}
 	}
