@@ -121,7 +121,7 @@ public class UILogin : UIComponent<UILogin> {
 		}else if((int)obj ["errno"] == 1)
 		{
 			ChoosePanel.ChooseOkHandle UpdateCallBack =  delegate{
-				Application.OpenURL(obj ["errstr"].ToJson());
+				Application.OpenURL((string)obj ["errstr"]);
 			};
 			ChoosePanel.ChooseCancelHandle Cancel = delegate{
 				Application.Quit();

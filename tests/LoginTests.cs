@@ -29,7 +29,7 @@ public class LoginTests
 	}
 
 	/// <summary>J1 refused: a server that wants a newer version answers errno 1, and the dialog's OK opens the
-	/// download address the server gave (as JSON text, as the code passes it).</summary>
+	/// download address the server gave.</summary>
 	[Fact]
 	public void AnOldVersionIsAskedToDownloadTheNewOne()
 	{
@@ -40,7 +40,7 @@ public class LoginTests
 			game.Until(() => game.Find("ChoosePanel(Clone)") != null, what: "the new-version dialog");
 			Assert.Equal("有新版本,是否马上下载？", game.Label("ChoosePanel(Clone)/Content"));
 			game.Click("ChoosePanel(Clone)/OkBtn");
-			Assert.Equal("\"http://download.example/new.apk\"", Application.openedURL);
+			Assert.Equal("http://download.example/new.apk", Application.openedURL);
 			Assert.Null(game.Find("ChoosePanel(Clone)"));
 			Assert.Null(game.Find("UIMainMenu(Clone)"));
 		}
