@@ -140,17 +140,17 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J17: every log message goes into the socket component's buffer, which nothing writes out.</summary>
+	/// <summary>J17: every log message goes into the socket component's buffer, which it writes out to outLog.txt in
+	/// the persistent-data folder.</summary>
 	[Fact]
-	public void LogMessagesAreBuffered()
+	public void LogMessagesAreWrittenToTheLogFile()
 	{
 		using (var game = new Game())
 		{
-			game.Until(() => GameObject.Find("SocketIO") != null, what: "the socket");
-			UnityEngine.Debug.Log("a line to keep");
-			var buffer = (System.Collections.Generic.List<string>)typeof(SocketIOComponent)
-				.GetField("mWriteTxt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-			Assert.Contains("a line to keep", buffer);
+			global::Debug.enable = true;
+			game.Login();
+			global::Debug.enable = false;
+			Assert.Contains("StartLoadingMainMenu_Scene", System.IO.File.ReadAllText(Application.persistentDataPath + "/outLog.txt"));
 		}
 	}
 }

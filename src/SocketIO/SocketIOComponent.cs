@@ -200,6 +200,7 @@ namespace SocketIO
 
 		public void Update()
 		{
+			this.WriteToFile();
 		}
 
 		/// <summary>
