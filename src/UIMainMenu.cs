@@ -377,8 +377,7 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
 
 
     public void InitMainMenu() {
-        // DiamondLabel and yuanbaoLabel both show yuanbao. OnGoldChange does the same.
-        DiamondLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().yuanbao);
+        DiamondLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().diamond);
         zuanshiLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().zuanshi);
         goldLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
         yuanbaoLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().yuanbao);
@@ -408,7 +407,7 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
     /// already be updated when this event fires.
     /// </summary>
     public void OnGoldChange(uint gold, uint Diamond) {
-        DiamondLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().yuanbao);
+        DiamondLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().diamond);
         goldLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
         zuanshiLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().zuanshi);
         yuanbaoLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().yuanbao);

@@ -407,6 +407,25 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>H: the Diamond label shows the coupons: an exchange lowers it by its price, Yuanbao stays.</summary>
+	[Fact]
+	public void TheDiamondLabelShowsTheCoupons()
+	{
+		using (var game = Enter())
+		{
+			const string Ex = Menu + "ExchangeContainer/";
+			Assert.Equal("100", game.Label(Menu + "RightUp/Diamond"));
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Ex + "BG/Grid/0") != null, what: "the prize list");
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			game.Until(() => game.Label(Menu + "RightUp/Diamond") == "50", what: "the label less the price");
+			Assert.Equal("0", game.Label(Menu + "RightUp/Yuanbao"));
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
 	/// told on every lobby's ticker;
 	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
