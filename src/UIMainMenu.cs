@@ -1083,6 +1083,10 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
         UISystem.Instance.showTip("暂未开放");
     }
 
+    public void OnOpenShop() {
+        GameKernel.Get<IShopSys>().ReqShopItemList();
+    }
+
     /// <summary>
     /// Hidden items are skipped. shopItemType 1 goes to ShopGrid and every other type goes to the
     /// diamond grid. Both grids share m_dicShopGo2Id.

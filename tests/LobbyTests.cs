@@ -426,6 +426,24 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>G: the shop tab lists the shop's items; choosing one makes its WeChat order, which stays unpaid.</summary>
+	[Fact]
+	public void ShopListsItsItemsAndOrdersStayUnpaid()
+	{
+		using (var game = Enter())
+		{
+			const string Shop = Menu + "ShopContainer/";
+			game.Click(Menu + "DownBtn/Shop");
+			game.Until(() => game.Find(Shop + "Grid").transform.childCount == 3, what: "the shop list");
+			Assert.Equal("60钻石", Row(game, Shop + "Grid", 0).transform.Find("Name").GetComponent<UILabel>().text);
+			Assert.Equal("首充礼包", Row(game, Shop + "ZuanshiGrid", 0).transform.Find("Name").GetComponent<UILabel>().text);
+			Touch(game, Row(game, Shop + "Grid", 0));
+			game.Until(() => Answered(game, 12102) && UIMainMenu.Instance.zhezhao.transform.localScale == Vector3.zero, what: "the order");
+			Assert.Equal(0u, Role.zuanshi);
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
 	/// told on every lobby's ticker;
 	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
