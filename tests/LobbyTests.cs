@@ -316,6 +316,24 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>E: the second player to wait for a room sees both waiting: the count comes after the entry's reply.</summary>
+	[Fact]
+	public void TheWaitPanelCountsBothPlayers()
+	{
+		using (var game = Enter())
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			game.Click(Menu + "RoomContainer/jingdianmoshi");
+			game.Until(() => game.Find(Menu + "MatchContainer/RoomPanel/RoomGrid/0") != null, what: "the room list");
+			peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":1,\"game_sub_type\":1}");
+			game.Click(Menu + "MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
+			game.Until(() => game.Label(Menu + "WaitPanel/PersonNum") == "2", 5, "the count of two");
+			peer.Push(10015, game);
+			Assert.Equal(2, (int)peer.Push(10015, game)["person_num"]);
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>E: quick competition takes the competition's room; the room list's count of that room follows the
 	/// waiting players (NOTIFY_MATCH_NUM), and so does the wait panel's.</summary>
 	[Fact]

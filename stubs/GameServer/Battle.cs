@@ -174,7 +174,8 @@ namespace GameServer
 		}
 
 		/// <summary>Queues the player for a room of the lobby's list (refused with errno 99999 when it can't pay the
-		/// entry); a room opens 2 s after the first player waits, with everyone waiting for the same room by then.</summary>
+		/// entry); a room opens 2 s after the first player waits, with everyone waiting for the same room by then. The
+		/// waiting count goes out just after the reply, as a real server answers first.</summary>
 		[Request(Codes.REQ_ENTER_RANDOM_MATCH)]
 		static Reply Enter(Session session, JsonData data)
 		{
@@ -193,7 +194,7 @@ namespace GameServer
 			if (!s_Waiting.TryGetValue(key, out queue)) s_Waiting[key] = queue = new List<Account>();
 			if (queue.Contains(me)) throw new Refusal(5, "already waiting");
 			queue.Add(me);
-			Lobby.MatchCounts(queue, type, sub);
+			Server.After(0.1, () => Lobby.MatchCounts(queue, type, sub));
 			if (queue.Count == 1)
 			{
 				Server.After(2, () =>
