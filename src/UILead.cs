@@ -126,6 +126,7 @@ public class UILead : UIComponent<UILead> {
 	IEnumerator waitForUi()
 	{
 		yield return new WaitForSeconds(curStep.WaitUITime);
+		while(curLeadSetpList.Count > 0 && GameObject.Find(curLeadSetpList.Peek().TargetTransformPanrent) == null) yield return null;
 		StartDoLead();
 	}
 

@@ -114,6 +114,7 @@ public class UILogin : UIComponent<UILogin> {
 			Framework.GameKernel.Get<IGameState> ().SetGameState (EnmGameState.GS_LOAD_MAIN_MENU, true, true, false);
 			Framework.GameKernel.Get<IDatacenter> ().GetTheRoleData ().IfBindWx = jsonInfo.if_bind_wx;
 			Framework.GameKernel.Get<IDatacenter> ().GetTheRoleData ().IfNew = jsonInfo.if_new_comer;
+			if (jsonInfo.if_new_comer) Framework.GameKernel.Get<IGuidesys> ().SetEnumGuideType (EnumGuideType.EnumGuideType_jingdianmoshi);
 			StringUtility.SetTimestampOffset(int.Parse((string)obj ["timeStamp"]));
 
 			Framework.GameKernel.Get<IDatacenter>().GetTheRoleData().headIconId = jsonInfo.head_icon_id;

@@ -108,12 +108,18 @@ public sealed class Game : IDisposable
 
 	public void NoErrors() { Assert.True(Engine.Exceptions.Count == 0, Errors()); }
 
-	/// <summary>Guest login from the first screen to the lobby.</summary>
-	public void Login()
+	/// <summary>Guest login from the first screen to the lobby; a new account's tutorial is skipped (as by a player
+	/// who has done it) unless asked for.</summary>
+	public void Login(bool tutorial = false)
 	{
 		Until(() => Find("UILogin(Clone)/WinLogin") != null || Find("UILogin(Clone)/StartBtn") != null, what: "the login screen");
 		Click(Find("UILogin(Clone)/WinLogin") != null ? "UILogin(Clone)/WinLogin" : "UILogin(Clone)/StartBtn");
-		Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", what: "the lobby");
+		var guide = JALTEVIO.Framework.GameKernel.Get<IGuidesys>();
+		Until(() =>
+		{
+			if (!tutorial && guide.GetEnumGuideType() == EnumGuideType.EnumGuideType_jingdianmoshi) guide.SetEnumGuideType(EnumGuideType.NONE);
+			return UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene";
+		}, what: "the lobby");
 		Wait(0.5f);
 	}
 

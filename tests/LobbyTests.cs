@@ -47,7 +47,7 @@ public class LobbyTests
 	}
 
 	/// <summary>A: the lobby opens on the hall with the name, the task and lottery dots from the server, no tutorial
-	/// (none is set); tabs switch and the back button returns; the back key asks before quitting.</summary>
+	/// (Login skips it); tabs switch and the back button returns; the back key asks before quitting.</summary>
 	[Fact]
 	public void LobbyShellOpensSwitchesAndQuits()
 	{
@@ -77,6 +77,24 @@ public class LobbyTests
 			Assert.Equal("是否确认离开游戏", game.Label("ChoosePanel(Clone)/Content"));
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			Assert.True(Application.quitRequested);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>A: a new account's first lobby starts the tutorial on the classic-mode button; its touch leads to the
+	/// next hint, on the first room's start button.</summary>
+	[Fact]
+	public void ANewPlayerIsLedToTheFirstMatch()
+	{
+		using (var game = new Game())
+		{
+			game.Login(true);
+			game.Until(() => game.Find("UILead(Clone)/Target/jingdianmoshi") != null, what: "the first hint");
+			Assert.Equal("欢迎来到枪手大作战的世界！让我们去学习一些基础的战斗知识吧！", game.Label("UILead(Clone)/Content/Label"));
+			game.Click("UILead(Clone)/Target/jingdianmoshi");
+			game.Until(() => game.Find("UILead(Clone)/Target/ReturnBtn") != null, what: "the second hint");
+			Assert.Equal("首先让我们开启一场训练战斗！", game.Label("UILead(Clone)/Content/Label"));
+			Assert.Equal("MatchContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
 			game.NoErrors();
 		}
 	}

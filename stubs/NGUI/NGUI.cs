@@ -155,7 +155,8 @@ public class EventDelegate
 		return System.Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Runs each delegate of the list in order, dropping the one-shot ones that ran.</summary>
+	/// <summary>Runs each delegate of the list in order, dropping the one-shot ones that ran; as in NGUI, a delegate that
+	/// takes itself out of the list while running does not skip the next one.</summary>
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
@@ -164,7 +165,9 @@ public class EventDelegate
 			EventDelegate d = list[i];
 			if (d == null) continue;
 			d.Execute();
-			if (d.oneShot && i < list.Count && list[i] == d) list.RemoveAt(i--);
+			if (i >= list.Count) break;
+			if (list[i] != d) i--;
+			else if (d.oneShot) list.RemoveAt(i--);
 		}
 	}
 }
