@@ -114,6 +114,7 @@ public class UILogin : UIComponent<UILogin> {
 			Framework.GameKernel.Get<IGameState> ().SetGameState (EnmGameState.GS_LOAD_MAIN_MENU, true, true, false);
 			Framework.GameKernel.Get<IDatacenter> ().GetTheRoleData ().IfBindWx = jsonInfo.if_bind_wx;
 			Framework.GameKernel.Get<IDatacenter> ().GetTheRoleData ().IfNew = jsonInfo.if_new_comer;
+			if (jsonInfo.if_new_comer) Framework.GameKernel.Get<IGuidesys> ().SetEnumGuideType (EnumGuideType.EnumGuideType_jingdianmoshi);
 			StringUtility.SetTimestampOffset(int.Parse((string)obj ["timeStamp"]));
 
 			Framework.GameKernel.Get<IDatacenter>().GetTheRoleData().headIconId = jsonInfo.head_icon_id;
@@ -121,7 +122,7 @@ public class UILogin : UIComponent<UILogin> {
 		}else if((int)obj ["errno"] == 1)
 		{
 			ChoosePanel.ChooseOkHandle UpdateCallBack =  delegate{
-				Application.OpenURL(obj ["errstr"].ToJson());
+				Application.OpenURL((string)obj ["errstr"]);
 			};
 			ChoosePanel.ChooseCancelHandle Cancel = delegate{
 				Application.Quit();

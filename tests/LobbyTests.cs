@@ -47,7 +47,7 @@ public class LobbyTests
 	}
 
 	/// <summary>A: the lobby opens on the hall with the name, the task and lottery dots from the server, no tutorial
-	/// (none is set); tabs switch and the back button returns; the back key asks before quitting.</summary>
+	/// (Login skips it); tabs switch and the back button returns; the back key asks before quitting.</summary>
 	[Fact]
 	public void LobbyShellOpensSwitchesAndQuits()
 	{
@@ -77,6 +77,24 @@ public class LobbyTests
 			Assert.Equal("是否确认离开游戏", game.Label("ChoosePanel(Clone)/Content"));
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			Assert.True(Application.quitRequested);
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>A: a new account's first lobby starts the tutorial on the classic-mode button; its touch leads to the
+	/// next hint, on the first room's start button.</summary>
+	[Fact]
+	public void ANewPlayerIsLedToTheFirstMatch()
+	{
+		using (var game = new Game())
+		{
+			game.Login(true);
+			game.Until(() => game.Find("UILead(Clone)/Target/jingdianmoshi") != null, what: "the first hint");
+			Assert.Equal("欢迎来到枪手大作战的世界！让我们去学习一些基础的战斗知识吧！", game.Label("UILead(Clone)/Content/Label"));
+			game.Click("UILead(Clone)/Target/jingdianmoshi");
+			game.Until(() => game.Find("UILead(Clone)/Target/ReturnBtn") != null, what: "the second hint");
+			Assert.Equal("首先让我们开启一场训练战斗！", game.Label("UILead(Clone)/Content/Label"));
+			Assert.Equal("MatchContainer", UIMainMenu.Instance.m_UIStack.Peek().name);
 			game.NoErrors();
 		}
 	}
@@ -316,6 +334,24 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>E: the second player to wait for a room sees both waiting: the count comes after the entry's reply.</summary>
+	[Fact]
+	public void TheWaitPanelCountsBothPlayers()
+	{
+		using (var game = Enter())
+		using (var peer = new SocialPeer(game.Port, "对手"))
+		{
+			game.Click(Menu + "RoomContainer/jingdianmoshi");
+			game.Until(() => game.Find(Menu + "MatchContainer/RoomPanel/RoomGrid/0") != null, what: "the room list");
+			peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":1,\"game_sub_type\":1}");
+			game.Click(Menu + "MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
+			game.Until(() => game.Label(Menu + "WaitPanel/PersonNum") == "2", 5, "the count of two");
+			peer.Push(10015, game);
+			Assert.Equal(2, (int)peer.Push(10015, game)["person_num"]);
+			game.NoErrors();
+		}
+	}
+
 	/// <summary>E: quick competition takes the competition's room; the room list's count of that room follows the
 	/// waiting players (NOTIFY_MATCH_NUM), and so does the wait panel's.</summary>
 	[Fact]
@@ -403,6 +439,43 @@ public class LobbyTests
 			Assert.NotNull(game.Find(Menu + "Activity/shouchong"));
 			game.Send("SocketIO", "OnWXBuyBack", "-2");
 			See(game, "支付失败");
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>H: the Diamond label shows the coupons: an exchange lowers it by its price, Yuanbao stays.</summary>
+	[Fact]
+	public void TheDiamondLabelShowsTheCoupons()
+	{
+		using (var game = Enter())
+		{
+			const string Ex = Menu + "ExchangeContainer/";
+			Assert.Equal("100", game.Label(Menu + "RightUp/Diamond"));
+			game.Click(Menu + "DownBtn/Exchange");
+			game.Until(() => game.Find(Ex + "BG/Grid/0") != null, what: "the prize list");
+			game.Click(Ex + "BG/Grid/0");
+			game.Until(() => Shown(game, Ex + "ExchangeCheck"), what: "the prize check");
+			game.Click(Ex + "ExchangeCheck/OKBtn");
+			game.Until(() => game.Label(Menu + "RightUp/Diamond") == "50", what: "the label less the price");
+			Assert.Equal("0", game.Label(Menu + "RightUp/Yuanbao"));
+			game.NoErrors();
+		}
+	}
+
+	/// <summary>G: the shop tab lists the shop's items; choosing one makes its WeChat order, which stays unpaid.</summary>
+	[Fact]
+	public void ShopListsItsItemsAndOrdersStayUnpaid()
+	{
+		using (var game = Enter())
+		{
+			const string Shop = Menu + "ShopContainer/";
+			game.Click(Menu + "DownBtn/Shop");
+			game.Until(() => game.Find(Shop + "Grid").transform.childCount == 3, what: "the shop list");
+			Assert.Equal("60钻石", Row(game, Shop + "Grid", 0).transform.Find("Name").GetComponent<UILabel>().text);
+			Assert.Equal("首充礼包", Row(game, Shop + "ZuanshiGrid", 0).transform.Find("Name").GetComponent<UILabel>().text);
+			Touch(game, Row(game, Shop + "Grid", 0));
+			game.Until(() => Answered(game, 12102) && UIMainMenu.Instance.zhezhao.transform.localScale == Vector3.zero, what: "the order");
+			Assert.Equal(0u, Role.zuanshi);
 			game.NoErrors();
 		}
 	}
