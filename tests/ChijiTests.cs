@@ -176,21 +176,26 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C5 (push): a signed-up player in the lobby is asked when the pre-game opens; yes takes it to the
+	/// <summary>C5 (push): signed-up players in the lobby are asked when the pre-game opens; yes takes the game to the
 	/// pre-lobby, which counts down to the start (once the panel, at the end of its countdown, has the pre-game's time; the
-	/// invitation itself does not give it).</summary>
+	/// invitation itself does not give it), and at its end both into the game.</summary>
 	[Fact]
-	public void TheInvitationTakesASignedUpPlayerIn()
+	public void TheInvitationTakesSignedUpPlayersIn()
 	{
 		using (Game game = Enter(15, 60))
+		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			game.Until(() => game.Find(Panel + "BaomingBtn") != null, what: "the sign-up");
 			game.Click(Panel + "BaomingBtn");
+			peer.Ask(15201, "{\"user_id\":" + peer.Id + "}");
 			game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "是否马上前往大逃杀预备厅？", 400, "the invitation");
 			game.Until(() => game.Find(Panel + "PreGameBtn") != null, 100, "the panel's pre-game");
 			game.Click("ChoosePanel(Clone)/OkBtn");
+			peer.Push(15204, game);
 			game.Until(() => State == EnmGameState.GS_PRECHIJI && game.Find("UIFight(Clone)/PreChijiContainer") != null, 60, "the pre-lobby");
 			game.Until(() => (game.Label("UIFight(Clone)/PreChijiContainer/Label") ?? "").StartsWith("距离比赛正式开始还有:00:"), what: "the countdown");
+			game.Until(() => State == EnmGameState.GS_CHIJI && game.Find("UIFight(Clone)/ChijiContainer") != null, 1000, "the game");
+			Assert.Equal(Fight.RoomId, (int)peer.Push(15205, game)["room_id"]);
 			game.NoErrors();
 		}
 	}

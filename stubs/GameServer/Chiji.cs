@@ -1,7 +1,7 @@
 // Battle-royale (chiji) area: 15200-15209, read by src/ChijiSystem.cs, ChijiGamePanel.cs, EVBEZA/CtrlGameState.cs
 // (15204/15205) and EVBEZA/BattleSystem.cs. The schedule repeats from the server's start: sign-up for
 // CHIJI_SIGNUP_SECONDS (environment, 1620 by default), then the pre-game for CHIJI_PRE_SECONDS (180), when the
-// signed-up players are asked (15204) into the pre-lobby room; at its end, with at least MinPlayers in the pre-lobby,
+// signed-up players are put (15204) into the pre-lobby room; at its end, with at least MinPlayers in the pre-lobby,
 // they all go (15205) into one battle room of MATCH_SECONDS (300), fought through the room handlers of Battle.cs (no
 // robots). A death there is announced with 15207; the wing fashion (id 1) saves a fighter once. Each fighter claims
 // its award once: placing 1 + the fighters still alive, gold 50 a kill and 20 a fighter outlived (at most
@@ -64,12 +64,20 @@ namespace GameServer
 			Server.After(s_Signup + s_PreTime - t, StartGame);
 		}
 
-		/// <summary>The pre-game opens: a pre-lobby room, and the signed-up players are asked in.</summary>
+		/// <summary>The pre-game opens: a pre-lobby room, and the signed-up players (but those in a running room) are
+		/// put in it and asked in.</summary>
 		static void OpenPre()
 		{
 			s_PreRoom = new Room { id = ++s_NextRoom, scene = 3, chiji = true };
 			foreach (Account a in Server.Players.Values.Where(x => x.chijiQueued).ToArray())
+			{
+				if (a.room == null || a.room.ended)
+				{
+					a.room = s_PreRoom;
+					s_PreRoom.fighters.Add(new Fighter { id = a.id, owner = a, name = a.name, role = a.cur_role });
+				}
 				Server.Push(a, Codes.NOTIFY_ENTER_PRE_CHIJI, Lobby.With("room_id", s_PreRoom.id));
+			}
 		}
 
 		/// <summary>The game starts for those in the pre-lobby, if there are enough of them; the next cycle begins.</summary>
