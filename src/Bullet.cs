@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour {
 	    // A speed of 0 means the bullet is idle or recycled, so it neither moves nor ages.
 	    if (speed != 0)
         {
-            transform.Translate(transform.forward * speed * Time.deltaTime);
+            transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
             RemainTime -= Time.deltaTime;
             // Recycling sets speed to 0, so this branch stops after the first expiry.
             if (RemainTime < 0)

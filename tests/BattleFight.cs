@@ -20,9 +20,10 @@ public static class Fight
 	public static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
 	/// <summary>Logs in, closes the first entry's pop-ups (once read) and starts a match in the game type's first room
-	/// from the lobby (1 classic, 3 competition); a peer joins the same room and, if `ready`, stands `ahead` units
-	/// north of the hero. Returns once the match has begun (or, with `begin` false, once the battle scene is up).</summary>
-	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float ahead = 6f)
+	/// from the lobby (1 classic, 3 competition); a peer joins the same room and, if `ready`, stands 6 units north
+	/// and `east` units east of the hero. Returns once the match has begun (or, with `begin` false, once the battle
+	/// scene is up).</summary>
+	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float east = 0f)
 	{
 		game.Login();
 		foreach (string popup in new[] { "UIshouchong(Clone)", "ZhuanpanPanel(Clone)", "SevenDayPanel(Clone)" })
@@ -39,7 +40,7 @@ public static class Fight
 		if (peer != null)
 		{
 			peer.Join(game);
-			if (ready) peer.Ready(Hero.transform.position + new Vector3(0, 0, ahead));
+			if (ready) peer.Ready(Hero.transform.position + new Vector3(east, 0, 6));
 		}
 		if (!begin) return;
 		game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
@@ -87,13 +88,11 @@ public static class Fight
 		game.Input(() => UICamera.Release());
 	}
 
-	/// <summary>The direction to push the attack joystick for shots to fly toward the target: a shot moves along its
-	/// forward turned once more by its own rotation (Translate in Self space), so it flies at twice the hero's yaw.</summary>
+	/// <summary>The direction to push the attack joystick straight at the target.</summary>
 	public static Vector2 AimAt(Vector3 target)
 	{
 		Vector3 d = Flat(target - Hero.transform.position);
-		float half = Mathf.Atan2(d.x, d.z) / 2f;
-		return new Vector2(Mathf.Sin(half), Mathf.Cos(half)) * 100f;
+		return new Vector2(d.x, d.z).normalized * 100f;
 	}
 
 	/// <summary>The nearest active copy of a fight prefab that is in play (not parked by the effect pool).</summary>

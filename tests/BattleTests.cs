@@ -106,15 +106,16 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J4, J6 (PVP): the attack joystick fires the hero's gun; a hit on the other player goes to the server,
-	/// which tells everyone the HP left, and the hit shows a damage number.</summary>
+	/// <summary>J4, J6 (PVP): the attack joystick pushed straight at the other player (ahead to the right) fires the
+	/// hero's gun at it; a hit on the other player goes to the server, which tells everyone the HP left, and the hit
+	/// shows a damage number.</summary>
 	[Fact]
 	public void ShotsHitTheOtherPlayerThroughTheServer()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, east: 4f);
 			GameObject other = Fight.Player((ulong)peer.Id);
 			Assert.Equal("OtherPlayer", other.tag);
 			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", Fight.AimAt(other.transform.position), 0.5f);
