@@ -387,6 +387,8 @@ public class BattleTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			Fight.Enter(game, 1, peer);
+			// The robots' own kills would share the first place, so they wait.
+			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 			long gold = GameKernel.Get<IDatacenter>().GetTheRoleData().gold;
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
