@@ -267,13 +267,13 @@ public class ChijiTests
 		{
 			int room = Battle(game, peer);
 			GameObject other = Fight.Player((ulong)peer.Id);
-			Fight.WalkTo(game, () => other.transform.position, 4f);
-			for (int round = 0; round < 5 && !peer.Got(15207); round++)
+			// Each burst starts within reach again (the hits push the other player back), until it falls.
+			for (int round = 0; round < 10 && !peer.Got(15207); round++)
 			{
+				Fight.WalkTo(game, () => other.transform.position, 4f);
 				Fight.ShootAt(game, () => other, () => peer.Got(15207) || Fight.Bullets(Fight.Hero) == 0, 3000);
-				if (peer.Got(15207)) break;
-				game.Click("UIFight(Clone)/BulletBtn");
-				game.Until(() => game.Find("UIFight(Clone)/ChangeBulletTime") == null, what: "the reload");
+				// The empty magazine reloads by itself; the fall, once the game hears of it first, closes the HUD.
+				game.Until(() => peer.Got(15207) || UIFight.HasInstance && game.Find("UIFight(Clone)/ChangeBulletTime") == null, what: "the reload");
 			}
 			JsonData death = peer.Push(15207, game);
 			Assert.Equal(GameKernel.Get<IDatacenter>().GetTheRoleData().m_strName, (string)death["killer_name"]);
