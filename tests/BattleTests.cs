@@ -169,12 +169,14 @@ public class BattleTests
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
 			bool hunted = false;
 			Func<bool> hit = () => hunted |= Fight.Hp(hero) < heroMax;
-			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
+			// The nearest robot alive, or the one just fallen (the kill count may show it a frame later).
+			GameObject dead = null;
+			Func<GameObject> nearest = () => dead != null && dead.GetComponent<PlayerCtrl>().Die == 1 ? dead
+				: dead = GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
 			Fight.ShootAt(game, nearest, () => { hit(); return game.Label("UIFight(Clone)/Paihangbang/Kill") == "1"; }, 6000);
 			Assert.Equal("1", game.Label("UIFight(Clone)/Paihangbang/Kill"));
 			Assert.Equal((10 + 2 * int.Parse(game.Label("UIFight(Clone)/Paihangbang/Help"))).ToString(), game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
-			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
 			Assert.Equal(0, Fight.Hp(dead));
 			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
 			game.Wait(1f);
@@ -352,6 +354,8 @@ public class BattleTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			Fight.Enter(game, 1, peer);
+			// The robots' shots would stun or kill the hero too, so they wait.
+			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 			GameObject hero = Fight.Hero;
 			Assert.Equal(0, peer.Hit(Fight.Me, 10, "if_stun"));
 			game.Until(() => game.Find("UIFight(Clone)/BuffContainer/BuffElement(Clone)") != null, what: "the stun");
