@@ -83,6 +83,8 @@ public class BattleTests
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
 			Fight.Enter(game, 1, peer);
+			// The robots' shots would push the hero aside, so they wait.
+			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 			GameObject hero = Fight.Hero;
 			Vector3 p0 = hero.transform.position;
 			Fight.Hold(game, "UIFight(Clone)/MoveJoystick", new Vector2(100, 0), 1f);
@@ -390,9 +392,11 @@ public class BattleTests
 		using (var game = Start(8))
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
-			// The robots' own kills would share the first place, so they wait.
+			Fight.Enter(game, 1, peer, begin: false);
+			// The robots' own kills would share the first place, so they wait from the start.
 			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
+			peer.Begin(game);
 			long gold = GameKernel.Get<IDatacenter>().GetTheRoleData().gold;
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
