@@ -21,9 +21,9 @@ public static class Fight
 
 	/// <summary>Logs in, closes the first entry's pop-ups (once read) and starts a match in the game type's first room
 	/// from the lobby (1 classic, 3 competition); a peer joins the same room and, if `ready`, stands 6 units north
-	/// and `east` units east of the hero. Returns once the match has begun (or, with `begin` false, once the battle
-	/// scene is up).</summary>
-	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float east = 0f)
+	/// and `east` units east of the hero; without `robots` the robots wait (their shots would change exact outcomes).
+	/// Returns once the match has begun (or, with `begin` false, once the battle scene is up).</summary>
+	public static void Enter(Game game, int type = 1, SocialPeer peer = null, bool begin = true, bool ready = true, float east = 0f, bool robots = true)
 	{
 		game.Login();
 		foreach (string popup in new[] { "UIshouchong(Clone)", "ZhuanpanPanel(Clone)", "SevenDayPanel(Clone)" })
@@ -37,6 +37,7 @@ public static class Fight
 		game.Click("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
 		if (peer != null) peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":" + type + ",\"game_sub_type\":1}");
 		game.Until(() => Hero != null && UIFight.HasInstance, 30, "the battle scene");
+		if (!robots) foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 		if (peer != null)
 		{
 			peer.Join(game);

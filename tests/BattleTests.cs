@@ -82,9 +82,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
-			// The robots' shots would push the hero aside, so they wait.
-			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			Vector3 p0 = hero.transform.position;
 			Fight.Hold(game, "UIFight(Clone)/MoveJoystick", new Vector2(100, 0), 1f);
@@ -117,7 +115,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer, east: 4f);
+			Fight.Enter(game, 1, peer, east: 4f, robots: false);
 			GameObject other = Fight.Player((ulong)peer.Id);
 			Assert.Equal("OtherPlayer", other.tag);
 			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", Fight.AimAt(other.transform.position), 0.5f);
@@ -355,9 +353,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
-			// The robots' shots would stun or kill the hero too, so they wait.
-			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			Assert.Equal(0, peer.Hit(Fight.Me, 10, "if_stun"));
 			game.Until(() => game.Find("UIFight(Clone)/BuffContainer/BuffElement(Clone)") != null, what: "the stun");
@@ -392,11 +388,7 @@ public class BattleTests
 		using (var game = Start(8))
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer, begin: false);
-			// The robots' own kills would share the first place, so they wait from the start.
-			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
-			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
-			peer.Begin(game);
+			Fight.Enter(game, 1, peer, robots: false);
 			long gold = GameKernel.Get<IDatacenter>().GetTheRoleData().gold;
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
