@@ -221,7 +221,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			for (int i = 0; i < 4; i++) Assert.Equal(0, peer.Hit(Fight.Me, 300));
 			game.Until(() => hero.GetComponent<PlayerCtrl>().Die == 1, what: "the death");
