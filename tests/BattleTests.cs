@@ -82,7 +82,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			Vector3 p0 = hero.transform.position;
 			Fight.Hold(game, "UIFight(Clone)/MoveJoystick", new Vector2(100, 0), 1f);
@@ -106,15 +106,16 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J4, J6 (PVP): the attack joystick fires the hero's gun; a hit on the other player goes to the server,
-	/// which tells everyone the HP left, and the hit shows a damage number.</summary>
+	/// <summary>J4, J6 (PVP): the attack joystick pushed straight at the other player (ahead to the right) fires the
+	/// hero's gun at it; a hit on the other player goes to the server, which tells everyone the HP left, and the hit
+	/// shows a damage number.</summary>
 	[Fact]
 	public void ShotsHitTheOtherPlayerThroughTheServer()
 	{
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, east: 4f, robots: false);
 			GameObject other = Fight.Player((ulong)peer.Id);
 			Assert.Equal("OtherPlayer", other.tag);
 			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", Fight.AimAt(other.transform.position), 0.5f);
@@ -168,12 +169,14 @@ public class BattleTests
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
 			bool hunted = false;
 			Func<bool> hit = () => hunted |= Fight.Hp(hero) < heroMax;
-			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
+			// The nearest robot alive, or the one just fallen (the kill count may show it a frame later).
+			GameObject dead = null;
+			Func<GameObject> nearest = () => dead != null && dead.GetComponent<PlayerCtrl>().Die == 1 ? dead
+				: dead = GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
 			Fight.ShootAt(game, nearest, () => { hit(); return game.Label("UIFight(Clone)/Paihangbang/Kill") == "1"; }, 6000);
 			Assert.Equal("1", game.Label("UIFight(Clone)/Paihangbang/Kill"));
 			Assert.Equal((10 + 2 * int.Parse(game.Label("UIFight(Clone)/Paihangbang/Help"))).ToString(), game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
-			GameObject dead = GameObject.FindGameObjectsWithTag("RobotPlayer").First(r => r.GetComponent<PlayerCtrl>().Die == 1);
 			Assert.Equal(0, Fight.Hp(dead));
 			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
 			game.Wait(1f);
@@ -218,7 +221,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			for (int i = 0; i < 4; i++) Assert.Equal(0, peer.Hit(Fight.Me, 300));
 			game.Until(() => hero.GetComponent<PlayerCtrl>().Die == 1, what: "the death");
@@ -350,7 +353,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			GameObject hero = Fight.Hero;
 			Assert.Equal(0, peer.Hit(Fight.Me, 10, "if_stun"));
 			game.Until(() => game.Find("UIFight(Clone)/BuffContainer/BuffElement(Clone)") != null, what: "the stun");
@@ -385,7 +388,7 @@ public class BattleTests
 		using (var game = Start(8))
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			long gold = GameKernel.Get<IDatacenter>().GetTheRoleData().gold;
 			ulong robot = GameKernel.Get<IBattlesys>().GetPlayerCenter().m_mapRobot.Keys.First();
 			game.Wait(1.5f);
