@@ -123,6 +123,8 @@ public class RankingTests
 		StartAsLeader(game);
 		LitJson.JsonData room = peer.Push(15104, game);
 		game.Until(() => UIFight.HasInstance && Fight.Hero != null, 30, "the ranking room");
+		// The robots wait: their true shots would change the scores the tests set.
+		foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
 		string hps = "";
 		foreach (long id in Fighters(room, peer))
 		{
@@ -159,7 +161,7 @@ public class RankingTests
 			Assert.Equal(2, GameKernel.Get<IBattlesys>().GetCampId());
 			var robots = room["robot_list"];
 			var ours = Enumerable.Range(0, robots.Count).Select(i => robots[i]).First(r => (int)r["campId"] == 2);
-			// The room's robots fight too, so camp 2 takes two kills ahead and the scores are read from the rows.
+			// Camp 2's robot takes two kills and the scores are read from the rows.
 			foreach (var theirs in Enumerable.Range(0, robots.Count).Select(i => robots[i]).Where(r => (int)r["campId"] == 1).Take(2))
 				Assert.Equal(0, (int)peer.Call(10022, "{\"caster_id\":" + ours["uid"] + ",\"target_id\":" + theirs["uid"] + ",\"room_id\":" + room["room_id"] + ",\"hp_damage\":1000}")["errno"]);
 			game.Until(() => int.Parse(game.Label("UIFight(Clone)/RankingContainer/Camp1")) >= 20, what: "the camp score");

@@ -317,8 +317,7 @@ public class SocialTests
 			game.Type(Big + "Input", "喇叭喊话", false);
 			game.Click(Big + "HornBtn");
 			game.Until(() => game.Label(Chat + "Top/Msg") == "喇叭喊话" && game.Label(Big + "TopMsg/Msg") == "喇叭喊话", what: "the pinned line");
-			Assert.Equal("0", game.Label(Big + "HornNum"));
-			Assert.Equal("0", game.Label(Chat + "HornNum"));
+			game.Until(() => game.Label(Big + "HornNum") == "0" && game.Label(Chat + "HornNum") == "0", what: "one horn less");
 			Assert.True((bool)peer.Push(13009, game)["if_top"]);
 			game.Wait(15.5f);
 			Assert.Equal(Welcome, game.Label(Chat + "Top/Msg"));
