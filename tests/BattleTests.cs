@@ -163,8 +163,12 @@ public class BattleTests
 			Fight.Enter(game);
 			GameObject hero = Fight.Hero, robot = GameObject.FindGameObjectsWithTag("RobotPlayer").OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
 			int max = Fight.Hp(robot), heroMax = Fight.Hp(hero);
-			Fight.WalkTo(game, () => robot.transform.position, 5f);
-			Fight.ShootAt(game, () => robot, () => Fight.Hp(robot) < max, 300);
+			// The robot moves and shoots back, so each try walks within reach again.
+			for (int i = 0; i < 5 && Fight.Hp(robot) >= max; i++)
+			{
+				Fight.WalkTo(game, () => robot.transform.position, 5f);
+				Fight.ShootAt(game, () => robot, () => Fight.Hp(robot) < max, 300);
+			}
 			Assert.True(Fight.Hp(robot) < max, "the robot was not hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
 			bool hunted = false;
