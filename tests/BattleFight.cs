@@ -37,7 +37,7 @@ public static class Fight
 		game.Click("MatchContainer/RoomPanel/RoomGrid/0/ReturnBtn");
 		if (peer != null) peer.Ask(10010, "{\"user_id\":" + peer.Id + ",\"game_type\":" + type + ",\"game_sub_type\":1}");
 		game.Until(() => Hero != null && UIFight.HasInstance, 30, "the battle scene");
-		if (!robots) foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+		if (!robots) StopRobots();
 		if (peer != null)
 		{
 			peer.Join(game);
@@ -88,6 +88,9 @@ public static class Fight
 		}
 		game.Input(() => UICamera.Release());
 	}
+
+	/// <summary>The robots wait (inactive), where their shots would change exact outcomes.</summary>
+	public static void StopRobots() { foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false); }
 
 	/// <summary>The direction to push the attack joystick straight at the target.</summary>
 	public static Vector2 AimAt(Vector3 target)

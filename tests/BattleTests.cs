@@ -308,7 +308,7 @@ public class BattleTests
 		{
 			Fight.Enter(game, 1, peer);
 			// The robots would shoot the hero on the way, so they wait.
-			foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+			Fight.StopRobots();
 			Assert.Equal(0, peer.Hit(Fight.Me, 500));
 			game.Until(() => Fight.Hp(Fight.Hero) == 500, what: "the hit");
 			game.Until(() => Fight.Nearest("yiliaoxiang") != null, 30, "a medkit");

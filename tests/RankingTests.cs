@@ -124,7 +124,7 @@ public class RankingTests
 		LitJson.JsonData room = peer.Push(15104, game);
 		game.Until(() => UIFight.HasInstance && Fight.Hero != null, 30, "the ranking room");
 		// The robots wait: their true shots would change the scores the tests set.
-		foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false);
+		Fight.StopRobots();
 		string hps = "";
 		foreach (long id in Fighters(room, peer))
 		{
