@@ -173,8 +173,9 @@ public class BattleTests
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
 			bool hunted = false;
 			Func<bool> hit = () => hunted |= Fight.Hp(hero) < heroMax;
-			// The nearest robot alive, or the one just fallen (the kill count may show it a frame later).
-			GameObject dead = null;
+			// The nearest robot alive, or the one just fallen (the kill count may show it a frame later; the first
+			// tries' shots still in flight may already have felled the robot).
+			GameObject dead = robot;
 			Func<GameObject> nearest = () => dead != null && dead.GetComponent<PlayerCtrl>().Die == 1 ? dead
 				: dead = GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
@@ -306,9 +307,8 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
-			// The robots would shoot the hero on the way, so they wait.
-			Fight.StopRobots();
+			// The robots would shoot the hero, so they wait from before the start.
+			Fight.Enter(game, 1, peer, robots: false);
 			Assert.Equal(0, peer.Hit(Fight.Me, 500));
 			game.Until(() => Fight.Hp(Fight.Hero) == 500, what: "the hit");
 			game.Until(() => Fight.Nearest("yiliaoxiang") != null, 30, "a medkit");
