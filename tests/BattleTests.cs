@@ -253,8 +253,8 @@ public class BattleTests
 	}
 
 	/// <summary>Picks up the nearest item box (the next one if another fighter takes it first), with the random
-	/// draw set to give the item at `index` of the owned list.</summary>
-	static void PickBox(Game game, int index)
+	/// draw set to give the item at `index` of the owned list; returns the button it fills (none were freed before).</summary>
+	static int PickBox(Game game, int index)
 	{
 		int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 11) == index);
 		int held = UIFight.Instance.m_skillBtn.Count(b => b.isLocked);
@@ -269,6 +269,7 @@ public class BattleTests
 			Fight.WalkTo(game, () => box != null ? box.transform.position : Fight.Hero.transform.position, 0.2f, 30f, () => UnityEngine.Random.InitState(seed));
 		}
 		foreach (GameObject r in robots) r.SetActive(true);
+		return held;
 	}
 
 	/// <summary>J9, J10: walking into an item box takes it and puts a random owned battle item on the first free
@@ -314,11 +315,15 @@ public class BattleTests
 			game.Until(() => Fight.Nearest("yiliaoxiang") != null, 30, "a medkit");
 			GameObject kit = Fight.Nearest("yiliaoxiang");
 			Vector3 at = kit.transform.position;
-			Fight.WalkTo(game, () => at, 0.2f, 30f);
-			game.Until(() => Fight.Hp(Fight.Hero) == 800, what: "the heal");
+			// Another kit may come up where the hero stands, so the first heal is the one read.
+			int healed = 0;
+			Action seen = () => { if (healed == 0 && Fight.Hp(Fight.Hero) != 500) healed = Fight.Hp(Fight.Hero); };
+			Fight.WalkTo(game, () => at, 0.2f, 30f, seen);
+			game.Until(() => { seen(); return healed != 0; }, what: "the heal");
+			Assert.Equal(800, healed);
 			game.Wait(1.2f);
 			JsonData hps = peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + Fight.RoomId + ",\"player_hp_list\":[]}")["player_hp_list"];
-			Assert.Contains(Enumerable.Range(0, hps.Count).Select(i => hps[i]), h => (long)(int)h["user_id"] == (long)Fight.Me && (int)h["user_hp"] == 800);
+			Assert.Contains(Enumerable.Range(0, hps.Count).Select(i => hps[i]), h => (long)(int)h["user_id"] == (long)Fight.Me && (int)h["user_hp"] == Fight.Hp(Fight.Hero));
 		}
 	}
 
@@ -374,8 +379,8 @@ public class BattleTests
 			Assert.Equal(0, peer.Hit(Fight.Me, 10, "if_blind"));
 			game.Until(() => LobbyTests.Shown(game, "UIFight(Clone)/Blind"), what: "the blinding");
 			game.Until(() => !LobbyTests.Shown(game, "UIFight(Clone)/Blind"), what: "the blinding's end");
-			PickBox(game, 0);
-			game.Click("UIFight(Clone)/Skill0");
+			// The confused walk may have taken a box before.
+			game.Click("UIFight(Clone)/Skill" + PickBox(game, 0));
 			Assert.Equal("疾风药剂", game.Label("UIFight(Clone)/BuffTip"));
 			Assert.Equal(0.2f, (float)hero.GetComponent<PlayerAttribute>().GetAttributeValue(ROLE_ATTR_TYPE.BUFF_MOVE_SPEED_ADD), 3);
 			Assert.Contains("BuffElement(Clone) [daoju-1]", game.Screen);
