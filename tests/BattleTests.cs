@@ -137,7 +137,7 @@ public class BattleTests
 	{
 		using (var game = Start())
 		{
-			Fight.Enter(game);
+			Fight.Enter(game, robots: false);
 			GameObject hero = Fight.Hero;
 			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", new Vector2(0, 100), 0.5f);
 			Assert.InRange(Fight.Bullets(hero), 1, 29);
@@ -335,7 +335,7 @@ public class BattleTests
 		using (var game = Start())
 		using (var peer = new SocialPeer(game.Port, "对手"))
 		{
-			Fight.Enter(game, 1, peer);
+			Fight.Enter(game, 1, peer, robots: false);
 			while (game.Label("UIFight(Clone)/Level/Label") == "lv.1")
 			{
 				game.Until(() => Fight.Nearest("jingyanqiu") != null, what: "an exp orb");

@@ -213,11 +213,12 @@ public class RankingTests
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
 			peer.Push(10016, game);
+			Fight.StopRobots();
 			peer.Hp(1000000);
 			game.Until(() => peer.Hit(Fight.Me, 5000) == 0, what: "the hit");
 			game.Until(() => int.Parse(game.Label("UIFight(Clone)/RankingContainer/Camp2")) >= 10, what: "the camp score");
 			game.Until(() => game.Find("UIRankingResult(Clone)") != null, 150, "the result");
-			// The room's robots fight too, so the scores are read as each camp's rows add up.
+			// The robots wait; the scores are read as each camp's rows add up.
 			int[] camp = { Sum(game, "Camp1"), Sum(game, "Camp2") };
 			Assert.Equal(camp[0].ToString(), game.Label("UIRankingResult(Clone)/Camp1/Score"));
 			Assert.Equal(camp[1].ToString(), game.Label("UIRankingResult(Clone)/Camp2/Score"));
