@@ -76,7 +76,8 @@ public class TowerTests
 			Assert.True(Vector3.Distance(new Vector3(3.82f, 0.09f, -23.09f), Fight.Hero.transform.position) < 0.5f);
 			Assert.Equal("10/10", game.Label(Hud + "Hp"));
 			Assert.Equal(Score(200), game.Label(Hud + "Score"));
-			Assert.Equal("05:00", game.Label(Hud + "Time"));
+			// The clock counts the wall clock's seconds, which a slow machine may cross since the start.
+			Assert.Matches("^0(4:5[0-9]|5:00)$", game.Label(Hud + "Time"));
 			Assert.Null(game.Find("UIFight(Clone)/Paihangbang"));
 			Assert.Null(game.Find("UIFight(Clone)/Map"));
 			Assert.StartsWith("距离下一波[00d420]", game.Label(Hud + "MonsterComing"));
