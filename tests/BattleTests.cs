@@ -173,16 +173,14 @@ public class BattleTests
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageReq"));
 			bool hunted = false;
 			Func<bool> hit = () => hunted |= Fight.Hp(hero) < heroMax;
-			// The nearest robot alive, or the one just fallen (the kill count may show it a frame later; the first
-			// tries' shots still in flight may already have felled the robot).
-			GameObject dead = robot;
-			Func<GameObject> nearest = () => dead != null && dead.GetComponent<PlayerCtrl>().Die == 1 ? dead
-				: dead = GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
+			Func<GameObject> nearest = () => GameObject.FindGameObjectsWithTag("RobotPlayer").Where(r => r.GetComponent<PlayerCtrl>().Die == 0)
 				.OrderBy(r => Vector3.Distance(r.transform.position, hero.transform.position)).First();
 			Fight.ShootAt(game, nearest, () => { hit(); return game.Label("UIFight(Clone)/Paihangbang/Kill") == "1"; }, 6000);
 			Assert.Equal("1", game.Label("UIFight(Clone)/Paihangbang/Kill"));
 			Assert.Equal((10 + 2 * int.Parse(game.Label("UIFight(Clone)/Paihangbang/Help"))).ToString(), game.Label("UIFight(Clone)/Paihangbang/Self/Score"));
-			Assert.Equal(0, Fight.Hp(dead));
+			// A robot shot dead, at 0 HP (the robots fell each other too, and the fall may show a frame later).
+			GameObject dead = null;
+			game.Until(() => (dead = GameObject.FindGameObjectsWithTag("RobotPlayer").FirstOrDefault(r => r.GetComponent<PlayerCtrl>().Die == 1 && Fight.Hp(r) == 0)) != null, 5, "the fallen robot");
 			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
 			game.Wait(1f);
 			Assert.Equal(dead.GetComponent<PlayerAttribute>().GetFinalMaxHp(), Fight.Hp(dead));
