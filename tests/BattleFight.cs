@@ -1,6 +1,7 @@
 // The battle tests' moves: into a random room from the lobby, the hero's joysticks and walks, and a second player
 // (SocialPeer, a plain client) in the same room that readies, moves and hits through the server.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using EVBEZA;
 using JALTEVIO.Framework;
@@ -109,21 +110,24 @@ public static class Fight
 
 	// ---- the second player ----
 
-	static long[] s_PeerRobots = new long[0];
+	// Each peer's own robots (a peer that joined no match found has none).
+	static readonly Dictionary<SocialPeer, long[]> s_PeerRobots = new Dictionary<SocialPeer, long[]>();
+	static long[] Robots(SocialPeer peer) { long[] r; return s_PeerRobots.TryGetValue(peer, out r) ? r : new long[0]; }
 
 	/// <summary>The peer takes the match found: the game's room, with the robots its client plays.</summary>
 	public static void Join(this SocialPeer peer, Game game)
 	{
 		JsonData found = peer.Push(10011, game), robots = found["robot_list"];
 		Assert.Equal(RoomId, (int)found["room_id"]);
-		s_PeerRobots = Enumerable.Range(0, robots.Count).Select(i => long.Parse(robots[i]["uid"].ToString())).ToArray();
+		s_PeerRobots[peer] = Enumerable.Range(0, robots.Count).Select(i => long.Parse(robots[i]["uid"].ToString())).ToArray();
 	}
 
 	/// <summary>The peer and its robots (standing in a row 10 units east) are on the map.</summary>
 	public static void Ready(this SocialPeer peer, Vector3 at)
 	{
-		for (int i = -1; i < s_PeerRobots.Length; i++)
-			peer.Ask(10012, "{\"user_id\":" + (i < 0 ? peer.Id : s_PeerRobots[i]) + ",\"room_id\":" + RoomId + ",\"position\":" + Pos(i < 0 ? at : at + new Vector3(10, 0, 2 * i)) + "}");
+		long[] robots = Robots(peer);
+		for (int i = -1; i < robots.Length; i++)
+			peer.Ask(10012, "{\"user_id\":" + (i < 0 ? peer.Id : robots[i]) + ",\"room_id\":" + RoomId + ",\"position\":" + Pos(i < 0 ? at : at + new Vector3(10, 0, 2 * i)) + "}");
 	}
 
 	/// <summary>Once the server has started the match, the peer reports its own and its robots' HP.</summary>
@@ -135,7 +139,7 @@ public static class Fight
 
 	public static void Hp(this SocialPeer peer, int hp)
 	{
-		string list = string.Join(",", new[] { peer.Id }.Concat(s_PeerRobots).Select(id => "{\"user_id\":" + id + ",\"user_hp\":" + hp + "}").ToArray());
+		string list = string.Join(",", new[] { peer.Id }.Concat(Robots(peer)).Select(id => "{\"user_id\":" + id + ",\"user_hp\":" + hp + "}").ToArray());
 		peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + RoomId + ",\"player_hp_list\":[" + list + "]}");
 	}
 
