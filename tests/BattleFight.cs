@@ -90,8 +90,13 @@ public static class Fight
 		game.Input(() => UICamera.Release());
 	}
 
-	/// <summary>The robots wait (inactive), where their shots would change exact outcomes.</summary>
-	public static void StopRobots() { foreach (GameObject r in GameObject.FindGameObjectsWithTag("RobotPlayer")) r.SetActive(false); }
+	/// <summary>The robots wait (inactive), where their shots would change exact outcomes; returns those stopped.</summary>
+	public static GameObject[] StopRobots()
+	{
+		GameObject[] robots = GameObject.FindGameObjectsWithTag("RobotPlayer");
+		foreach (GameObject r in robots) r.SetActive(false);
+		return robots;
+	}
 
 	/// <summary>The direction to push the attack joystick straight at the target.</summary>
 	public static Vector2 AimAt(Vector3 target)

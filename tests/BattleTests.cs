@@ -257,8 +257,7 @@ public class BattleTests
 		int seed = Enumerable.Range(0, 1000).First(s => new System.Random(s).Next(0, 11) == index);
 		int held = UIFight.Instance.m_skillBtn.Count(b => b.isLocked);
 		// The robots draw random numbers too, so they wait while the seeded box is taken.
-		GameObject[] robots = GameObject.FindGameObjectsWithTag("RobotPlayer");
-		foreach (GameObject r in robots) r.SetActive(false);
+		GameObject[] robots = Fight.StopRobots();
 		for (int tries = 0; UIFight.Instance.m_skillBtn.Count(b => b.isLocked) == held; tries++)
 		{
 			Assert.True(tries < 5, "no box was taken");
