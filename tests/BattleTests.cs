@@ -181,8 +181,8 @@ public class BattleTests
 			// A robot shot dead, at 0 HP (the robots fell each other too, and the fall may show a frame later).
 			GameObject dead = null;
 			game.Until(() => (dead = GameObject.FindGameObjectsWithTag("RobotPlayer").FirstOrDefault(r => r.GetComponent<PlayerCtrl>().Die == 1 && Fight.Hp(r) == 0)) != null, 5, "the fallen robot");
-			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0, 10, "the robot's respawn");
-			game.Wait(1f);
+			// The respawn stands it up and restores its HP half a second later: read it in that frame, before a shot lands.
+			game.Until(() => dead.GetComponent<PlayerCtrl>().Die == 0 && Fight.Hp(dead) > 0, 10, "the robot's respawn");
 			Assert.Equal(dead.GetComponent<PlayerAttribute>().GetFinalMaxHp(), Fight.Hp(dead));
 			game.Until(hit, 300, "a robot's hit");
 			Assert.Equal("", game.Label("UIFight(Clone)/Test/DamageNotify"));

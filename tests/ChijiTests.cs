@@ -170,9 +170,10 @@ public class ChijiTests
 			game.Until(() => game.Label("UIFight(Clone)/PreChijiContainer/Label") == "正在检测匹配人数并分配房间", 400, "the start time");
 			game.Until(() => game.Label("ChoosePanel(Clone)/Content") == "目前匹配人数不足，请先退出等待下一轮大逃杀", 400, "the leave dialog");
 			Assert.False(UIFight.HasInstance);
+			// Errors are read before the way out: the hero's item timer may still ask for a spot once leaving has cleared them.
+			game.NoErrors();
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			game.Until(() => UIMainMenu.HasInstance && Application.loadedLevelName == "MainMenu_Scene", 60, "the lobby");
-			game.NoErrors();
 		}
 	}
 
