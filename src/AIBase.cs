@@ -464,10 +464,12 @@ public class AIBase : MonoBehaviour {
         if (m_robotInfo.battleItemInfoList != null)
         {
             // Looks up the level of the first entry whose id matches.
-            return m_robotInfo.battleItemInfoList.Find((itemInfo item) =>
+            int index = m_robotInfo.battleItemInfoList.FindIndex((itemInfo item) =>
             {
                 return item.id == id;
-            }).level;
+            });
+            if (index >= 0)
+                return m_robotInfo.battleItemInfoList[index].level;
         }
         return 1;
     }
@@ -477,13 +479,13 @@ public class AIBase : MonoBehaviour {
 
     public Vector3 getCurJoystickRotation(float y)
     {
-        // Negative yaw is shifted by 360. Sine and cosine of the value give the x and z of the
-        // joystick direction.
+        // Negative yaw is shifted by 360. Sine and cosine of the value, converted to radians,
+        // give the x and z of the joystick direction.
         if (y < 0)
         {
             y += 360;
         }
-        Vector3 joystickdir = new Vector3(Mathf.Sin(y), 0, Mathf.Cos(y));
+        Vector3 joystickdir = new Vector3(Mathf.Sin(y * Mathf.Deg2Rad), 0, Mathf.Cos(y * Mathf.Deg2Rad));
         return joystickdir;
     }
 }
