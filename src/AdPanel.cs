@@ -144,13 +144,14 @@ public class AdPanel : UIComponent<AdPanel> {
         JsonData sendData = new JsonData();
         sendData["user_id"] = (double)GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
         // With curAdPage 3 and change -1, page 2 is requested.
-        sendData["page"] = curAdPage + change;
+        int page = curAdPage + change;
+        sendData["page"] = page;
 
         SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_AD_PAGE_INFO, sendData, obj =>
         {
             if ((int)obj["errno"] == 0)
             {
-                curAdPage = curAdPage + change;
+                curAdPage = page;
 
                 CsREQ_AD_PAGE_INFO jsonData = JsonMapper.ToObject<CsREQ_AD_PAGE_INFO>(obj["data"].ToJson());
 
@@ -234,13 +235,14 @@ public class AdPanel : UIComponent<AdPanel> {
     {
         JsonData sendData = new JsonData();
         sendData["user_id"] = (double)GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
-        sendData["page"] = curTaskPage + Change;
+        int page = curTaskPage + Change;
+        sendData["page"] = page;
 
         SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_AD_TASK_PAGE_INFO, sendData, obj =>
         {
             if ((int)obj["errno"] == 0)
             {
-                curTaskPage = curTaskPage + Change;
+                curTaskPage = page;
 
                 CsREQ_AD_TASK_PAGE_INFO jsonData = JsonMapper.ToObject<CsREQ_AD_TASK_PAGE_INFO>(obj["data"].ToJson());
 
