@@ -234,12 +234,12 @@ public class BuffManager : MonoBehaviour
                             if (m_buffInfo.BuffType2 != 0)
                             {
                                 float tempValue = (float)m_attr.GetAttributeValue((ROLE_ATTR_TYPE)m_buffInfo.BuffType2);
-                                m_attr.SetAttributeValue_((ROLE_ATTR_TYPE)m_buffInfo.BuffType2, m_buffInfo.BuffParam2);
+                                m_attr.SetAttributeValue_((ROLE_ATTR_TYPE)m_buffInfo.BuffType2, m_buffInfo.BuffParam2 + tempValue);
                             }
                             if (m_buffInfo.BuffType3 != 0)
                             {
                                 float tempValue = (float)m_attr.GetAttributeValue((ROLE_ATTR_TYPE)m_buffInfo.BuffType3);
-                                m_attr.SetAttributeValue_((ROLE_ATTR_TYPE)m_buffInfo.BuffType3, m_buffInfo.BuffParam3);
+                                m_attr.SetAttributeValue_((ROLE_ATTR_TYPE)m_buffInfo.BuffType3, m_buffInfo.BuffParam3 + tempValue);
                             }
                             GameObject goG = EffectPool.instance.GetbulletFrompool(ENMEFFECTTYPE.GUANGSHU);
                             if (goG != null)
