@@ -41,6 +41,8 @@ public class ChangeHeadIconPanel : MonoBehaviour
         {
             if ((int) obj["errno"] == 0)
             {
+                bool hadSelect = selectElement != null;
+                var selectId = hadSelect ? selectElement.m_cfgInfo.ID : default(int);
                 // DestroyImmediate rather than Destroy, so childCount drops at once and the loop
                 // ends; with Destroy the children linger until frame end and GetChild(0) below
                 // could pick a stale element.
@@ -79,12 +81,25 @@ public class ChangeHeadIconPanel : MonoBehaviour
                 }
 
                 OwnedIconGrid.Reposition();
-                // After a rebuild the old element reference points at a destroyed object;
-                // reselecting with NeedRefresh forces labels and buttons to update against the new
-                // EquipId.
-                if (selectElement != null)
+                // After a rebuild the old element reference points at a destroyed object, so the
+                // new element with the same ID is reselected; NeedRefresh forces labels and buttons
+                // to update against the new EquipId.
+                HeadIconElement reselect = null;
+                if (hadSelect)
                 {
-                    SelectHeadIcon(selectElement,true);
+                    foreach (Transform child in OwnedIconGrid.transform)
+                    {
+                        HeadIconElement e = child.GetComponent<HeadIconElement>();
+                        if (e != null && e.m_cfgInfo.ID == selectId)
+                        {
+                            reselect = e;
+                            break;
+                        }
+                    }
+                }
+                if (reselect != null)
+                {
+                    SelectHeadIcon(reselect,true);
                 }
                 else
                 {
