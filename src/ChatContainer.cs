@@ -56,6 +56,7 @@ using Random = System.Random;
     public void RefreshChatUI(List<CsFriendChatInfo> ChatList)
     {
         ChatFriendElement SelectElement = null;
+        curTalkId = 0;
         while (ChatMsgGrid.transform.childCount > 0)
         {
             DestroyImmediate(ChatMsgGrid.transform.GetChild(0).gameObject);
