@@ -282,15 +282,16 @@ public class ChatUI : UIComponent<ChatUI>
             UISystem.Instance.showTip("您最少需要购买一个喇叭");
             return;
         }
+        int boughtNum = curDuihuanYuanbao;
         var _test = new JsonData();
         _test["user_id"] = (double)GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
-        _test["horn_buy_num"] = curDuihuanYuanbao;
+        _test["horn_buy_num"] = boughtNum;
         SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_BUY_HORN, _test, (obj) =>
         {
             if ((int)obj["errno"] == 0)
             {
                 UISystem.Instance.showTip("喇叭购买成功");
-                hornNum = hornNum + curDuihuanYuanbao;
+                hornNum = hornNum + boughtNum;
                 hornNumLabel.text = hornNum.ToString();
                 smallchat.hornNum = hornNum;
                 smallchat.hornNumLabel.text = hornNum.ToString();

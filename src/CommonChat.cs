@@ -220,6 +220,7 @@ public class CommonChat : MonoBehaviour {
 
 	public void OnClickBuyHorn()
 	{
+		int boughtNum = hornBuyNum;
 		JsonData msgdata = new JsonData ();
 		msgdata 		["user_id"]	  	= 	GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
 		msgdata 		["horn_buy_num"]	  	= 	hornBuyNum;
@@ -232,7 +233,7 @@ public class CommonChat : MonoBehaviour {
 				{
 					// The count is raised locally by the amount bought, not re-read from the
 					// server.
-					hornNum += hornBuyNum;
+					hornNum += boughtNum;
 					hornNumLabel.text = hornNum.ToString();
 				}
 				else
