@@ -84,6 +84,7 @@ namespace EVBEZA
             itemInfo itemInfo = new itemInfo();
 
             RoleAttributeInfo mRoleAttributeInfo = JALTEVIO.Framework.GameKernel.Get<IResBindata>().GetRoleAttrCfgInfo(m_roleDate.curRoleInfo);
+            if (mRoleAttributeInfo == null) return;
             BattleItemInfo batItemcfgInfo = JALTEVIO.Framework.GameKernel.Get<IResBindata>().GetBattleItemCfgInfo(mRoleAttributeInfo.DefaultWeaponId);
             RoleTalentInfo roleTalentInfo = JALTEVIO.Framework.GameKernel.Get<ISkillsys>().GetRoleTalentInfoByRoleId(m_roleDate.curRoleInfo);
             // TryGetValue writes the level straight into the local itemInfo; a default weapon the
@@ -148,6 +149,7 @@ namespace EVBEZA
             itemInfo itemInfo = new itemInfo();
 
             RoleAttributeInfo mRoleAttributeInfo = JALTEVIO.Framework.GameKernel.Get<IResBindata>().GetRoleAttrCfgInfo(mInfo.id);
+            if (mRoleAttributeInfo == null) return new RoleAttribute();
             BattleItemInfo batItemcfgInfo = JALTEVIO.Framework.GameKernel.Get<IResBindata>().GetBattleItemCfgInfo(mRoleAttributeInfo.DefaultWeaponId);
 
             for (int i = 0; i < battleItemInfoList.Count; ++i)
@@ -176,6 +178,7 @@ namespace EVBEZA
             RoleAttribute mRoleAttribute = new RoleAttribute();
 
             RoleAttributeInfo mRoleAttributeInfo = JALTEVIO.Framework.GameKernel.Get<IResBindata>().GetRoleAttrCfgInfo(mInfo.id);
+            if (mRoleAttributeInfo == null) return mRoleAttribute;
             EquipInfo equipInfo;
             if (!IsRobot)
             {
