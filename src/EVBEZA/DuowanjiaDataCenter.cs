@@ -262,6 +262,8 @@ namespace EVBEZA
                     UIComponent<UIFight>.Instance.m_mapctrl.RemovePlayer(player);
                 }
                 m_mapPlayer.Remove(uid);
+                m_mapRobot.Remove(uid);
+                m_mapRobotInfo.Remove(uid);
                 UnityEngine.Object.Destroy(player.gameObject);
             }
         }
