@@ -139,7 +139,10 @@ namespace EVBEZA
             byte[] _rb = new byte[4];
             // Seeds System.Random from four cryptographic random bytes, so two quickly repeated
             // calls do not get the same sequence.
-            new RNGCryptoServiceProvider().GetBytes(_rb);
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(_rb);
+            }
 
             System.Random random = new System.Random(BitConverter.ToInt32(_rb, 0));
             string s = null;
@@ -150,10 +153,10 @@ namespace EVBEZA
             if (useSpe == true) { str += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
             for (int i = 0; i < length; i++)
             {
-                // The upper bound of Random.Next is exclusive, so with length - 1 the last
-                // character of the pool is never picked. For example, digits only yields 0 to 8.
-                // An empty pool makes Next throw.
-                s += str.Substring(random.Next(0, str.Length - 1), 1);
+                // The upper bound of Random.Next is exclusive, so every character of the pool,
+                // including the last, can be picked. For example, digits only yields 0 to 9.
+                // An empty pool makes Substring throw.
+                s += str.Substring(random.Next(0, str.Length), 1);
             }
             return s;
         }
