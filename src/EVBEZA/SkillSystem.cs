@@ -150,10 +150,11 @@ namespace EVBEZA
             PlayerAttribute _casterAttr = Caster.GetComponent<PlayerAttribute>();
             PlayerAttribute _targetAttr = Target.GetComponent<PlayerAttribute>();
 
-            // This only logs; if either attribute is missing the reads below still run on it.
-            if (_casterAttr == null && _targetAttr == null)
+            // If either attribute is missing, log it and return the default damage info.
+            if (_casterAttr == null || _targetAttr == null)
             {
                 UnityEngine.Debug.LogError("ATTR IS　NULL");
+                return _damageInfo;
             }
 
             // Attack scales add together on top of a base of 1. Example: ATK 100 with scales
