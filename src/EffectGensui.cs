@@ -29,7 +29,7 @@ public class EffectGensui : MonoBehaviour
             if (remainTime > 0)
             {
                 remainTime -= Time.deltaTime;
-                if (remainTime < 0)
+                if (remainTime <= 0)
                 {
                     Target = null;
                     Begin = false;

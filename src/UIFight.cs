@@ -247,14 +247,14 @@ public class UIFight : UIComponent<UIFight>
                 UISystem.Instance.DestroyTheUIByName("UIFight");
             }
 
-            // The wait overlay counts down on deltaTime; the first frame it drops below zero hides
+            // The wait overlay counts down on deltaTime; the first frame it drops to zero or below hides
             // the overlay and starts the match locally. A value that starts at or below zero never
             // enters this block.
             if (this.curWaitTime > 0)
             {
                 this.curWaitTime -= Time.deltaTime;
                 zhezhaoLabel.text = StringUtility.SecondsToHMS((int)this.curWaitTime);
-                if (this.curWaitTime < 0)
+                if (this.curWaitTime <= 0)
                 {
                     zhezhao.SetActive(false);
                     GameKernel.Get<IBattlesys>().MatchBeginSelf();
