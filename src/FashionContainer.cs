@@ -312,6 +312,10 @@ public class FashionContainer :MonoBehaviour
                         GameKernel.Get<IFashionSys>().DeleteFashionOnBody(heroTransform, GameKernel.Get<IFashionSys>().GetCachedMap()[ele.configInfo.Type]);
                         GameKernel.Get<IFashionSys>().ChangeSelfFashion(ele.csInfo);
                     }
+                    else if (GameKernel.Get<IFashionSys>().GetCachedMap().ContainsKey(infoElement.configInfo.Type))
+                    {
+                        GameKernel.Get<IFashionSys>().DeleteFashionOnBody(heroTransform, GameKernel.Get<IFashionSys>().GetCachedMap()[infoElement.configInfo.Type]);
+                    }
                     // Updates the equipped map and the preview map together so later previews
                     // start from the worn item.
                     GameKernel.Get<IFashionSys>().SetBaseMap(infoElement.configInfo.Type, infoElement.csInfo.fashionId);
