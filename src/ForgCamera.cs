@@ -28,6 +28,7 @@ public class ForgCamera : MonoBehaviour {
 	public void Init(GameObject _textureGo){
 		textureGo=_textureGo;
 		m_camera = GetComponent<Camera>();
+		ReleaseCameraTexture();
 		int textureSize=512;
 		// A depth value of 0 means no depth buffer is allocated; the instance ID in the name keeps
 		// textures from several cameras apart, and DontSave keeps the texture out of saved scenes.
@@ -47,6 +48,7 @@ public class ForgCamera : MonoBehaviour {
 	public void Init(UITexture _textureGo){
 		texture=_textureGo;
 		m_camera = GetComponent<Camera>();
+		ReleaseCameraTexture();
 		int textureSize=512;
 		CameraTexture = new RenderTexture(textureSize, textureSize, 0,RenderTextureFormat.ARGB32);
 		CameraTexture.name = "CameraTexture" + GetInstanceID();
@@ -55,6 +57,19 @@ public class ForgCamera : MonoBehaviour {
 		m_camera.targetTexture = CameraTexture;
 		_textureGo.mainTexture=CameraTexture;
 
+	}
+
+	private void ReleaseCameraTexture(){
+		if (CameraTexture != null){
+			if (m_camera != null && m_camera.targetTexture == CameraTexture) m_camera.targetTexture = null;
+			CameraTexture.Release();
+			Destroy(CameraTexture);
+			CameraTexture = null;
+		}
+	}
+
+	void OnDestroy(){
+		ReleaseCameraTexture();
 	}
 
 	// Update is called once per frame
