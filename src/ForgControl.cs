@@ -140,9 +140,11 @@ public class ForgControl : MonoBehaviour
         Begin = true;
 
         // Because m_status is seeded with the current phase, the transition switch in Update fires
-        // only on the next change. gameStep is set to 1 whatever phase this turns out to be.
+        // only on the next change. gameStep and the shader's gameStep are set to match that phase.
         m_status = GetState();
-        gameStep = 1;
+        gameStep = (m_status == ForgStatus.ForgStatus_Wave_3 || m_status == ForgStatus.ForgStatus_End) ? 3
+            : (m_status == ForgStatus.ForgStatus_Wave_2 || m_status == ForgStatus.ForgStatus_Wait_Time_2) ? 2 : 1;
+        materials.SetFloat("gameStep", gameStep);
         // A zero cooldown makes the first zone check run on the very next Update.
         DamageCd = 0;
     }
@@ -156,8 +158,8 @@ public class ForgControl : MonoBehaviour
     private void Update()
     {
         // Scrolling runs every frame, even before Begin is set.
-        v1.x += Time.fixedDeltaTime * x1speed;
-        v1.y += Time.fixedDeltaTime * y1speed;
+        v1.x += Time.deltaTime * x1speed;
+        v1.y += Time.deltaTime * y1speed;
         materials.mainTextureOffset = v1;
 
 
