@@ -112,8 +112,8 @@ namespace JALTEVIO.Framework
 			}
 
 
-			_orderdUpdateableList=null;
-			_orderdLateUpdateableList=null;
+			_orderdUpdateableList=new List<iUpdateable> ();
+			_orderdLateUpdateableList=new List<iLateUpdateable>();
 			_orderdInitializableList=null;
 
 			_serviceContainer=null;
@@ -284,7 +284,7 @@ namespace JALTEVIO.Framework
 		{
 			if (type.ToString() == typeName)
 				return true;
-			else if (type.ToString() == "System.Object")
+			else if (type.ToString() == "System.Object" || type.BaseType == null)
 				return false;
 			else
 				return IsType(type.BaseType, typeName);
