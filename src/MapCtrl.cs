@@ -179,10 +179,11 @@ public class MapCtrl : MonoBehaviour
         flag.localPosition = new Vector3(x, y, 0);
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         m_mapPlayerToMap.Clear();
-        m_datacenter.On_PlayerInRoom -= OnOtherplayerInRoom;
+        if (m_datacenter != null)
+            m_datacenter.On_PlayerInRoom -= OnOtherplayerInRoom;
     }
 
     public void OnOtherplayerInRoom(GameObject go)
@@ -222,6 +223,10 @@ public class MapCtrl : MonoBehaviour
         if (m_mapPlayerToMap.TryGetValue(go.transform, out flag))
         {
             m_mapPlayerToMap.Remove(go.transform);
+            if (flag != null)
+            {
+                Destroy(flag.gameObject);
+            }
         }
     }
 }
