@@ -791,19 +791,18 @@ public class PlayerAttribute : IAttribute
     }
 
     /// <summary>
-    /// For atk and hp, the value is added to the field and then SetAttributeValue_ overwrites that
-    /// field with the same value. The net result is that this value replaces the field rather than
-    /// adding to it. The call is still what raises the change event.
+    /// For atk and hp, the value is added to the current field value and SetAttributeValue_ stores
+    /// the sum. The call is still what raises the change event.
     /// </summary>
     public void DoAddFashionAttr(ROLE_ATTR_TYPE type, float value)
     {
         switch (type)
         {
             case ROLE_ATTR_TYPE.FASHION_ATK_Scale:
-                m_roleAttribute.Fashion_Atk_Scale += value;
+                value += m_roleAttribute.Fashion_Atk_Scale;
                 break;
             case ROLE_ATTR_TYPE.FASHION_HP_SCALE:
-                m_roleAttribute.Fashion_Hp_Scale += value;
+                value += m_roleAttribute.Fashion_Hp_Scale;
                 break;
             default:
                 break;
