@@ -195,9 +195,9 @@ public class PlayerCtrl : MonoBehaviour
 				{
 					if(skillparam == 0 && MoveRotation != Vector3.zero)
 					{
-						// Turning eases toward Movequr by a fixed fraction each frame instead of
+						// Turning eases toward Movequr by a fraction scaled by frame time instead of
 						// snapping, so a sudden stick flip becomes a smooth turn.
-						transform.rotation = Quaternion.Lerp(transform.rotation,Movequr,Time.fixedDeltaTime * turnspeed);
+						transform.rotation = Quaternion.Lerp(transform.rotation,Movequr,Time.deltaTime * turnspeed);
 					}
 				}
 			} else {
@@ -230,13 +230,12 @@ public class PlayerCtrl : MonoBehaviour
 			// The attack cooldown keeps falling even when not attacking, so the first shot after
 			// pressing attack fires at once if the cooldown has run out.
 			curAttackCd -= Time.deltaTime;
-			if(AtkType == 1)
+			if(AtkType == 1 && !(curAttackCd < 0 && isChangeBullet))
 			{
 				if(curAttackCd < 0)
 				{
-					// The return here also skips the refill, the item timers below and the pickup
-					// spawns for this frame. It happens only while attacking with a lapsed
-					// cooldown and a reload in progress.
+					// A lapsed cooldown during a reload is already held back by the check above,
+					// so the item timers below keep running.
 					if(isChangeBullet) //换弹时不能射击
 					{
 						return;
@@ -696,9 +695,12 @@ public class PlayerCtrl : MonoBehaviour
 						break;
 					//方向图
 					case 5:
-						// The direction type always places a mine (type 11) at the player's own
-						// position, even when the skill was cancelled.
-						ReleaseSkill(Vector3.zero, transform.position, 11);
+						// The direction type places a mine (type 11) at the player's own
+						// position, unless the skill was cancelled.
+						if (!isCancel)
+						{
+							ReleaseSkill(Vector3.zero, transform.position, 11);
+						}
                         break;
                     default:
                         break;
