@@ -129,6 +129,7 @@ public class Replay : MonoBehaviour {
 		if(lastPackAgeTimeStamp > m_data.m_outTimeStamp)
 		{
 			Debug.LogError("时间错误 这个包丢掉");
+			return;
 		}
 		lastPackAgeTimeStamp = m_data.m_outTimeStamp;		
 		cacheCmd.Enqueue(m_data);
@@ -160,15 +161,14 @@ public class Replay : MonoBehaviour {
 		// Only the value 1 counts as walking or attacking.
 		NeedGo =( temp_recData.m_animatorData.Speed == 1);						
 		NeedAtk = (temp_recData.m_animatorData.AtkType == 1);
-		// Beyond 10 units the agent is stopped and the body is snapped to Tarposition, the last
-		// stored target.
+		// Beyond 10 units the agent is stopped and the body is snapped to the recorded position.
 		if (dis > 10)
 		{
 			if ( m_navAgent.enabled)
 			{
 				m_navAgent.Stop();
 			}
-			mtransform.position = Tarposition;
+			mtransform.position = m_Pos;
 		}
 		else
 		{
