@@ -185,9 +185,8 @@ public class ResourceSystem : MonoBehaviour
                 if(isSelf)
                 {
                     // Two overlapping loads of the same own-avatar path can both miss the cache
-                    // above. The second Add would then throw, because Dictionary keys must be
-                    // unique.
-                    m_mapObjAlwaysInCache.Add(path, mt);
+                    // above. The later download then replaces the earlier entry for that key.
+                    m_mapObjAlwaysInCache[path] = mt;
                 }
 
             }
