@@ -229,9 +229,9 @@ public class RoleUpdateContainer : MonoBehaviour {
 				continue;
 			}
 			SkillInfo skillInfo =  GameKernel.Get<IResBindata>().GetSkillInfo(info.TalentList[i].TalentId, 1);
-			// The comparisons are strict, so a talent that costs exactly the player's gold or
-			// points, or that needs exactly the current level, is skipped.
-			if(skillInfo.NeedCoin < gold && skillInfo.NeedTalentPoint < info.TalenPoint &&  skillInfo.NeedLevel < info.RoleLevel)
+			// The comparisons are inclusive, so a talent that costs exactly the player's gold or
+			// points, or that needs exactly the current level, is still considered.
+			if(skillInfo.NeedCoin <= gold && skillInfo.NeedTalentPoint <= info.TalenPoint &&  skillInfo.NeedLevel <= info.RoleLevel)
 			{
 				if(m_tempInfo == null)
 				{

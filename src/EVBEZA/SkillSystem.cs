@@ -338,9 +338,9 @@ namespace EVBEZA
                 else
                 {
                     SkillInfo info = GameKernel.Get<IResBindata>().GetSkillInfo(_M_RoleTalentInfo.TalentList[i].TalentId,1);
-                    // All three comparisons are strict: a cost exactly equal to what the role has
-                    // does not count.
-                    if (info.NeedCoin< Coin && info.NeedTalentPoint < _M_RoleTalentInfo.TalenPoint && info.NeedLevel < _M_RoleTalentInfo.RoleLevel)
+                    // All three comparisons are inclusive: a cost exactly equal to what the role has
+                    // still counts.
+                    if (info.NeedCoin<= Coin && info.NeedTalentPoint <= _M_RoleTalentInfo.TalenPoint && info.NeedLevel <= _M_RoleTalentInfo.RoleLevel)
                     {
                         if (_Skillinfo == null)
                         {
