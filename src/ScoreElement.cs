@@ -9,11 +9,18 @@ public class ScoreElement : MonoBehaviour {
 	public UILabel nameLabel;
 	public UILabel scoreLabel;
 
+	private Color scoreDefaultColor;
+	private bool scoreColorSaved;
+
 	/// <summary>
 	/// Fills one leaderboard row; the local player's name is tinted.
 	/// </summary>
 	public void OnScoreChange(Rankinfo rankInfo,bool isSelf)
 	{
+		if (!scoreColorSaved) {
+			scoreDefaultColor = scoreLabel.color;
+			scoreColorSaved = true;
+		}
 		transform.localScale = Vector3.one;
 		RankingLabel.text = rankInfo.ranking.ToString ();
 		nameLabel.text = rankInfo.userName;
@@ -22,7 +29,7 @@ public class ScoreElement : MonoBehaviour {
 			nameLabel.text = "[fccf32]"+rankInfo.userName + "[-]";
 		}
 		// Places 1 to 3 use sprites named "1", "2" and "3" and also recolor the score. Rows below
-		// third do not reset that color, so a reused row can keep the tint.
+		// third restore the score label's original color.
 		if (rankInfo.ranking <= 3) {
 			rankingSprit.enabled = true;
 			rankingSprit.spriteName = rankInfo.ranking.ToString();
@@ -38,6 +45,7 @@ public class ScoreElement : MonoBehaviour {
 		}else
 		{
 			rankingSprit.enabled = false;
+			scoreLabel.color = scoreDefaultColor;
 		}
 	}
 }
