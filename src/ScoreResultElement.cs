@@ -13,7 +13,7 @@ public class ScoreResultElement : MonoBehaviour
     // Use this for initialization
     public void InitScoreResult(RoomResultInfo resultInfo,bool isSelf)
     {
-        // Only the name is guarded; the self branch below reads userName again without this check.
+        // Only the name is guarded here; the self branch below joins userName, which is safe when it is null.
         if (resultInfo.userName != null)
         {
                    
@@ -47,7 +47,7 @@ public class ScoreResultElement : MonoBehaviour
          
              // NGUI color markup: the player's own row is wrapped in a gold tag and closed with
              // [-].
-             nameLabel.text = "[fccf32]" + resultInfo.userName.ToString() +  "[-]";       
+             nameLabel.text = "[fccf32]" + resultInfo.userName +  "[-]";       
         }
     }
 }
