@@ -38,6 +38,8 @@ public class SdkManager {
 		jo.Call ("weiLogin");
 
 		Debug.LogError ("ToAndroid2");
+		jo.Dispose ();
+		jc.Dispose ();
     }
 
     public void weiinPreLogin()
@@ -50,6 +52,8 @@ public class SdkManager {
         string argugetnt2 = "123";
 
         jo.Call("weiinPreLogin", new object[] { argugetnt1, argugetnt2 });
+        jo.Dispose();
+        jc.Dispose();
     }
 
     public void QuitWx()
@@ -61,6 +65,8 @@ public class SdkManager {
 		Debug.LogError ("QuitWx1");
 		jo.Call("QuitWx");
 		Debug.LogError ("QuitWx2");
+		jo.Dispose();
+		jc.Dispose();
     }
 
     public void StartBuyWx(string appid, string partnerid, string prepayid, string strpackage, string noncestr, string timestamp, string sign)
@@ -80,6 +86,8 @@ public class SdkManager {
 		// Argument order must match the Java method: appid, partnerid, prepayid, package,
 		// noncestr, timestamp, sign.
 		jo.Call("StartBuyWx", new object[] {appid, partnerid, prepayid, strpackage, noncestr, timestamp, sign });
+		jo.Dispose();
+		jc.Dispose();
     }
 
     public string GetSignal()
@@ -87,7 +95,10 @@ public class SdkManager {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");//获取Android当前的Activity
-        return jo.Call<string>("GetSignal");
+        string signal = jo.Call<string>("GetSignal");
+        jo.Dispose();
+        jc.Dispose();
+        return signal;
     }
 
 	public string GetVersion()
@@ -96,7 +107,10 @@ public class SdkManager {
 
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");//获取Android当前的Activity
 		// Calls the Java method GetAndroid, whose name differs from this wrapper's name.
-		return jo.Call<string>("GetAndroid");
+		string version = jo.Call<string>("GetAndroid");
+		jo.Dispose();
+		jc.Dispose();
+		return version;
 	}
 
 	public void StartShareWx()
@@ -107,6 +121,8 @@ public class SdkManager {
         // Fixed share link, title and description. A string[] fills the params object[] directly
         // through array covariance, so Java receives three separate string arguments.
         jo.Call("WxShare", new string[] { "https://www.taptap.com/app/62314", "枪手大作战邀您一起来打枪", "欢迎加入枪手大作战的大家庭" });
+        jo.Dispose();
+        jc.Dispose();
 	}
 
     public void StartShareWx(string url, string name, string desc)
@@ -116,5 +132,7 @@ public class SdkManager {
 
         // Same call as above, with a caller-supplied link, title and description in that order.
         jo.Call("WxShare", new string[] {url, name, desc});
+        jo.Dispose();
+        jc.Dispose();
     }
 }
