@@ -185,8 +185,8 @@ public class SettingSystem : Iinitializeable,ISettingSys
             return GetRandomString(6, true, true, true, false, string.Empty);
 
         string LastName = StringUtility.UTF8BytesToString(ref info.PreName);
-        // Both halves come from the PreName field, of two separately picked rows.
-        string PreName = StringUtility.UTF8BytesToString(ref infoPre.PreName);
+        // Each half comes from the field whose count bounded its pick, of two separately picked rows.
+        string PreName = StringUtility.UTF8BytesToString(ref infoPre.LastName);
 
        return LastName + PreName;
     }
