@@ -30,6 +30,7 @@ public class SevenDayPanel : UIComponent<SevenDayPanel> {
     public void OnClickClose()
     {
         GameKernel.Get<IActSys>().CheckIfNeedShowOtherUI();
+        if (CloseCallBack != null) CloseCallBack.Execute();
         UISystem.Instance.DestroyTheUIByName("SevenDayPanel");
     }
 
@@ -144,6 +145,7 @@ public class SevenDayPanel : UIComponent<SevenDayPanel> {
                 if (UIMainMenu.HasInstance)
                     UIMainMenu.Instance.qiri.gameObject.SetActive(false);
                 GameKernel.Get<IActSys>().SetQiri(false);
+                if (CloseCallBack != null) CloseCallBack.Execute();
                 UISystem.Instance.DestroyTheUIByName("SevenDayPanel");
             }
             else
