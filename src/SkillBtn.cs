@@ -35,8 +35,9 @@ public class SkillBtn : MonoBehaviour
     /// </summary>
     public void InitSkillBtn(int itemId)
     {
-        m_ItemInfo = GameKernel.Get<IResBindata>().GetBattleItemCfgInfo((uint)itemId);
-        if (m_ItemInfo == null) { return; }
+        XX_cont.BattleItemInfo itemInfo = GameKernel.Get<IResBindata>().GetBattleItemCfgInfo((uint)itemId);
+        if (itemInfo == null) { return; }
+        m_ItemInfo = itemInfo;
         if (m_ItemInfo.ItemType == 1)
         {
             skillbtnType = SkillBtnTpe.BTN;
