@@ -78,8 +78,8 @@ public class SkillManager : MonoBehaviour
     public void AddExp()
     {
         CurExp += EXP_ADD;
-        // Strictly greater, so reaching exactly CurExpMax does not level up.
-        if (CurExp > CurExpMax)
+        // Strictly greater, so reaching exactly CurExpMax does not level up; level 45 is the last.
+        if (CurExp > CurExpMax && CurLevel < 45)
         {
             CurLevel++;
             if (m_statusBar == null)
@@ -99,10 +99,15 @@ public class SkillManager : MonoBehaviour
                 shengji.GetComponent<EffectGensui>().Init(2.0f, ENMEFFECTTYPE.SHENGJI_GUANGSHU, transform);
             }
 
-            // From level 45 on, the level still rises but experience is not carried over and no
-            // skill point is granted.
+            // Level 45 is the level table's last row: reaching it restarts experience at 0 with no
+            // skill point, and the test above keeps the level from rising further.
             if (CurLevel >= 45)
             {
+                CurExp = 0;
+                if (isPlayer == true && UIComponent<UIFight>.HasInstance)
+                {
+                    UIComponent<UIFight>.Instance.OnExpAdd(CurLevel, CurExp, CurExpMax);
+                }
                 return;
             }
             // Leftover carries into the next level, e.g. 120 exp with max 100 keeps 20.
@@ -156,7 +161,10 @@ public class SkillManager : MonoBehaviour
 		if (SkillIdCanGetList.Count < 3)
 		{
 			//当前可用图标不足，则不再弹出图标选择界面
-			UIComponent<UIFight>.Instance.RoleItemAnimation.gameObject.SetActive(false);
+			if (isPlayer && UIComponent<UIFight>.HasInstance)
+			{
+				UIComponent<UIFight>.Instance.RoleItemAnimation.gameObject.SetActive(false);
+			}
 			return;
 		}
 		int[] rollIds = new int[3];
