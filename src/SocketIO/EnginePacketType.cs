@@ -7,9 +7,9 @@ namespace SocketIO
 	{
 		UNKNOWN = -1,
 		OPEN = 0,
-		PING = 1,
-		PONG = 2,
-		CLOSE = 3,
+		PING = 2,
+		PONG = 3,
+		CLOSE = 1,
 		MESSAGE = 4, // This type can actually hold the inner SocketIO packets.
 		UPGRADE = 5,
 		NOOP = 6

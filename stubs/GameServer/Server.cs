@@ -3,7 +3,7 @@
 // ack id and JSON. A request is an EVENT "42<id>{type, id, data, timeStamp}"; it is answered with the ACK
 // "43<id>[{errno, errstr, data, timeStamp}]" under the frame's ack id, which is the id the client waits on.
 // A push is the EVENT "42[\"<code>\",payload]". The engine digits are src/SocketIO/EnginePacketType.cs's (OPEN 0,
-// PING 1, PONG 2, CLOSE 3, MESSAGE 4): the client pings with "1", answered "2". See Program.cs for adding handlers.
+// CLOSE 1, PING 2, PONG 3, MESSAGE 4): the client pings with "2", answered "3". See Program.cs for adding handlers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -306,9 +306,9 @@ namespace GameServer
 			{
 				return;
 			}
-			if (frame[0] == '1')
+			if (frame[0] == '2')
 			{
-				this.Send("2" + frame.Substring(1));
+				this.Send("3" + frame.Substring(1));
 				return;
 			}
 			if (!frame.StartsWith("42", StringComparison.Ordinal))
