@@ -247,8 +247,7 @@ public class StatusBar : MonoBehaviour
 
         if (GoFenge != null)
         {
-            // Dividers are only ever added, never removed, so a drop in max HP leaves extra
-            // children.
+            // Dividers are added or removed so the grid holds exactly fengeNum children.
             if (hpGrid.transform.childCount < fengeNum)
             {
                 int count = fengeNum - hpGrid.transform.childCount;
@@ -257,6 +256,15 @@ public class StatusBar : MonoBehaviour
                     GameObject go = Instantiate(GoFenge) as GameObject;
                     go.transform.SetParent(hpGrid.transform);
                     go.transform.localScale = Vector3.one;
+                }
+            }
+            else
+            {
+                for (int i = hpGrid.transform.childCount - 1; i >= fengeNum; i--)
+                {
+                    Transform extra = hpGrid.transform.GetChild(i);
+                    extra.SetParent(null);
+                    Destroy(extra.gameObject);
                 }
             }
         }
