@@ -19,6 +19,7 @@ public class TaskContainer : MonoBehaviour
     bool ifNeedRedPoint = false;
 
     public UISlider m_slider;
+    Vector3? m_thumbScale;
     public void RefreshUI()
     {
         OnReqGetTaskList();
@@ -66,8 +67,10 @@ public class TaskContainer : MonoBehaviour
             CurActivePointSprit.fillAmount = cs_info.cur_active_point / 100.0f;
             m_slider.value = cs_info.cur_active_point / 100.0f;
             // At full points the slider thumb is hidden.
-            if (m_slider.value >= 1.0f)
-                m_slider.transform.FindChild("Tumb").localScale = Vector3.zero;
+            Transform thumb = m_slider.transform.FindChild("Tumb");
+            if (m_thumbScale == null)
+                m_thumbScale = thumb.localScale;
+            thumb.localScale = m_slider.value >= 1.0f ? Vector3.zero : m_thumbScale.Value;
 
             for (int i = 0; i < cs_info.active_box_list.Count;i++ )
             {
