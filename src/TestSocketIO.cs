@@ -25,6 +25,7 @@ public class TestSocketIO : MonoBehaviour
 		this.socket.On("boop", new Action<SocketIO.SocketIOEvent>(this.TestBoop));
 		this.socket.On("error", new Action<SocketIO.SocketIOEvent>(this.TestError));
 		this.socket.On("close", new Action<SocketIO.SocketIOEvent>(this.TestClose));
+		base.StartCoroutine(this.BeepBoop());
 	}
 
 	/// <summary>
