@@ -24,12 +24,13 @@ public class Tips : UIComponent<Tips> {
 
     void Update()
     {
-        // curShowTime is never refilled here, so once below zero a queued tip is shown every
-        // frame.
+        // curShowTime is refilled to CdTime each time it runs out, so queued tips are shown one per
+        // interval.
         curShowTime -= Time.deltaTime;
         if (curShowTime < 0)
         {
             ShowTips();
+            curShowTime = CdTime;
         
         }
      }
@@ -39,7 +40,7 @@ public class Tips : UIComponent<Tips> {
         // Each tip is a copy of the GoTip template, placed under the same parent at the template's
         // local position and rotation.
         GameObject go = (Instantiate(GoTip) as GameObject);
-        go.SetActive(true);
+        go.SetActive(false);
         go.transform.SetParent(GoTip.transform.parent);
         go.transform.localPosition = GoTip.transform.localPosition;
         go.transform.localRotation = GoTip.transform.localRotation;
