@@ -59,7 +59,7 @@ public class UILead : UIComponent<UILead> {
 
 	public void StartDoLead(){
 
-			if(curLeadSetpList.Count <= 0){
+			if(curLeadSetpList.Count <= 0 || GameObject.Find(curLeadSetpList.Peek().TargetTransformPanrent) == null){
 
 				UISystem.Instance.DestroyTheUIByName("UILead");
 				return;
