@@ -368,6 +368,7 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_MATCH_NUM).ToString(), OnSaizhiNumNotify);
         SocketIOComponent.Instance.Off(((int)NetWorkTypeEnm.NOTIFY_NOTICE_STATEMENT).ToString(), OnNoticeNotify);
         GameKernel.Get<ISettingSys>().OnNameChangeEvent -= OnNameChange;
+        GameKernel.Get<IShopSys>().OnGoldChange -= OnGoldChange;
     }
 
     public GameObject GetGoHero() {
@@ -641,9 +642,8 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
             SetRoleUIFlag(true);
         }
 
-        // This checks RoleContainer again, not RoomContainer, so the match flag is set when the
-        // role panel comes back on top.
-        if (m_UIStack.Peek().name.Equals("RoleContainer")) {
+        // The match flag is set when the room panel comes back on top.
+        if (m_UIStack.Peek().name.Equals("RoomContainer")) {
             SetMatchUIFlag(true);
         }
 
@@ -657,16 +657,16 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
     public void CheckReadPoint() {
         JsonData json = new JsonData();
         json["user_id"] = GameKernel.Get<IDatacenter>().GetTheRoleData().UID;
-        SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_CHANGE_ROLE, json, OnRedPointBack, false);
+        SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_RED_POINT, json, OnRedPointBack, false);
     }
 
     public void OnRedPointBack(JsonData obj) {
         if ((int)obj["errno"] == 0) {
             CsREQ_RES_POINT p = JsonMapper.ToObject<CsREQ_RES_POINT>(((JsonData)obj["data"]).ToJson());
             for (int i = 0; i < p.red_list.Count; i++) {
-                // Unlike RespRedoint, this indexes RedDots with the raw red_list value and sets
-                // the scale to zero, hiding the dot.
-                RedDots[p.red_list[i]].localScale = Vector3.zero;
+                // Same id-to-slot offset as RespRedoint, but this sets the scale to zero, hiding
+                // the dot.
+                RedDots[p.red_list[i] - 1].localScale = Vector3.zero;
             }
         }
         else {
@@ -775,10 +775,12 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
                 UpdateBtn.SetActive(false);
             }
             else {
-                // When no level-up entry exists for the current level, the button keeps its
-                // previous state and is not hidden.
+                // When no level-up entry exists for the current level, the button is hidden.
                 if (GameKernel.Get<IResBindata>().GetRoleLevelUpInfo((int)info.ID, m_roleTalentInfo.RoleLevel) != null) {
                     UpdateBtn.SetActive(true);
+                }
+                else {
+                    UpdateBtn.SetActive(false);
                 }
             }
 
@@ -1738,6 +1740,7 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
             SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_ENTER_RANDOM_MATCH, json, OnClickPVEBack, false);
         }
         else {
+            zhezhao.transform.localScale = Vector3.zero;
             Debug.LogError((string)obj["errstr"]);
         }
     }
@@ -1756,6 +1759,7 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
             SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_ENTER_RANDOM_MATCH, json, OnClickPVEBack, false);
         }
         else {
+            zhezhao.transform.localScale = Vector3.zero;
             Debug.LogError((string)obj["errstr"]);
         }
     }
@@ -1807,8 +1811,8 @@ public class UIMainMenu : UIComponent<UIMainMenu> {
     /// </summary>
     private void OnClickPVEBack(JsonData obj) {
         InMatch = false;
+        UIMainMenu.Instance.zhezhao.transform.localScale = Vector3.zero;
         if ((int)obj["errno"] == 0) {
-            UIMainMenu.Instance.zhezhao.transform.localScale = Vector3.zero;
             WaitPanel.SetActive(true);
             WaitPanel.transform.FindChild("TimeLabel").GetComponent<TimerLabel>().Begin();
             WaitPanel.transform.FindChild("PersonNum").GetComponent<UILabel>().text = "1";
