@@ -30,8 +30,8 @@ public class UISystem : MonoBehaviour,IUIComponentContainer
     static private UISystem m_View;
 
     /// <summary>
-    /// Passed to every Create call in Awake. Start only falls back to this GameObject's Camera when
-    /// none was assigned, and Start runs after Awake has already used the field.
+    /// Passed to every Create call in Awake. Awake falls back to this GameObject's Camera when
+    /// none was assigned, before the Create calls use the field.
     /// </summary>
     public Camera m_UICamera;
     GameObject cachedGo;
@@ -379,6 +379,10 @@ public class UISystem : MonoBehaviour,IUIComponentContainer
     {
         m_View = this;
         cachedGo = gameObject;
+        if (m_UICamera == null)
+        {
+            m_UICamera = gameObject.GetComponent<Camera>();
+        }
         
 		InitThePrefabTable();
     }
