@@ -82,7 +82,10 @@ public class UIjingdian : UIComponent<UIjingdian>
 		}
 		else
 		{
-			// On failure the mask set in OnclickStartMatch stays active.
+			// On failure the mask set in OnclickStartMatch is hidden again.
+			if(UIjingdian.HasInstance){
+				zhezhao.SetActive(false);
+			}
 			Debug.LogError(obj["errstr"].str);
 		}
 	}
@@ -127,6 +130,7 @@ public class UIjingdian : UIComponent<UIjingdian>
 		}
 		else
 		{
+			zhezhao.SetActive(false);
 			Debug.LogError(obj["errstr"].str);
 		}
 	}
