@@ -22,6 +22,7 @@ public class UIshouchong : UIComponent<UIshouchong>
 	public void OnClickClose(){
 		// Checks for other pending screens before this one is destroyed.
 		GameKernel.Get<IActSys>().CheckIfNeedShowOtherUI();
+		if (CloseCallBack != null) CloseCallBack.Execute();
 		UISystem.Instance.DestroyTheUIByName("UIshouchong");
 	}
 
@@ -31,7 +32,7 @@ public class UIshouchong : UIComponent<UIshouchong>
 		ts.duration = 1f;
 		ts.ResetToBeginning();
 		ts.PlayForward();
-		// The callback is stored but never called here.
+		// OnClickClose runs the callback.
 		this.CloseCallBack = actionCallBack;
 	}
 
