@@ -67,6 +67,11 @@ public class ZhuanpanPanel : UIComponent<ZhuanpanPanel>
         goldLabel.text = StringUtility.TransferNumber(GameKernel.Get<IDatacenter>().GetTheRoleData().gold);
     }
 
+    void OnDestroy()
+    {
+        JALTEVIO.Framework.GameKernel.Get<IShopSys>().OnGoldChange -= OnGoldChange;
+    }
+
     void Update()
     {
         if (iszhuan)
