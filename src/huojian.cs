@@ -69,6 +69,8 @@ public class huojian : MonoBehaviour
         // Stops an explosion left running from a previous pooled use. This works because Shoot is
         // always started by its name string.
         StopCoroutine("Shoot");
+        goMesh.gameObject.SetActive(true);
+        goDamage.gameObject.SetActive(false);
         // campId is only needed in Paiwei battles, the only mode where OnTriggerEnter compares
         // camps.
         if (GameKernel.Get<IBattlesys>().GetTheBattleType() == BattleType.BattleType_Paiwei)
@@ -82,7 +84,7 @@ public class huojian : MonoBehaviour
     {
 
         // Hits on the caster's own child colliders are ignored.
-        if (_aother.gameObject.layer == LayerMask.NameToLayer("DC") && Caster.transform != _aother.transform.parent)
+        if (speed > 0 && _aother.gameObject.layer == LayerMask.NameToLayer("DC") && Caster.transform != _aother.transform.parent)
         {
             if (GameKernel.Get<IBattlesys>().GetTheBattleType() == BattleType.BattleType_Paiwei)
             {
