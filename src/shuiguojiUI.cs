@@ -234,6 +234,7 @@ public class shuiguojiUI : MonoBehaviour
             }
             else
             {
+                zhezhaoGo.SetActive(false);
                 UISystem.Instance.showTip((string)obj["errstr"]);
             }
         }, false);
