@@ -324,8 +324,8 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J12: exp orbs level the hero up; the level-up rolls three of its talents, and the one picked is added
-	/// and told to the other players.</summary>
+	/// <summary>Exp orbs level the hero up; the level-up rolls three of its talents, and the one picked is added
+	/// and told to the other players; the level stops at the level table's last, 45.</summary>
 	[Fact]
 	public void ExpOrbsLevelTheHeroUp()
 	{
@@ -348,10 +348,12 @@ public class BattleTests
 			Assert.StartsWith(name + ":", game.Label("UIFight(Clone)/SkillTip"));
 			JsonData skill;
 			do skill = peer.Push(10038, game); while ((long)(int)skill["user_id"] != (long)Fight.Me);
+			game.Input(() => { for (int i = 0; i < 3000; i++) Fight.Hero.GetComponent<SkillManager>().AddExp(); return true; });
+			Assert.Equal("lv.45", game.Label("UIFight(Clone)/Level/Label"));
 		}
 	}
 
-	/// <summary>J13: a buff item speeds the hero up and shows in the buff row; hits that stun stop it, hits that
+	/// <summary>A buff item speeds the hero up and shows in the buff row; hits that stun stop it, hits that
 	/// confuse turn its joystick around, hits that blind cover its screen for a while.</summary>
 	[Fact]
 	public void BuffsAndDebuffsChangeTheHero()

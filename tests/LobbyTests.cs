@@ -233,9 +233,9 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>D: battle items: the list, an unlock, upgrades up to the top level; an item not unlocked and one at
+	/// <summary>Battle items: the list, an unlock, upgrades up to the top level; an item not unlocked and one at
 	/// its top level are answered on the spot, without a request; an upgrade the player can't pay for opens the shop
-	/// offer.</summary>
+	/// offer, and so does a quick competition, which then leaves the lobby unblocked.</summary>
 	[Fact]
 	public void BattleItemsUnlockUpgradeAndRefusals()
 	{
@@ -281,11 +281,15 @@ public class LobbyTests
 			SeeShopOffer(game);
 			Assert.Equal("Lv.2", last.Find("Level").GetComponent<UILabel>().text);
 			Assert.Equal(600u, Role.gold);
+			game.Click(Menu + "LeftUp/ReturnBtn");
+			game.Click(Menu + "RoomContainer/QuickCompetition");
+			SeeShopOffer(game);
+			Assert.Equal(Vector3.zero, UIMainMenu.Instance.zhezhao.transform.localScale);
 			game.NoErrors();
 		}
 	}
 
-	/// <summary>E: matches: the classic room list with its rule and prize table, a match started from a room (the
+	/// <summary>Matches: the classic room list with its rule and prize table, a match started from a room (the
 	/// wait panel and its count), quitting it; quick play; a room the player can't pay for opens the shop offer.</summary>
 	[Fact]
 	public void MatchRoomsWaitAndQuit()
@@ -722,7 +726,8 @@ public class LobbyTests
 			Assert.Equal("是否消费100钻石购买该头像", game.Label("ChoosePanel(Clone)/Content"));
 			game.Click("ChoosePanel(Clone)/OkBtn");
 			See(game, "购买成功！");
-			game.Until(() => Role.zuanshi == 200, what: "the icon paid");
+			game.Until(() => Role.zuanshi == 200 && bought == null, what: "the icon paid and the icons rebuilt");
+			Assert.Equal("土豪", game.Label(Head + "Name"));
 			game.Click(Head + "CloseBtn");
 			game.Click(Set + "CloseBtn");
 

@@ -187,6 +187,12 @@ public class SocialTests
 			game.Until(() => Rows(game, Panel + "ChatContainer/MsgGrid") == 2, what: "the answer");
 			Assert.Equal("收到", RowLabel(game, Panel + "ChatContainer/MsgGrid", 1, "Text"));
 			Assert.Equal("阿强", RowLabel(game, Panel + "ChatContainer/MsgGrid", 1, "Name"));
+			int lists;
+			lock (game.ServerErrors) lists = game.ServerErrors.Count(l => l.StartsWith("request 16009 {"));
+			ClickRowOf(game, Panel + "FriendList/Grid", "阿强", "ChatBtn");
+			game.Until(() => { lock (game.ServerErrors) return game.ServerErrors.Count(l => l.StartsWith("request 16009 {")) > lists; }, what: "the list again");
+			game.Wait(1f);
+			Assert.Equal(2, Rows(game, Panel + "ChatContainer/MsgGrid"));
 
 			ClickRowOf(game, Panel + "ChatContainer/FriendGrid", "小红", null);
 			Assert.Equal(1, Rows(game, Panel + "ChatContainer/MsgGrid"));
@@ -543,6 +549,7 @@ public class SocialTests
 			Assert.True(Hero.Find("Fashion/5") != null && Hero.Find("Fashion/1") == null, "the other wings previewed");
 			ClickItem(game, 1, null);
 			Assert.True(Hero.Find("Fashion/1") != null && Hero.Find("Fashion/5") == null, "the first wings previewed again");
+			ClickItem(game, 5, null);
 
 			ClickItem(game, 1, "InfoBtn");
 			Assert.Equal("时装类型：翅膀", game.Label(Fashion + "Info/Type"));
@@ -555,6 +562,7 @@ public class SocialTests
 			game.Until(() => LobbyTests.Role.gold == 850, what: "the gold paid");
 			game.Click(Fashion + "Info/Common/EquipBtn");
 			game.Until(() => game.Find(Fashion + "List/Grid/1/Info/Equiped") != null, what: "the wings worn");
+			Assert.True(Hero.Find("Fashion/1") != null && Hero.Find("Fashion/5") == null, "only the worn wings on the role");
 			Assert.NotNull(game.Find(Fashion + "Info/Common/UnEquipBtn"));
 			game.Click(Fashion + "Info/CloseBtn");
 
