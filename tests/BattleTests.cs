@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The random room (../shared/jobs/4-battle.md J1-J22): alone the client plays a local round (PVE) against its
+/// <summary>The random room: alone the client plays a local round (PVE) against its
 /// nine robots; with a second player (a plain client) in the room the server keeps HP, deaths and scores (PVP).</summary>
 public class BattleTests
 {
@@ -16,7 +16,7 @@ public class BattleTests
 		return new Game();
 	}
 
-	/// <summary>J1, J2, J17 (and 1-start-login J6): the match found takes the player through the loading screen into
+	/// <summary>The match found takes the player through the loading screen into
 	/// a battle map with nine robots, the start comes once all are in, and the minimap marks everyone.</summary>
 	[Fact]
 	public void TheMatchFoundTakesThePlayerIntoABattle()
@@ -41,7 +41,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J2 and the room's rules: while the other player is not in yet the wait counts down on the client and
+	/// <summary>The room's rules: while the other player is not in yet the wait counts down on the client and
 	/// a hit is refused; when the wait runs out first the client starts the match itself with its own 300 s clock.
 	/// A hit or a respawn for a fighter another client plays, a respawn of a living fighter, a bad hit and leaving a
 	/// room one is not in are refused.</summary>
@@ -73,7 +73,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J3, J14: the move joystick walks and turns the hero, letting go stops it, and the recorded moves reach
+	/// <summary>The move joystick walks and turns the hero, letting go stops it, and the recorded moves reach
 	/// the other player in the room; the other player's recorded steps move its fighter here, and its shots are
 	/// drawn.</summary>
 	[Fact]
@@ -106,7 +106,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J4, J6 (PVP): the attack joystick pushed straight at the other player (ahead to the right) fires the
+	/// <summary>The attack joystick pushed straight at the other player (ahead to the right) fires the
 	/// hero's gun at it; a hit on the other player goes to the server, which tells everyone the HP left, and the hit
 	/// shows a damage number.</summary>
 	[Fact]
@@ -130,7 +130,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J5: the reload button fills the bar and then the magazine; between shots the magazine refills by one
+	/// <summary>The reload button fills the bar and then the magazine; between shots the magazine refills by one
 	/// a second.</summary>
 	[Fact]
 	public void ReloadAndRefillTheMagazine()
@@ -152,7 +152,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J6, J7, J8, J15, J16 (PVE): alone, the hits on a robot are counted on the client (nothing goes to the
+	/// <summary>Alone, the hits on a robot are counted on the client (nothing goes to the
 	/// server), a robot shot dead counts on the local scoreboard and comes back five seconds later at full HP, and
 	/// the robots hunt the hero.</summary>
 	[Fact]
@@ -189,7 +189,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J18, J19 (PVE): the clock turns red under a minute, warns at 30 s and counts the last five seconds;
+	/// <summary>Alone, the clock turns red under a minute, warns at 30 s and counts the last five seconds;
 	/// when it runs out (the robots have scored by then, as in any round) the round's result is built on the
 	/// client.</summary>
 	[Fact]
@@ -216,7 +216,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J7, J8, J16: the server's deadly hit kills the hero (the death clip hides it, the countdown runs, the
+	/// <summary>The server's deadly hit kills the hero (the death clip hides it, the countdown runs, the
 	/// scoreboard shows the killer), and five seconds later it comes back at full HP, shielded, as the others see.</summary>
 	[Fact]
 	public void TheHeroDiesAndComesBack()
@@ -269,7 +269,7 @@ public class BattleTests
 		return held;
 	}
 
-	/// <summary>J9, J10: walking into an item box takes it and puts a random owned battle item on the first free
+	/// <summary>Walking into an item box takes it and puts a random owned battle item on the first free
 	/// button; an aimed item (the bomb) is thrown where its joystick points and blows up; a mine is laid at the
 	/// hero's feet; used items free their buttons.</summary>
 	[Fact]
@@ -298,7 +298,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J11: a medkit heals 30% of the hero's HP; the heal reaches the server with the HP report.</summary>
+	/// <summary>A medkit heals 30% of the hero's HP; the heal reaches the server with the HP report.</summary>
 	[Fact]
 	public void AMedkitHeals()
 	{
@@ -388,7 +388,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J19, J20 (PVP): the server ends the match with everyone's placing and the award of the own (its gold
+	/// <summary>The server ends the match with everyone's placing and the award of the own (its gold
 	/// is added), and the return button leads back to the lobby.</summary>
 	[Fact]
 	public void TheServerResultLeadsBackToTheLobby()
@@ -417,7 +417,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J21: the quit button leaves the room for the lobby; the next match starts afresh (the other player's
+	/// <summary>The quit button leaves the room for the lobby; the next match starts afresh (the other player's
 	/// skill is added once, not once per battle played).</summary>
 	[Fact]
 	public void QuittingLeavesForTheLobbyAndTheNextMatchStartsAfresh()
@@ -446,7 +446,7 @@ public class BattleTests
 		}
 	}
 
-	/// <summary>J22: a cut link comes back by itself and the room goes on: the hits keep coming from the server; when
+	/// <summary>A cut link comes back by itself and the room goes on: the hits keep coming from the server; when
 	/// the link is down as the match ends, the client asks for the result once it is back.</summary>
 	[Fact]
 	public void TheRoomSurvivesACutLink()

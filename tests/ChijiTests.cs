@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battle royale (../shared/jobs/5-tower-chiji-ranking.md C1-C13): the lobby's chiji panel, the
+/// <summary>The battle royale: the lobby's chiji panel, the
 /// pre-lobby and the game on the island (Battle_5), its ring, deaths, award and the way back. The server's schedule
 /// (sign-up, then the pre-game, then the game) is set per test in seconds.</summary>
 public class ChijiTests
@@ -38,7 +38,7 @@ public class ChijiTests
 		game.Until(() => game.Find(Panel + "Zhezhao") == null, 60, "the wheel to stop");
 	}
 
-	/// <summary>C1: the lobby's chiji panel opens with the sign-up button, the countdown to the pre-game and the
+	/// <summary>The lobby's chiji panel opens with the sign-up button, the countdown to the pre-game and the
 	/// most coins to win.</summary>
 	[Fact]
 	public void ThePanelShowsTheSignUpCountdown()
@@ -56,7 +56,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C2, C3: signing up swaps the button for the cancel one, which the server keeps over a new start;
+	/// <summary>Signing up swaps the button for the cancel one, which the server keeps over a new start;
 	/// cancelling swaps it back. Twice is refused either way, and so is a sign-up once the pre-game is open, and the
 	/// pre-lobby before it.</summary>
 	[Fact]
@@ -93,7 +93,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C4: three spins of the wheel each land on a slot and put its item's icon into the next place; the
+	/// <summary>Three spins of the wheel each land on a slot and put its item's icon into the next place; the
 	/// server keeps them (a new start shows the same icons); a fourth spin is refused with a tip.</summary>
 	[Fact]
 	public void TheWheelGivesUpToThreeItems()
@@ -154,7 +154,7 @@ public class ChijiTests
 		return room;
 	}
 
-	/// <summary>C5 (button), C6: in the pre-game the panel's button takes the player to the island's pre-lobby, with
+	/// <summary>In the pre-game the panel's button takes the player to the island's pre-lobby, with
 	/// the countdown to the start and no fog; alone there, no game starts, and 15 s after the start time the only
 	/// choice is to leave, back to the lobby.</summary>
 	[Fact]
@@ -177,7 +177,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C5 (push): signed-up players in the lobby are asked when the pre-game opens; yes takes the game to the
+	/// <summary>Signed-up players in the lobby are asked when the pre-game opens; yes takes the game to the
 	/// pre-lobby, which counts down to the start (once the panel, at the end of its countdown, has the pre-game's time; the
 	/// invitation itself does not give it), and at its end both into the game.</summary>
 	[Fact]
@@ -201,7 +201,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C7, C8: with two players in the pre-lobby the game starts: the island with the fog, the clock, the
+	/// <summary>With two players in the pre-lobby the game starts: the island with the fog, the clock, the
 	/// ring's countdown, two alive, and the items won on the wheel as the skill buttons (then used up).</summary>
 	[Fact]
 	public void TheGameStartsWithTheWheelItemsAsSkills()
@@ -225,7 +225,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C9, C11, C12, C13: the ring shrinks; outside it the hero loses a tenth of its HP a second under the
+	/// <summary>The ring shrinks; outside it the hero loses a tenth of its HP a second under the
 	/// damage overlay until it dies; the others hear of it (killed by "毒雾"), the result shows the second place,
 	/// and its button goes back to the lobby.</summary>
 	[Fact]
@@ -257,7 +257,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C10, C12: the hero shoots the other player dead: the kill feed tells who killed whom, the hero's kills
+	/// <summary>The hero shoots the other player dead: the kill feed tells who killed whom, the hero's kills
 	/// count it, one is left, and the last one standing gets the first place ("吃鸡") with the gold for it and the
 	/// kill. The dead player's claim names its place, once.</summary>
 	[Fact]
@@ -292,7 +292,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C10: the kill feed shows each death in turn (the fade of one line brings the next) and the alive
+	/// <summary>The kill feed shows each death in turn (the fade of one line brings the next) and the alive
 	/// count falls; a death the hero did not cause leaves its kills at 0.</summary>
 	[Fact]
 	public void TheKillFeedShowsEachDeath()
@@ -315,7 +315,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C11: a hit from the other player that takes all the HP ends the game for the hero: the result
+	/// <summary>A hit from the other player that takes all the HP ends the game for the hero: the result
 	/// names its place, and the killer gets the kill.</summary>
 	[Fact]
 	public void KilledByTheOtherPlayer()
@@ -335,7 +335,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C12 (time-out): when the clock runs out the game asks for the award itself and shows the result with
+	/// <summary>When the clock runs out the game asks for the award itself and shows the result with
 	/// the time survived (both still alive: second place).</summary>
 	[Fact]
 	public void TheClockRunsOut()
@@ -353,7 +353,7 @@ public class ChijiTests
 		}
 	}
 
-	/// <summary>C11 (revive): with the wing fashion worn, the first deadly hit brings the hero back at full HP (the
+	/// <summary>With the wing fashion worn, the first deadly hit brings the hero back at full HP (the
 	/// others hear of no death); the next one ends its game.</summary>
 	[Fact]
 	public void TheWingRevivesOnce()

@@ -4,7 +4,7 @@ using JALTEVIO.Framework;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lobby's jobs (issue 5), each through the player's touches on the lobby against the server stand-in.</summary>
+/// <summary>The lobby's jobs, each through the player's touches on the lobby against the server stand-in.</summary>
 public class LobbyTests
 {
 	const string Menu = "UIMainMenu(Clone)/";
@@ -46,7 +46,7 @@ public class LobbyTests
 		game.Click(Menu + "LeftUp/ReturnBtn");
 	}
 
-	/// <summary>A: the lobby opens on the hall with the name, the task and lottery dots from the server, no tutorial
+	/// <summary>The lobby opens on the hall with the name, the task and lottery dots from the server, no tutorial
 	/// (Login skips it); tabs switch and the back button returns; the back key asks before quitting.</summary>
 	[Fact]
 	public void LobbyShellOpensSwitchesAndQuits()
@@ -81,7 +81,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>A: a new account's first lobby starts the tutorial on the classic-mode button; its touch leads to the
+	/// <summary>A new account's first lobby starts the tutorial on the classic-mode button; its touch leads to the
 	/// next hint, on the first room's start button.</summary>
 	[Fact]
 	public void ANewPlayerIsLedToTheFirstMatch()
@@ -106,7 +106,7 @@ public class LobbyTests
 		Assert.True(game.Input(() => UICamera.Click(go)), "no touch at row " + row + " " + child);
 	}
 
-	/// <summary>A: relief gold: a player who comes back to the lobby with under 500 gold is given 1000, twice a day.</summary>
+	/// <summary>Relief gold: a player who comes back to the lobby with under 500 gold is given 1000, twice a day.</summary>
 	[Fact]
 	public void ReliefGoldTopsUpAPoorPlayerTwiceADay()
 	{
@@ -152,7 +152,7 @@ public class LobbyTests
 		game.Click("ChoosePanel(Clone)/CancelBtn");
 	}
 
-	/// <summary>B: roles: selecting a role shows its stats and the buy button; buying it (zuanshi) makes it the
+	/// <summary>Roles: selecting a role shows its stats and the buy button; buying it (zuanshi) makes it the
 	/// fighting role; an owned role upgrades for gold; a role the player can't pay for opens the shop offer.</summary>
 	[Fact]
 	public void RolesBuySelectAndUpgrade()
@@ -196,7 +196,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>C: talents: the list shows the role's talents, a locked one is unlocked for gold and swapped
+	/// <summary>Talents: the list shows the role's talents, a locked one is unlocked for gold and swapped
 	/// into an equipped slot of its kind; one the player can't pay for opens the shop offer.</summary>
 	[Fact]
 	public void TalentsUnlockAndSwap()
@@ -338,7 +338,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>E: the second player to wait for a room sees both waiting: the count comes after the entry's reply.</summary>
+	/// <summary>The second player to wait for a room sees both waiting: the count comes after the entry's reply.</summary>
 	[Fact]
 	public void TheWaitPanelCountsBothPlayers()
 	{
@@ -356,7 +356,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>E: quick competition takes the competition's room; the room list's count of that room follows the
+	/// <summary>Quick competition takes the competition's room; the room list's count of that room follows the
 	/// waiting players (NOTIFY_MATCH_NUM), and so does the wait panel's.</summary>
 	[Fact]
 	public void QuickCompetitionCountsTheRoom()
@@ -379,7 +379,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>E: the old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
+	/// <summary>The old classic screen: it replaces the lobby, starts a match (the waiting count), quits it with the
 	/// refund tip, and goes back to the lobby.</summary>
 	[Fact]
 	public void OldClassicScreenMatchesAndQuits()
@@ -402,7 +402,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>E: a link cut while matching comes back by itself and asks for the same room again: the player is
+	/// <summary>A link cut while matching comes back by itself and asks for the same room again: the player is
 	/// still waiting for it, with the wait panel open.</summary>
 	[Fact]
 	public void MatchingSurvivesACutLink()
@@ -424,7 +424,7 @@ public class LobbyTests
 		lock (game.ServerErrors) return game.ServerErrors.Any(l => l.StartsWith("request " + code + " {") && l.EndsWith("errno 0"));
 	}
 
-	/// <summary>G: first recharge through WeChat Pay: the order is made and the device's pay screen called; the
+	/// <summary>First recharge through WeChat Pay: the order is made and the device's pay screen called; the
 	/// device's "paid" callback is checked with the server, which never confirms a payment, so nothing is granted;
 	/// a cancelled payment says so.</summary>
 	[Fact]
@@ -447,7 +447,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>H: the Diamond label shows the coupons: an exchange lowers it by its price, Yuanbao stays.</summary>
+	/// <summary>The Diamond label shows the coupons: an exchange lowers it by its price, Yuanbao stays.</summary>
 	[Fact]
 	public void TheDiamondLabelShowsTheCoupons()
 	{
@@ -466,7 +466,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>G: the shop tab lists the shop's items; choosing one makes its WeChat order, which stays unpaid.</summary>
+	/// <summary>The shop tab lists the shop's items; choosing one makes its WeChat order, which stays unpaid.</summary>
 	[Fact]
 	public void ShopListsItsItemsAndOrdersStayUnpaid()
 	{
@@ -484,7 +484,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>H: prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
+	/// <summary>Prize exchange: the list, an item's day limit and stock, an exchange paid in coupons, mailed and
 	/// told on every lobby's ticker;
 	/// one the player can't pay for is refused. Currency exchange: zuanshi to gold in steps of 100, within
 	/// the balance, the money push updating the labels.</summary>
@@ -533,7 +533,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>I: the first entry's pop-ups come one after another: first recharge, the wheel (a free spin, then a paid
+	/// <summary>The first entry's pop-ups come one after another: first recharge, the wheel (a free spin, then a paid
 	/// one), the seven-day reward (today's taken); then the lottery's free coin and diamond draws, and a ten-draw the
 	/// player can't pay for.</summary>
 	[Fact]
@@ -588,7 +588,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>J: tasks: the day's login task is claimed, its active points open the first box, which is claimed;
+	/// <summary>Tasks: the day's login task is claimed, its active points open the first box, which is claimed;
 	/// the task dot goes once nothing is left to claim; a task's "go" opens its page.</summary>
 	[Fact]
 	public void TasksClaimBoxAndGoTo()
@@ -620,7 +620,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>K: mail: the list with the first mail open, a new mail's dot while the
+	/// <summary>Mail: the list with the first mail open, a new mail's dot while the
 	/// lobby is open (an exchange's prize), claiming the open mail, then all.</summary>
 	[Fact]
 	public void MailReadClaimAndNewMailDot()
@@ -657,7 +657,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>L: settings: the music switch kept in PlayerPrefs, a CDK code (once), giving gold (a bad id is caught
+	/// <summary>Settings: the music switch kept in PlayerPrefs, a CDK code (once), giving gold (a bad id is caught
 	/// before sending; giving to oneself is refused).</summary>
 	[Fact]
 	public void SettingsMusicCdkAndGive()
@@ -694,7 +694,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>L: profile: renaming (an empty name refused, the first change free), a head icon equipped and one
+	/// <summary>Profile: renaming (an empty name refused, the first change free), a head icon equipped and one
 	/// bought with zuanshi, WeChat bound through the device's sign-in answer.</summary>
 	[Fact]
 	public void ProfileNameHeadIconAndWeChat()
@@ -740,7 +740,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>N: fruit machine: bets in yuanbao on all four fruits, the lamp run to the win, big or small with the
+	/// <summary>Fruit machine: bets in yuanbao on all four fruits, the lamp run to the win, big or small with the
 	/// dice (doubled or lost), cashing out; cashing out nothing is refused at once.</summary>
 	[Fact]
 	public void FruitMachineBetStartBigSmallCashOut()
@@ -788,7 +788,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>F: the lobby's entries to other areas open them: the tower's info (three free tries a day), the ranking
+	/// <summary>The lobby's entries to other areas open them: the tower's info (three free tries a day), the ranking
 	/// panel on the stack, the social screen.</summary>
 	[Fact]
 	public void EntriesOpenTowerRankingAndSocial()
@@ -808,7 +808,7 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>M: follow tasks: a new player first sees the helper pages; the accounts to follow page by page; sharing
+	/// <summary>Follow tasks: a new player first sees the helper pages; the accounts to follow page by page; sharing
 	/// asks for a WeChat bind first, then shares the ticked ones, which become follow tasks whose first-day award is
 	/// claimed.</summary>
 	[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 public class LoginTests
 {
-	/// <summary>J1: the login screen shows the version; a new player gets a random name and reaches the lobby with
+	/// <summary>The login screen shows the version; a new player gets a random name and reaches the lobby with
 	/// their name, id and currencies.</summary>
 	[Fact]
 	public void GuestLoginReachesTheLobby()
@@ -28,7 +28,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J1 refused: a server that wants a newer version answers errno 1, and the dialog's OK opens the
+	/// <summary>An old version refused: a server that wants a newer version answers errno 1, and the dialog's OK opens the
 	/// download address the server gave.</summary>
 	[Fact]
 	public void AnOldVersionIsAskedToDownloadTheNewOne()
@@ -46,7 +46,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J2/J3: the account switch from the device shows the WeChat button; WeChat sign-in asks the device,
+	/// <summary>The account switch from the device shows the WeChat button; WeChat sign-in asks the device,
 	/// which never answers, and its callback on the login screen changes nothing.</summary>
 	[Fact]
 	public void WeChatSignInWaitsForTheDevice()
@@ -67,7 +67,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J4: a short absence changes nothing; after more than 120 s away the game asks the player to log in
+	/// <summary>A short absence changes nothing; after more than 120 s away the game asks the player to log in
 	/// again and goes back to the login screen.</summary>
 	[Fact]
 	public void ALongAbsenceAsksToLogInAgain()
@@ -93,7 +93,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J5: when the server cuts the link the client connects again and sends RECONNECT_TO_SERVER, so the
+	/// <summary>When the server cuts the link the client connects again and sends RECONNECT_TO_SERVER, so the
 	/// account answers the lobby's requests again.</summary>
 	[Fact]
 	public void ACutLinkReconnectsToTheSameAccount()
@@ -109,7 +109,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J16: a tip fades out and goes; the fixed tip and the award panel close from their buttons; the choose
+	/// <summary>A tip fades out and goes; the fixed tip and the award panel close from their buttons; the choose
 	/// panel's cancel closes it without running the OK action.</summary>
 	[Fact]
 	public void SharedNoticesShowTheirTextAndClose()
@@ -140,7 +140,7 @@ public class LoginTests
 		}
 	}
 
-	/// <summary>J17: every log message goes into the socket component's buffer, which it writes out to outLog.txt in
+	/// <summary>Every log message goes into the socket component's buffer, which it writes out to outLog.txt in
 	/// the persistent-data folder.</summary>
 	[Fact]
 	public void LogMessagesAreWrittenToTheLogFile()

@@ -5,7 +5,7 @@ using JALTEVIO.Framework;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The ranking (paiwei) jobs (issue 10), from the lobby's ranking panel through the team, the room and its
+/// <summary>The ranking (paiwei) jobs, from the lobby's ranking panel through the team, the room and its
 /// result back to the lobby, against the server stand-in.</summary>
 public class RankingTests
 {
@@ -32,7 +32,7 @@ public class RankingTests
 		LobbyTests.See(game, "当前段位：青铜");
 	}
 
-	/// <summary>R1: the panel shows the tier, its stars, the games toward the season award and the award.</summary>
+	/// <summary>The panel shows the tier, its stars, the games toward the season award and the award.</summary>
 	[Fact]
 	public void PanelShowsTierStarsAndSeasonAward()
 	{
@@ -51,7 +51,7 @@ public class RankingTests
 		}
 	}
 
-	/// <summary>R2: the arrows move the tiers one slot (the own tier's stars only while it is centred) and hide at the
+	/// <summary>The arrows move the tiers one slot (the own tier's stars only while it is centred) and hide at the
 	/// ends; the lobby's help button opens the ranking help, which closes.</summary>
 	[Fact]
 	public void ArrowsBrowseTiersAndHelpOpens()
@@ -90,7 +90,7 @@ public class RankingTests
 		game.Click("TeamContainer/Team/StartBtn");
 	}
 
-	/// <summary>R3, R4, R5, R6: the leader's start brings the matchmaking notice, then the room in camp 1 on a battle
+	/// <summary>The leader's start brings the matchmaking notice, then the room in camp 1 on a battle
 	/// map with the camp HUD, own camp's bars blue.</summary>
 	[Fact]
 	public void TeamStartMatchesIntoACampRoom()
@@ -147,7 +147,7 @@ public class RankingTests
 		return new[] { peer.Id }.Concat(Enumerable.Range(0, robots.Count).Select(i => (long)(int)robots[i]["uid"])).ToArray();
 	}
 
-	/// <summary>R7, R8, R9, R10: in camp 2 the own camp is on the left of the HUD and the result; a kill by one of
+	/// <summary>In camp 2 the own camp is on the left of the HUD and the result; a kill by one of
 	/// its fighters moves the camp score and the board; the game's end shows both camps' five rows with the own row
 	/// first, a friend request goes from a row, the tier gains a star, and the way back leads to the lobby.</summary>
 	[Fact]
@@ -195,7 +195,7 @@ public class RankingTests
 		}
 	}
 
-	/// <summary>R7, R8 in camp 1 (the first team): the scores stay as sent; a lost game shows "shibai", and at one
+	/// <summary>In camp 1 (the first team): the scores stay as sent; a lost game shows "shibai", and at one
 	/// star of the lowest tier the loss takes none away.</summary>
 	[Fact]
 	public void LossInCampOneKeepsTheLowestStar()

@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The social jobs (issue 6): friends, private chat, world chat and horns, teams, fashion, each through the
+/// <summary>The social jobs: friends, private chat, world chat and horns, teams, fashion, each through the
 /// player's touches from the lobby against the server stand-in, with a second player (SocialPeer) on the same server.</summary>
 public class SocialTests
 {
@@ -54,7 +54,7 @@ public class SocialTests
 		game.Click(Panel + "ApproveContainer/CloseBtn");
 	}
 
-	/// <summary>A: friends: a request comes in, is approved on the request tab (both sides get the new friend), the
+	/// <summary>Friends: a request comes in, is approved on the request tab (both sides get the new friend), the
 	/// friend's profile opens from the row and leads to a chat with the friend, and deleting the friend removes the
 	/// row and tells the other side.</summary>
 	[Fact]
@@ -90,7 +90,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>A: friends: search by id and add from the result, recommended players added all at once, and the pushes
+	/// <summary>Friends: search by id and add from the result, recommended players added all at once, and the pushes
 	/// of a new friend (the other side approves) and of being deleted by the other side.</summary>
 	[Fact]
 	public void SearchRecommendAndFriendPushes()
@@ -156,7 +156,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>B: private chat: the chat opens from a friend's row with that friend picked, a sent line shows on both
+	/// <summary>Private chat: the chat opens from a friend's row with that friend picked, a sent line shows on both
 	/// sides, the friend's answer arrives by push, another conversation is picked with the line it got before; the
 	/// social screen, closed and opened again, draws the friends it keeps.</summary>
 	[Fact]
@@ -263,7 +263,7 @@ public class SocialTests
 	const string Chat = "UIMainMenu(Clone)/CommonChat/";
 	const string Big = "ChatUI(Clone)/";
 
-	/// <summary>C: world chat: the pinned line and horn count load in the lobby bar, others' lines arrive there and in
+	/// <summary>World chat: the pinned line and horn count load in the lobby bar, others' lines arrive there and in
 	/// the big window, an empty line is refused, a line is sent, a player is asked to be friends from their line, a horn
 	/// with none left opens the buy dialog, horns are bought (not without zuanshi) and a horn line is pinned for 15 s.</summary>
 	[Fact]
@@ -331,7 +331,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>C: a system line goes to the lobby notice and both chat lists; the chat keeps the last 50 lines.</summary>
+	/// <summary>A system line goes to the lobby notice and both chat lists; the chat keeps the last 50 lines.</summary>
 	[Fact]
 	public void WorldChatSystemLineAndLastFifty()
 	{
@@ -355,7 +355,7 @@ public class SocialTests
 
 	static string Slot(Game game, int n) { return game.Find(Team + "Members/" + n + "/Has") == null ? null : game.Label(Team + "Members/" + n + "/Has/Name"); }
 
-	/// <summary>D: a leader's team: created from the ranking panel, a recommended player invited and joining, a
+	/// <summary>A leader's team: created from the ranking panel, a recommended player invited and joining, a
 	/// server-wide invitation (then its cooldown), a new batch, a member leaving, the ranked match started (the
 	/// matchmaking notice shows) and the team left with the back button.</summary>
 	[Fact]
@@ -409,7 +409,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>D: leaving a team of two: the wait screen goes with the reply and the leader hears of it.</summary>
+	/// <summary>Leaving a team of two: the wait screen goes with the reply and the leader hears of it.</summary>
 	[Fact]
 	public void TeamLeftClosesTheWait()
 	{
@@ -429,7 +429,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>D: invitations: one queued per inviter, refused (the inviter is told) and the next one accepted; the
+	/// <summary>Invitations: one queued per inviter, refused (the inviter is told) and the next one accepted; the
 	/// joiner sees the team, and becomes leader when the leader leaves.</summary>
 	[Fact]
 	public void TeamInvitationsRefuseAcceptAndNewLeader()
@@ -532,7 +532,7 @@ public class SocialTests
 		Assert.True(game.Input(() => UICamera.Click(go)), "no touch at fashion row " + id);
 	}
 
-	/// <summary>E: fashion: the screen opens on the wings with the first one previewed on the role (a touch previews
+	/// <summary>Fashion: the screen opens on the wings with the first one previewed on the role (a touch previews
 	/// another), an item's details, bought for 30 days, equipped (worn again after a new login), unequipped; a pet
 	/// bought for ever; a footprint for 7 days; and an item dearer than the gold left is refused.</summary>
 	[Fact]
@@ -607,7 +607,7 @@ public class SocialTests
 		}
 	}
 
-	/// <summary>E: worn fashion goes into battle: the wings on the hero, the pet following it.</summary>
+	/// <summary>Worn fashion goes into battle: the wings on the hero, the pet following it.</summary>
 	[Fact]
 	public void FashionWornInBattle()
 	{

@@ -7,7 +7,7 @@ using SocketIO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The tower defence jobs (issue 8), from the lobby's tower button through Battle_3 and its result back to
+/// <summary>The tower defence jobs, from the lobby's tower button through Battle_3 and its result back to
 /// the lobby, against the server stand-in.</summary>
 public class TowerTests
 {
@@ -59,7 +59,7 @@ public class TowerTests
 		return int.Parse(text.Substring(text.IndexOf(']') + 1, text.LastIndexOf('[') - text.IndexOf(']') - 1));
 	}
 
-	/// <summary>T1, T2, T3, T4, T5, T11: the panel shows the day's free tries and the maximum; a free start loads the
+	/// <summary>The panel shows the day's free tries and the maximum; a free start loads the
 	/// tower map with the hero at the base, 200 points, a full base and the clock; after the countdown the wave's
 	/// monsters come one a second and walk their path, and each one that gets through costs the base HP.</summary>
 	[Fact]
@@ -99,7 +99,7 @@ public class TowerTests
 		}
 	}
 
-	/// <summary>T6, T7, T8, T9: a soldier is bought on a spot the hero stands on (refused when the score is short),
+	/// <summary>A soldier is bought on a spot the hero stands on (refused when the score is short),
 	/// its skills are bought level by level (refused when short), the soldier shoots the monsters passing by, and the
 	/// sale refunds half of all spent and offers the soldiers again.</summary>
 	[Fact]
@@ -152,7 +152,7 @@ public class TowerTests
 		}
 	}
 
-	/// <summary>T11, T12, T13: with no soldier the monsters take the base's HP; when it is gone the end is sent once
+	/// <summary>With no soldier the monsters take the base's HP; when it is gone the end is sent once
 	/// (monsters still getting through change nothing), the result shows the base and the gold (none), and the way back
 	/// leads to the lobby, where a free try is gone.</summary>
 	[Fact]
@@ -179,7 +179,7 @@ public class TowerTests
 		}
 	}
 
-	/// <summary>T2: once the day's free tries are used, the panel asks for diamonds; the start asks first, is refused
+	/// <summary>Once the day's free tries are used, the panel asks for diamonds; the start asks first, is refused
 	/// when the diamonds are short, and with enough pays them and enters the battle.</summary>
 	[Fact]
 	public void WithoutFreeTriesTheStartCostsDiamonds()
@@ -212,7 +212,7 @@ public class TowerTests
 		}
 	}
 
-	/// <summary>T9, T10, T12, T13: two soldiers shoot the monsters passing between them; a kill scores and earns
+	/// <summary>Two soldiers shoot the monsters passing between them; a kill scores and earns
 	/// gold; at the end the result shows the kills and the gold, which is paid, and the way back leads to the
 	/// lobby.</summary>
 	[Fact]
