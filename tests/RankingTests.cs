@@ -207,10 +207,14 @@ public class RankingTests
 			StartAsLeader(game);
 			int team = (int)peer.Ask(16500, "{\"user_id\":" + peer.Id + "}")["team_id"];
 			peer.Ask(15102, "{\"user_id\":" + peer.Id + ",\"team_id\":" + team + "}");
-			Assert.Equal(2, (int)peer.Push(15104, game)["campId"]);
+			LitJson.JsonData room = peer.Push(15104, game);
+			Assert.Equal(2, (int)room["campId"]);
 			game.Until(() => UIFight.HasInstance && Fight.Hero != null, 30, "the ranking room");
 			Assert.Equal(1, GameKernel.Get<IBattlesys>().GetCampId());
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
+			// The robots the server gave the peer's client are on the map too, so the server starts the match.
+			foreach (long id in Fighters(room, peer).Skip(1))
+				peer.Ask(10012, "{\"user_id\":" + id + ",\"room_id\":" + room["room_id"] + ",\"position\":{\"x\":0.0,\"y\":0.0,\"z\":" + (20 + id % 10) + ".0}}");
 			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
 			peer.Push(10016, game);
 			Fight.StopRobots();
