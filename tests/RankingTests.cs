@@ -128,12 +128,18 @@ public class RankingTests
 		string hps = "";
 		foreach (long id in Fighters(room, peer))
 		{
-			peer.Ask(10012, "{\"user_id\":" + id + ",\"room_id\":" + room["room_id"] + ",\"position\":{\"x\":0.0,\"y\":0.0,\"z\":" + (20 + id % 10) + ".0}}");
+			ReadyAway(peer, room, id);
 			hps += (hps == "" ? "" : ",") + "{\"user_id\":" + id + ",\"user_hp\":1000}";
 		}
 		game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
 		peer.Ask(10039, "{\"user_id\":" + peer.Id + ",\"room_id\":" + room["room_id"] + ",\"player_hp_list\":[" + hps + "]}");
 		return room;
+	}
+
+	/// <summary>The peer readies one of its fighters on the map, in a row away from the game's hero.</summary>
+	static void ReadyAway(SocialPeer peer, LitJson.JsonData room, long id)
+	{
+		peer.Ask(10012, "{\"user_id\":" + id + ",\"room_id\":" + room["room_id"] + ",\"position\":{\"x\":0.0,\"y\":0.0,\"z\":" + (20 + id % 10) + ".0}}");
 	}
 
 	static int Sum(Game game, string camp)
@@ -214,7 +220,7 @@ public class RankingTests
 			peer.Ready(Fight.Hero.transform.position + new Vector3(0, 0, 6));
 			// The robots the server gave the peer's client are on the map too, so the server starts the match.
 			foreach (long id in Fighters(room, peer).Skip(1))
-				peer.Ask(10012, "{\"user_id\":" + id + ",\"room_id\":" + room["room_id"] + ",\"position\":{\"x\":0.0,\"y\":0.0,\"z\":" + (20 + id % 10) + ".0}}");
+				ReadyAway(peer, room, id);
 			game.Until(() => UIFight.Instance.GameBegin, 30, "the start");
 			peer.Push(10016, game);
 			Fight.StopRobots();
