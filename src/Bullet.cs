@@ -187,11 +187,6 @@ public class Bullet : MonoBehaviour {
                 _aother.transform.parent.GetComponent<PlayerCtrl>().OnHitBack(transform.position, 0.1f);
                 EffectPool.instance.initMingzhong(_aother.transform.position);
             }
-            if (type == ENMEFFECTTYPE.BULLET)
-            {
-
-                DoRecycle();
-            }
             // Original shots split at the hit point, passing the struck fighter to DoFenlie, and
             // deal normal skill damage. Split pieces deal damage scaled by FenlieInfo.Scale.
             if (m_fenlieInfo == null)
@@ -203,6 +198,11 @@ public class Bullet : MonoBehaviour {
             {
                 GameKernel.Get<ISkillsys>().OnSkillDamageCalculateFenlie(Caster, _aother.transform.parent.gameObject, m_fenlieInfo.Scale);
 
+            }
+            if (type == ENMEFFECTTYPE.BULLET)
+            {
+
+                DoRecycle();
             }
 
         }

@@ -108,7 +108,7 @@ public class BattleTests
 
 	/// <summary>The attack joystick pushed straight at the other player (ahead to the right) fires the
 	/// hero's gun at it; a hit on the other player goes to the server, which tells everyone the HP left, and the hit
-	/// shows a damage number.</summary>
+	/// shows a damage number. With the split skill the shot splits where it hits.</summary>
 	[Fact]
 	public void ShotsHitTheOtherPlayerThroughTheServer()
 	{
@@ -118,7 +118,11 @@ public class BattleTests
 			Fight.Enter(game, 1, peer, east: 4f, robots: false);
 			GameObject other = Fight.Player((ulong)peer.Id);
 			Assert.Equal("OtherPlayer", other.tag);
-			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", Fight.AimAt(other.transform.position), 0.5f);
+			game.Input(() => { Fight.Hero.GetComponent<SkillManager>().AddSkill(4); return true; });
+			Func<bool> split = () => UnityEngine.Object.FindObjectsOfType<Bullet>().Any(b => b.m_fenlieInfo != null && Vector3.Distance(Fight.Flat(b.transform.position), Fight.Flat(other.transform.position)) < 3f);
+			bool pieces = false;
+			Fight.Hold(game, "UIFight(Clone)/AttackJoystick", Fight.AimAt(other.transform.position), 0.5f, () => pieces |= split());
+			game.Until(() => pieces |= split(), 3, "split pieces at the hit");
 			Assert.True(Fight.Bullets(Fight.Hero) < 30);
 			JsonData hit = peer.Push(10023, game);
 			Assert.Equal((long)Fight.Me, (long)(int)hit["caster_id"]);
