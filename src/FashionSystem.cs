@@ -58,8 +58,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
 		}else {
 			cur_FashionMap.Add (_key, _value);
 		}
-		// Unlike RemoveBaseMap, this does not check for null, so InitSelfFashion must have built
-		// the cached map first.
+		// Unlike RemoveBaseMap, this does not check for null; InitSelfFashion builds the cached map.
 		if (cached_FashionMap.ContainsKey (_key)) {
 			cached_FashionMap [_key] = _value;
 		}
@@ -74,7 +73,7 @@ public class FashionSystem : Iinitializeable, IFashionSys
         {
             cur_FashionMap.Remove(_key);
         }
-        // Cached map may still be null if InitSelfFashion has not run or got an empty list.
+        // Cached map may still be null if InitSelfFashion has not run.
         if (cached_FashionMap != null && cached_FashionMap.ContainsKey(_key))
         {
             cached_FashionMap.Remove(_key);
@@ -125,11 +124,9 @@ public class FashionSystem : Iinitializeable, IFashionSys
                     }
                 }
 			}
-			// The cached copy is rebuilt inside the loop, so it only ends up set when the list has
-			// at least one entry; an empty list leaves cached_FashionMap null, and SetBaseMap
-			// would then throw.
-			cached_FashionMap = new Dictionary<int, int> (cur_FashionMap);
 		}
+		// The cached copy is built after the loop, so an empty list still leaves an empty map.
+		cached_FashionMap = new Dictionary<int, int> (cur_FashionMap);
 	}
 	/// <summary>
 	/// Replaces the cached map with a fresh copy, discarding any quick-change edits made to it.
