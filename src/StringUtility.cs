@@ -127,10 +127,10 @@ public class StringUtility
         return Convert.ToInt32((System.DateTime.UtcNow - dtStart).TotalSeconds) - timeOffset;
     }
 
-    public static float GetTimeStampfloat()
+    public static double GetTimeStampfloat()
     {
         System.DateTime dtStart = new System.DateTime(1970, 1, 1);
-        return (float)(System.DateTime.UtcNow - dtStart).TotalSeconds - timeOffset;
+        return (System.DateTime.UtcNow - dtStart).TotalSeconds - timeOffset;
     }
 
     private static int timeOffset;
