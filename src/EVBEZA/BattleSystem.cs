@@ -936,7 +936,10 @@ namespace EVBEZA
             {
                 UISystem.Instance.showTip("错误的奖励信息");
             }
-            award_list = StringUtility.ParseAwardInfoListString(StringUtility.UTF8BytesToString(ref roomAward.AwardInfo));
+            else
+            {
+                award_list = StringUtility.ParseAwardInfoListString(StringUtility.UTF8BytesToString(ref roomAward.AwardInfo));
+            }
 
             if (m_rankinfoList[0].score < 50)
             {
