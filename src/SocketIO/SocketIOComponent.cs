@@ -511,13 +511,13 @@ namespace SocketIO
 		public void Emit(string ev, JSONObject data, Action<JSONObject> action)
 		{
 			this.EmitMessage(this.packetId += 1, string.Format("[\"{0}\",{1}]", ev, data));
-			this.ackList.Add(new Ack(this.packetId, action));
+			lock (this.ackList) this.ackList.Add(new Ack(this.packetId, action));
 		}
 
 		public void Emit(string ev, JsonData data, Action<JsonData> action)
 		{
 			this.EmitMessage(this.packetId += 1, string.Format("[\"{0}\",{1}]", ev, data.ToJson()));
-			this.ackList.Add(new Ack(this.packetId, action));
+			lock (this.ackList) this.ackList.Add(new Ack(this.packetId, action));
 		}
 
 		/// <summary>
@@ -643,13 +643,16 @@ namespace SocketIO
 						}
 					}
 				}
-				if (this.ackList.Count == 0)
+				lock (this.ackList)
 				{
-					continue;
-				}
-				if (DateTime.Now.Subtract(this.ackList[0].time).TotalSeconds >= (double)this.ackExpirationTime)
-				{
-					this.ackList.RemoveAt(0);
+					if (this.ackList.Count == 0)
+					{
+						continue;
+					}
+					if (DateTime.Now.Subtract(this.ackList[0].time).TotalSeconds >= (double)this.ackExpirationTime)
+					{
+						this.ackList.RemoveAt(0);
+					}
 				}
 			}
 		}
