@@ -37,8 +37,7 @@ public class UIjingdian : UIComponent<UIjingdian>
 	public void OnclickStartMatch(){
 		zhezhao.SetActive(true);
 		Dictionary<string,JSONObject> infoDic = new Dictionary<string,JSONObject>();
-		// The uid is sent as float, so very large uids lose precision.
-		infoDic.Add("user_id",JSONObject.Create((float)GameKernel.Get<EVBEZA.IDatacenter>().GetTheRoleData().UID));
+		infoDic.Add("user_id",JSONObject.Create((long)GameKernel.Get<EVBEZA.IDatacenter>().GetTheRoleData().UID));
 		JSONObject data = new JSONObject(infoDic);
 		SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_ENTER_RANDOM_MATCH, data, OnClickPVEBack);
 	}
@@ -103,7 +102,7 @@ public class UIjingdian : UIComponent<UIjingdian>
 		ChoosePanel.ChooseOkHandle onOk = delegate() {
 			zhezhao.SetActive(true);
 			Dictionary<string,JSONObject> infoDic = new Dictionary<string,JSONObject>();
-			infoDic.Add("user_id",JSONObject.Create((float)GameKernel.Get<EVBEZA.IDatacenter>().GetTheRoleData().UID));
+			infoDic.Add("user_id",JSONObject.Create((long)GameKernel.Get<EVBEZA.IDatacenter>().GetTheRoleData().UID));
 			JSONObject data = new JSONObject(infoDic);
 			SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.REQ_QUIT_RANDOM_MATCH, data, ClickQuitMatch);			
 		};

@@ -204,13 +204,13 @@ namespace SocketIO
 		}
 
 		/// <summary>
-		/// JSONObject variant of the reconnect request; the UID is sent as a float, and the reply
+		/// JSONObject variant of the reconnect request; the UID is sent as a long, and the reply
 		/// only has its errno read.
 		/// </summary>
 		public void OnReConnect()
 		{
             Dictionary<string, JSONObject> dictionary = new Dictionary<string, JSONObject>();
-			dictionary.Add("user_id", JSONObject.Create((float)GameKernel.Get<IDatacenter>().GetTheRoleData().UID));
+			dictionary.Add("user_id", JSONObject.Create((long)GameKernel.Get<IDatacenter>().GetTheRoleData().UID));
 			JSONObject data = new JSONObject(dictionary);
             SocketIOComponent.Instance.SendMsgToserver(NetWorkTypeEnm.RECONNECT_TO_SERVER, data, new Action<JSONObject>(this.ResqReconnect));
 		}

@@ -25,6 +25,8 @@ public class JSONObject
 		return new JSONObject(new JsonData(double.Parse(val.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)));
 	}
 
+	public static JSONObject Create(long val) { return new JSONObject(new JsonData(val)); }
+
 	public static JSONObject CreateStringObject(string val) { return new JSONObject(new JsonData(val)); }
 
 	/// <summary>Wraps a LitJson value (for the socket code); null stays null.</summary>
