@@ -2008,6 +2008,7 @@ namespace EVBEZA
         //中途离开战斗之后数据的处理
         public void ClearTowerData()
         {
+            GameKernel.Get<ISkillsys>().OnDamageEvent -= OnDamageInTower;
             GameKernel.Get<IGameState>().SetGameState(EnmGameState.GS_MAIN_MENU);
             sceneId = 0;
             m_mapPositionList = null;
